@@ -1,0 +1,19 @@
+using SaveLoad;
+
+/// <summary>
+/// Demon staffs are a stackable item.
+/// </summary>
+public class DemonStaffItemHandler : ItemHandler
+{
+    
+    public override void SetOwnedAmountFromSave()
+    {
+        // The displayed count is read from the save.
+        OwnedAmount = SaveFile.demonStaffs;
+    }
+
+    public override void UpdateSaveFileBought()
+    {
+        SaveFile.demonStaffs++;
+    }
+}

@@ -1,0 +1,130 @@
+using Photon.Pun;
+using Photon.Realtime;
+using UnityEngine;
+using UnityEngine.Audio;
+using UniStorm;
+
+public class GameController : MonoBehaviour
+{
+    public static int Difficulty;
+
+    public bool Started;
+    public AudioMixer OurAudioMixer;
+
+
+    public int DefaultDifficulty;
+    public BonusObjectiveEnum DefaultBonusObjective;
+
+    public GameObject Menu;
+
+    public bool AlwaysNight;
+
+    private Player[] PlayerList;
+    private bool loadedSet;
+    private float timer;
+    private LoadingScreen LoadingScreen;
+
+    private void Awake()
+    {
+        if (!PhotonNetwork.InRoom)
+        {
+            PhotonNetwork.OfflineMode = true;
+            PhotonNetwork.CreateRoom("offline");
+        }
+
+        if (PhotonNetwork.CurrentRoom.CustomProperties["difficulty"] != null)
+        {
+            Difficulty = (int) PhotonNetwork.CurrentRoom.CustomProperties["difficulty"];
+        }
+        else
+        {
+            Difficulty = DefaultDifficulty;
+            ExitGames.Client.Photon.Hashtable properties = new ExitGames.Client.Photon.Hashtable
+            {
+                { "renownGain", 0 },
+                { "goldGain", 10 },
+                { "bonusObjective", DefaultBonusObjective }
+            };
+            PhotonNetwork.CurrentRoom.SetCustomProperties(properties);
+        }
+        if (SaveLoad.SaveFile == null)
+        {
+            SaveLoad.LoadGame();
+        }
+        LoadingScreen = FindObjectOfType<LoadingScreen>();
+    }
+
+    void Start()
+    {
+        SetAudioVolumes();
+        PlayerList = PhotonNetwork.PlayerList;
+    }
+
+
+
+    void Update()
+    {
+        if (!Started)
+        {
+            timer += Time.deltaTime;
+            if (LoadingScreen != null)
+            {
+                Menu.SetActive(false);
+                LoadingScreen.ShowWaitingText = true;
+            }
+
+            int loaded = 0;
+            int number = PlayerList.Length;
+            foreach (Player player in PlayerList)
+            {
+                object b = player.CustomProperties["loaded"];
+                if (b != null)
+                {
+                    if ((bool)b)
+                    {
+                        loaded++;
+                    }
+                }
+            }
+
+            if(loaded == number)
+            {
+                Started = true;
+                if (LoadingScreen != null)
+                {
+                    LoadingScreen.Hide();
+                    Menu.SetActive(true);
+                }
+
+                if (!AlwaysNight)
+                {
+                    UniStormSystem.Instance.TimeFlow = UniStormSystem.EnableFeature.Enabled;
+                }
+            
+            } else if(!loadedSet)
+            {
+                ExitGames.Client.Photon.Hashtable prop = new ExitGames.Client.Photon.Hashtable();
+                if (timer > 5)
+                {
+                    prop.Add("loaded", true);
+                    PhotonNetwork.SetPlayerCustomProperties(prop);
+                    loadedSet = true;
+                }
+            }
+        }
+
+        if (!Started && PhotonNetwork.IsMasterClient && UniStormSystem.Instance != null)
+        {
+            UniStormSystem.Instance.TimeFlow = UniStormSystem.EnableFeature.Disabled;
+            if (AlwaysNight)
+            {
+                UniStormManager.Instance.SetTime(22, 0);
+            }
+        }
+    }
+
+    public void SetAudioVolumes()
+    {
+        AudioListener.volume = Mathf.Log10(PlayerPrefs.GetFloat("Master", 1f) * 20);
+    }
+}

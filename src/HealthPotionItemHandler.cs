@@ -1,0 +1,19 @@
+using SaveLoad;
+
+/// <summary>
+/// Health potions are a stackable item.
+/// </summary>
+public class HealthPotionItemHandler : ItemHandler
+{
+    
+    public override void SetOwnedAmountFromSave()
+    {
+        // The displayed count is read from the save.
+        OwnedAmount = SaveFile.HealthPotions;
+    }
+
+    public override void UpdateSaveFileBought()
+    {
+        SaveFile.HealthPotions++;
+    }
+}

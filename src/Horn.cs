@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// A marker type, so FindObjectsOfType can find horns already placed in the scene.
+/// </summary>
+public class Horn : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}

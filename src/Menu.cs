@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps the first Menu across scene loads; later copies remove this component.
+/// </summary>
+public class Menu : MonoBehaviour
+
+{
+    private static Menu instance;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        DontDestroyOnLoad(this);
+
+        if (instance == null) {
+            instance = this;
+        } else
+        {
+            Destroy(this);
+        }
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}

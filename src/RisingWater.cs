@@ -1,0 +1,43 @@
+using UnityEngine;
+using ProceduralWorlds.WaterSystem;
+using UnityEngine.Localization;
+
+public class RisingWater : MonoBehaviour
+{
+    public LocalizedString RisingWaterString;
+    public float EasyFrequency;
+    public float NormalFrequency;
+    public float HardFrequency;
+    private PWS_WaterSystem Water;
+    private float LastUpdate;
+    private float Interval;
+    private EventTextHandler EventTextHandler;
+
+    void Start()
+    {
+        Water = FindObjectOfType<PWS_WaterSystem>();
+        EventTextHandler = FindObjectOfType<EventTextHandler>();
+        if (GameController.Difficulty == 0)
+        {
+            Interval = EasyFrequency;
+        } else if (GameController.Difficulty == 1)
+        {
+            Interval = NormalFrequency;
+        } else
+        {
+            Interval = HardFrequency;
+        }
+    }
+
+    void Update()
+    {
+        LastUpdate += Time.deltaTime;
+        // Raises the sea level by 1 every Interval seconds, with the interval set by difficulty.
+        if (LastUpdate > Interval)
+        {
+            LastUpdate = 0;
+            Water.UpdateSeaLevel(Water.SeaLevel + 1, false);
+            EventTextHandler.SetText(RisingWaterString.GetLocalizedString());
+        }
+    }
+}

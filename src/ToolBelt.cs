@@ -1,0 +1,25 @@
+using SaveLoad;
+
+/// <summary>
+/// Tool belt upgrade, stored as a single saved flag.
+/// </summary>
+public class ToolBelt : PermaItemHandler
+{
+    public override void SetOwnedAmountFromSave()
+    {
+        if (SaveFile.ToolBeltUpgrade)
+        {
+            OwnedAmount = 1;
+        }
+        else
+        {
+            OwnedAmount = 0;
+        }
+    }
+
+    public override void UpdateSaveFileBought()
+    {
+        // Buying again only sets the flag once more.
+        SaveFile.ToolBeltUpgrade = true;
+    }
+}

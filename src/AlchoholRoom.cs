@@ -26,7 +26,7 @@ public class AlchoholRoom : MonoBehaviour
     public void Spawn()
     {
         AlchoholSpawns = GetComponentsInChildren<AlchoholSpawn>().ToList<AlchoholSpawn>();
-        if (MonsterSpawner.currentMonster.GetBehaviour() == MonsterBehaviour.NORMAL)
+        if (MonsterSpawner.currentMonster.GetBehaviour() == BehaviourEnum.NONE)
         {
             AlchoholSpawns.ForEach(spawn => spawn.Spawn(true));
         } 

@@ -1,4 +1,3 @@
-using SaveLoad;
 
 /// <summary>
 /// Barricades are a stackable item; each purchase adds one to the saved count.
@@ -9,11 +8,11 @@ public class BarricadeItemHandler : ItemHandler
     public override void SetOwnedAmountFromSave()
     {
         // The displayed count is read from the save.
-        OwnedAmount = SaveFile.barricades;
+        OwnedAmount = SaveLoad.SaveFile.barricades;
     }
 
     public override void UpdateSaveFileBought()
     {
-        SaveFile.barricades++;
+        SaveLoad.SaveFile.barricades++;
     }
 }

@@ -1,4 +1,3 @@
-using SaveLoad;
 
 /// <summary>
 /// One-time upgrade. The saved flag maps to an owned count of 0 or 1.
@@ -7,7 +6,7 @@ public class BonusItemBag : PermaItemHandler
 {
     public override void SetOwnedAmountFromSave()
     {
-        if (SaveFile.BonusItemBagUpgrade)
+        if (SaveLoad.SaveFile.BonusItemBagUpgrade)
         {
             OwnedAmount = 1;
         }
@@ -20,6 +19,6 @@ public class BonusItemBag : PermaItemHandler
     public override void UpdateSaveFileBought()
     {
         // Buying again only sets the flag once more.
-        SaveFile.BonusItemBagUpgrade = true;
+        SaveLoad.SaveFile.BonusItemBagUpgrade = true;
     }
 }

@@ -14,7 +14,7 @@ public class BonusItemRoom : MonoBehaviourPun
         var bonusObjective = PhotonNetwork.CurrentRoom.CustomProperties["bonusObjective"];
         // With no bonus objective set, nothing is hidden.
         if (bonusObjective == null) { return; }
-        if ((BonusObjectiveEnum)bonusObjective == BonusObjectiveEnum.MUSHROOMS)
+        if ((BonusObjectiveEnum)bonusObjective == BonusObjectiveEnum.MUSHROOM)
         {
             SpawnMushrooms();
         }

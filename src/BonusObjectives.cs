@@ -1,4 +1,3 @@
-using SaveLoad;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,7 +16,7 @@ public class BonusObjectives
     {
         // The mushroom, coin and brazier entries need 0 renown, so the filtered list is never
         // empty; KILL_DEMON is added at 3 or more.
-        int renown = SaveFile.Renown;
+        int renown = SaveLoad.SaveFile.Renown;
         var optionsLimitedByRenown = BonusObjectives.AllBonusObjectives.FindAll(Obj => Obj.ReqRenown <= renown);
         // The int overload of Range excludes its upper bound, so the index stays within the list.
         return optionsLimitedByRenown[UnityEngine.Random.Range(0, optionsLimitedByRenown.Count)];

@@ -1,4 +1,3 @@
-using SaveLoad;
 
 /// <summary>
 /// Demon staffs are a stackable item.
@@ -9,11 +8,11 @@ public class DemonStaffItemHandler : ItemHandler
     public override void SetOwnedAmountFromSave()
     {
         // The displayed count is read from the save.
-        OwnedAmount = SaveFile.demonStaffs;
+        OwnedAmount = SaveLoad.SaveFile.demonStaffs;
     }
 
     public override void UpdateSaveFileBought()
     {
-        SaveFile.demonStaffs++;
+        SaveLoad.SaveFile.demonStaffs++;
     }
 }

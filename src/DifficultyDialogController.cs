@@ -1,6 +1,5 @@
 using Michsky.UI.Dark;
 using System.Collections.Generic;
-using SaveLoad;
 using UnityEngine;
 using UnityEngine.Localization;
 using UnityEngine.Localization.Settings;
@@ -31,7 +30,7 @@ public class DifficultyDialogController : MonoBehaviour
     }
 
     public void SetupDialog(Mission mission) {
-        int renown = SaveFile.Renown;
+        int renown = SaveLoad.SaveFile.Renown;
 
         List<CustomDropdown.Item> items = createItems(mission);
 

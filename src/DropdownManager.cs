@@ -41,22 +41,22 @@ public class DropdownManager : MonoBehaviour
     public LocalizedString SelectedMonster;
     void Start()
     {
-        BehaviourDictionary.Add(AlchoholString, BehaviourEnum.ALCOHOL);
-        BehaviourDictionary.Add(ScratchesString, BehaviourEnum.SCRATCHES);
-        BehaviourDictionary.Add(StrangeString, BehaviourEnum.STRANGE);
+        BehaviourDictionary.Add(AlchoholString, BehaviourEnum.ALCHOHOL);
+        BehaviourDictionary.Add(ScratchesString, BehaviourEnum.SCRATCHS);
+        BehaviourDictionary.Add(StrangeString, BehaviourEnum.ACTING_STRANGE);
         BehaviourDictionary.Add(ScreamsString, BehaviourEnum.SCREAMS);
         // NoneString is added to all three maps, so the "none" choice appears as a normal item in
         // each list besides the null item at the top.
         BehaviourDictionary.Add(NoneString, BehaviourEnum.NONE);
 
-        EatsDictionary.Add(ChickenString, AnimalEnum.DEADCHICKEN);
-        EatsDictionary.Add(CowString, AnimalEnum.DEADCOW);
-        EatsDictionary.Add(PigString, AnimalEnum.DEADPIG);
-        EatsDictionary.Add(SheepString, AnimalEnum.DEADSHEEP);
+        EatsDictionary.Add(ChickenString, AnimalEnum.CHICKEN);
+        EatsDictionary.Add(CowString, AnimalEnum.COW);
+        EatsDictionary.Add(PigString, AnimalEnum.PIG);
+        EatsDictionary.Add(SheepString, AnimalEnum.SHEEP);
         EatsDictionary.Add(NoneString, AnimalEnum.NONE);
 
         LeaveDictionary.Add(HornString, LeaveBehindEnum.HORN);
-        LeaveDictionary.Add(BoneString, LeaveBehindEnum.SKULL);
+        LeaveDictionary.Add(BoneString, LeaveBehindEnum.BONE);
         LeaveDictionary.Add(DirtString, LeaveBehindEnum.DIRT);
         LeaveDictionary.Add(NoneString, LeaveBehindEnum.NONE);
 

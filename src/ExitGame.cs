@@ -1,4 +1,4 @@
-using Michsky.UI.Dark.CustomDropdown;
+using Michsky.UI.Dark;
 using Photon.Pun;
 using Photon.Realtime;
 using System;
@@ -130,9 +130,9 @@ public class ExitGame : MonoBehaviourPun
     private void SetupMonsterDropdown()
     {
 
-        List<Item> items = new List<Item>();
+        List<CustomDropdown.Item> items = new List<CustomDropdown.Item>();
 
-        Item noneItem = new Item();
+        CustomDropdown.Item noneItem = new CustomDropdown.Item();
         UnityEvent NoneEvent = new UnityEvent();
         NoneEvent.AddListener(MonsterSelected);
         noneItem.itemName = "NONE";
@@ -144,7 +144,7 @@ public class ExitGame : MonoBehaviourPun
 
         foreach (IMonster monster in MonsterList.Monsters)
         {
-            Item item = new Item();
+            CustomDropdown.Item item = new CustomDropdown.Item();
             item.itemName = monster.GetName();
             item.LocalizedString = monster.GetLocalizedName();
             // Every item shares the same event, so any choice calls MonsterSelected.

@@ -8,6 +8,8 @@ public class GameController : MonoBehaviour
 {
     public static int Difficulty;
 
+    public enum DifficultyEnum { Beginner = 0, Advanced = 2 }
+
     public bool Started;
     public AudioMixer OurAudioMixer;
 

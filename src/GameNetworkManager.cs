@@ -4,6 +4,7 @@ using Photon.Pun;
 using UnityEngine.SceneManagement;
 using ExitGames.Client.Photon;
 using Photon.Realtime;
+using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 /// <summary>
 /// Spawns the local player in a game scene and returns to scene 0 on quitting or losing the room.

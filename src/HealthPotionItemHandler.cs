@@ -1,4 +1,3 @@
-using SaveLoad;
 
 /// <summary>
 /// Health potions are a stackable item.
@@ -9,11 +8,11 @@ public class HealthPotionItemHandler : ItemHandler
     public override void SetOwnedAmountFromSave()
     {
         // The displayed count is read from the save.
-        OwnedAmount = SaveFile.HealthPotions;
+        OwnedAmount = SaveLoad.SaveFile.HealthPotions;
     }
 
     public override void UpdateSaveFileBought()
     {
-        SaveFile.HealthPotions++;
+        SaveLoad.SaveFile.HealthPotions++;
     }
 }

@@ -1,7 +1,6 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using SaveLoad;
 
 /// <summary>
 /// Shop entry. Subclasses map the owned count to their save field; the base class handles price,
@@ -35,7 +34,7 @@ public abstract class ItemHandler : MonoBehaviour
     {
         // Gold and the owned count are read again every frame, so a purchase made by another entry
         // also changes this button.
-        CurrentGold = SaveFile.Gold;
+        CurrentGold = SaveLoad.SaveFile.Gold;
         UpdateButtonState();
         SetOwnedAmountFromSave();
         UpdateText();
@@ -50,8 +49,8 @@ public abstract class ItemHandler : MonoBehaviour
         OwnedAmount++;
         UpdateSaveFileBought();
         UpdateText();
-        SaveFile.Gold -= Cost;
-        SaveLoad.SaveLoad.SaveGame();
+        SaveLoad.SaveFile.Gold -= Cost;
+        SaveLoad.SaveGame();
         LoadoutController.UpdateUI();
     }
 
@@ -76,7 +75,7 @@ public abstract class ItemHandler : MonoBehaviour
             Button.gameObject.SetActive(false);
             return;
         }
-        if (Renown > SaveFile.Renown)
+        if (Renown > SaveLoad.SaveFile.Renown)
         {
             Button.gameObject.SetActive(false);
             return;

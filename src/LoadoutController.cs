@@ -1,7 +1,6 @@
 using Michsky.UI.Dark;
 using TMPro;
 using UnityEngine;
-using SaveLoad;
 
 /// <summary>
 /// Shows the saved renown and gold in the shop. Item handlers call UpdateUI after each purchase.
@@ -23,7 +22,7 @@ public class LoadoutController : MonoBehaviour
 
     public void UpdateUI()
     {
-        Renown.text = SaveFile.Renown.ToString();
-        Gold.text = SaveFile.Gold.ToString();
+        Renown.text = SaveLoad.SaveFile.Renown.ToString();
+        Gold.text = SaveLoad.SaveFile.Gold.ToString();
     }
 }

@@ -1,4 +1,3 @@
-using SaveLoad;
 using UnityEngine;
 
 /// <summary>
@@ -17,13 +16,13 @@ public class MissionUnlockChecker
             case "RealScene1":
                 return true;
             case "CraterVillage":
-                return SaveFile.Map1EasyComplete;
+                return SaveLoad.SaveFile.Map1EasyComplete;
             case "IslandMap":
-                return SaveFile.CraterMapEasyComplete;
+                return SaveLoad.SaveFile.CraterMapEasyComplete;
             case "WizardsMaze":
-                return SaveFile.IslandMapEasyComplete;
+                return SaveLoad.SaveFile.IslandMapEasyComplete;
             case "RisingWaterIsland":
-                return SaveFile.WizardsMazeEasyComplete;
+                return SaveLoad.SaveFile.WizardsMazeEasyComplete;
             // Unknown names log an error and count as locked.
             default:
                 Debug.LogError("Scene was not found for checking unlock: " + name);
@@ -42,24 +41,24 @@ public class MissionUnlockChecker
         {
             case "RealScene1":
                 if (difficulty == 0) return true;
-                if (difficulty == 1) return SaveFile.Map1EasyComplete;
-                return SaveFile.Map1NormalComplete;
+                if (difficulty == 1) return SaveLoad.SaveFile.Map1EasyComplete;
+                return SaveLoad.SaveFile.Map1NormalComplete;
             case "CraterVillage":
                 if (difficulty == 0) return true;
-                if (difficulty == 1) return SaveFile.CraterMapEasyComplete;
-                return SaveFile.CraterMapNormalComplete;
+                if (difficulty == 1) return SaveLoad.SaveFile.CraterMapEasyComplete;
+                return SaveLoad.SaveFile.CraterMapNormalComplete;
             case "IslandMap":
                 if (difficulty == 0) return true;
-                if (difficulty == 1) return SaveFile.IslandMapEasyComplete;
-                return SaveFile.IslandMapNormalComplete;
+                if (difficulty == 1) return SaveLoad.SaveFile.IslandMapEasyComplete;
+                return SaveLoad.SaveFile.IslandMapNormalComplete;
             case "WizardsMaze":
                 if (difficulty == 0) return true;
-                if (difficulty == 1) return SaveFile.WizardsMazeEasyComplete;
-                return SaveFile.WizardsMazeNormalComplete;
+                if (difficulty == 1) return SaveLoad.SaveFile.WizardsMazeEasyComplete;
+                return SaveLoad.SaveFile.WizardsMazeNormalComplete;
             case "RisingWaterIsland":
                 if (difficulty == 0) return true;
-                if (difficulty == 1) return SaveFile.RisingWaterIslandEasyComplete;
-                return SaveFile.RisingWaterIslandNormalComplete;
+                if (difficulty == 1) return SaveLoad.SaveFile.RisingWaterIslandEasyComplete;
+                return SaveLoad.SaveFile.RisingWaterIslandNormalComplete;
             default:
                 Debug.LogError("Scene was not found for checking unlock: " + name);
                 return false;
@@ -78,43 +77,43 @@ public class MissionUnlockChecker
                 // Difficulty 0, 1 and 2 set the Easy, Normal and Hard flags. Other values change
                 // nothing.
                 if (difficulty == 0)
-                    SaveFile.Map1EasyComplete = true;
+                    SaveLoad.SaveFile.Map1EasyComplete = true;
                 else if (difficulty == 1)
-                    SaveFile.Map1NormalComplete = true;
+                    SaveLoad.SaveFile.Map1NormalComplete = true;
                 else if (difficulty == 2)
-                    SaveFile.Map1HardComplete = true;
+                    SaveLoad.SaveFile.Map1HardComplete = true;
                 break;
             case "Crater Village":
                 if (difficulty == 0)
-                    SaveFile.CraterMapEasyComplete = true;
+                    SaveLoad.SaveFile.CraterMapEasyComplete = true;
                 else if (difficulty == 1)
-                    SaveFile.CraterMapNormalComplete = true;
+                    SaveLoad.SaveFile.CraterMapNormalComplete = true;
                 else if (difficulty == 2)
-                    SaveFile.CraterMapHardComplete = true;
+                    SaveLoad.SaveFile.CraterMapHardComplete = true;
                 break;
             case "Island":
                 if (difficulty == 0)
-                    SaveFile.IslandMapEasyComplete = true;
+                    SaveLoad.SaveFile.IslandMapEasyComplete = true;
                 else if (difficulty == 1)
-                    SaveFile.IslandMapNormalComplete = true;
+                    SaveLoad.SaveFile.IslandMapNormalComplete = true;
                 else if (difficulty == 2)
-                    SaveFile.IslandMapHardComplete = true;
+                    SaveLoad.SaveFile.IslandMapHardComplete = true;
                 break;
             case "Wizard Maze":
                 if (difficulty == 0)
-                    SaveFile.WizardsMazeEasyComplete = true;
+                    SaveLoad.SaveFile.WizardsMazeEasyComplete = true;
                 else if (difficulty == 1)
-                    SaveFile.WizardsMazeNormalComplete = true;
+                    SaveLoad.SaveFile.WizardsMazeNormalComplete = true;
                 else if (difficulty == 2)
-                    SaveFile.WizardsMazeHardComplete = true;
+                    SaveLoad.SaveFile.WizardsMazeHardComplete = true;
                 break;
             case "Tidal Island":
                 if (difficulty == 0)
-                    SaveFile.RisingWaterIslandEasyComplete = true;
+                    SaveLoad.SaveFile.RisingWaterIslandEasyComplete = true;
                 else if (difficulty == 1)
-                    SaveFile.RisingWaterIslandNormalComplete = true;
+                    SaveLoad.SaveFile.RisingWaterIslandNormalComplete = true;
                 else if (difficulty == 2)
-                    SaveFile.RisingWaterIslandHardComplete = true;
+                    SaveLoad.SaveFile.RisingWaterIslandHardComplete = true;
                 break;
             // Unknown names only log an error; nothing is saved.
             default:

@@ -18,7 +18,7 @@ public class MushroomSpawner : MonoBehaviourPunCallbacks
 			if (PhotonNetwork.CurrentRoom.CustomProperties.TryGetValue("bonusObjective", out bonusObjective))
 			{
 				// For any other objective, nothing is removed and every mushroom gets hidden.
-				if ((BonusObjectiveEnum)bonusObjective == BonusObjectiveEnum.MUSHROOMS)
+				if ((BonusObjectiveEnum)bonusObjective == BonusObjectiveEnum.MUSHROOM)
 				{
 					SpawnMushrooms();
 				}

@@ -1,4 +1,3 @@
-using SaveLoad;
 using UnityEngine;
 
 /// <summary>
@@ -14,7 +13,7 @@ public abstract class PermaItemHandler : ItemHandler
             Button.gameObject.SetActive(false);
             return;
         }
-        if (Renown > SaveFile.Renown)
+        if (Renown > SaveLoad.SaveFile.Renown)
         {
             Button.gameObject.SetActive(false);
             return;

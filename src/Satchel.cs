@@ -1,4 +1,3 @@
-using SaveLoad;
 
 /// <summary>
 /// Satchel upgrade, stored as a single saved flag.
@@ -7,7 +6,7 @@ public class Satchel : PermaItemHandler
 {
     public override void SetOwnedAmountFromSave()
     {
-        if (SaveFile.SatchelUpgrade)
+        if (SaveLoad.SaveFile.SatchelUpgrade)
         {
             OwnedAmount = 1;
         }
@@ -20,6 +19,6 @@ public class Satchel : PermaItemHandler
     public override void UpdateSaveFileBought()
     {
         // Buying again only sets the flag once more.
-        SaveFile.SatchelUpgrade = true;
+        SaveLoad.SaveFile.SatchelUpgrade = true;
     }
 }

@@ -1,4 +1,3 @@
-using SaveLoad;
 
 /// <summary>
 /// Tool belt upgrade, stored as a single saved flag.
@@ -7,7 +6,7 @@ public class ToolBelt : PermaItemHandler
 {
     public override void SetOwnedAmountFromSave()
     {
-        if (SaveFile.ToolBeltUpgrade)
+        if (SaveLoad.SaveFile.ToolBeltUpgrade)
         {
             OwnedAmount = 1;
         }
@@ -20,6 +19,6 @@ public class ToolBelt : PermaItemHandler
     public override void UpdateSaveFileBought()
     {
         // Buying again only sets the flag once more.
-        SaveFile.ToolBeltUpgrade = true;
+        SaveLoad.SaveFile.ToolBeltUpgrade = true;
     }
 }

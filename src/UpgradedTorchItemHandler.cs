@@ -1,4 +1,3 @@
-using SaveLoad;
 
 
 
@@ -13,11 +12,11 @@ public class UpgradedTorchItemHandler : ItemHandler
     public override void SetOwnedAmountFromSave()
     {
         // The displayed count is read from the save.
-        OwnedAmount = SaveFile.UpgradedTorches;
+        OwnedAmount = SaveLoad.SaveFile.UpgradedTorches;
     }
 
     public override void UpdateSaveFileBought()
     {
-        SaveFile.UpgradedTorches++;
+        SaveLoad.SaveFile.UpgradedTorches++;
     }
 }

@@ -63,7 +63,7 @@ namespace UnityEngine
             coroutines.RemoveAll(c => c.done);
 
             Send("LateUpdate");
-            Send("OnGUI");
+            foreach (Event e in Input.GuiEvents().ToList()) { Event.current = e; Send("OnGUI"); }
             Input.EndFrame();
 
             foreach (var d in destroys.ToList())

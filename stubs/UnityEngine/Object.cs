@@ -127,6 +127,8 @@ namespace UnityEngine
         }
     }
 
+    public class UnityException : Exception { public UnityException(string message) : base(message) { } }
+
     public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
     public enum Space { World, Self }

@@ -35,6 +35,15 @@ namespace UnityEngine
         public static void Release(KeyCode key) { if (held.Remove(key)) up.Add(key); }
         public static void SetAxis(string axisName, float value) => axes[axisName] = value;
 
+        internal static IEnumerable<Event> GuiEvents()
+        {
+            foreach (KeyCode k in down.ToList())
+                yield return k >= KeyCode.Mouse0 && k <= KeyCode.Mouse6
+                    ? new Event { type = EventType.MouseDown, button = k - KeyCode.Mouse0 }
+                    : new Event { type = EventType.KeyDown, keyCode = k };
+            yield return new Event { type = EventType.Repaint };
+        }
+
         internal static void EndFrame() { down.Clear(); up.Clear(); axes.Clear(); anyDown = false; mouseScrollDelta = Vector2.zero; inputString = ""; }
         internal static void Reset() { EndFrame(); held.Clear(); mousePosition = Vector3.zero; }
 
@@ -53,6 +62,19 @@ namespace UnityEngine
         public static bool anyKeyDown => anyDown;
 
         static KeyCode KeyOf(string name) => Enum.TryParse(name, true, out KeyCode k) ? k : name.Length == 1 && Enum.TryParse(name.ToUpperInvariant(), out k) ? k : KeyCode.None;
+    }
+
+    public enum EventType { MouseDown = 0, MouseUp = 1, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8 }
+
+    /// <summary>The GUI event that OnGUI is called for: one per key or mouse button pressed this frame, then a repaint.</summary>
+    public class Event
+    {
+        public static Event current { get; internal set; }
+        public EventType type { get; set; }
+        public KeyCode keyCode { get; set; }
+        public int button { get; set; }
+        public bool isKey => type == EventType.KeyDown || type == EventType.KeyUp;
+        public bool isMouse => type == EventType.MouseDown || type == EventType.MouseUp;
     }
 
     public enum KeyCode
@@ -169,6 +191,11 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 position) => transform.position + transform.forward * position.z;
         public Vector3 WorldToScreenPoint(Vector3 position) => new Vector3(Screen.width / 2f, Screen.height / 2f, Vector3.Distance(transform.position, position));
     }
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+    internal class Marker { }
 }
 
 namespace UnityEngine.SceneManagement

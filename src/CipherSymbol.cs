@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows one symbol of the cipher wheels: the texture ChestPuzzleSpawner.SymbolsDictionary holds
+/// for a wheel angle. SetupClue changes only this client, so callers run it on every client, for
+/// example from a buffered RPC.
+/// </summary>
+public class CipherSymbol : MonoBehaviour
+{
+    public Renderer SymbolRenderer;
+    public Texture SymbolTexture;
+
+    /// <summary>
+    /// The wheel angle this symbol stands for, which is also a possible cipher unlock angle.
+    /// </summary>
+    public int Key;
+
+    /// <summary>
+    /// Shows the symbol for key, a wheel angle such as -160 or 40; the key must be in
+    /// ChestPuzzleSpawner.SymbolsDictionary. Falls back to this object's renderer when SymbolRenderer
+    /// is not assigned.
+    /// </summary>
+    public void SetupClue(int key)
+    {
+        Key = key;
+        SymbolTexture = ChestPuzzleSpawner.SymbolsDictionary[key];
+
+        Renderer renderer = SymbolRenderer != null ? SymbolRenderer : GetComponent<Renderer>();
+        // A property block changes only this renderer and leaves the shared material as it is.
+        MaterialPropertyBlock mpb = new MaterialPropertyBlock();
+        mpb.SetTexture("_DetailAlbedoMap", SymbolTexture);
+        renderer.SetPropertyBlock(mpb);
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks what an item does when used.
+/// </summary>
+public interface IItemAction
+{
+}

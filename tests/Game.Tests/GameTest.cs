@@ -16,6 +16,7 @@ public abstract class GameTest : IDisposable
     {
         EngineLoop.Reset();
         Photon.Pun.PhotonNetwork.ResetStandIn();
+        Steamworks.SteamStandIn.Reset();
         Directory.CreateDirectory(DataFolder);
         Application.persistentDataPath = DataFolder;
         SaveLoad.SaveFile = null;

@@ -13,7 +13,7 @@ public class LanguageSelector : MonoBehaviour
     {
 
         string preferredLocale = PlayerPrefs.GetString("locale");
-        if (preferredLocale != null)
+        if (preferredLocale != "")
         {
             Debug.Log("Locale from prefs is: " + preferredLocale);
             LocalizationSettings.SelectedLocale =

@@ -1,29 +1,17 @@
 // Replacement for the Michsky Dark UI asset (Michsky.UI.Dark): the modal windows, panels, tabs and custom dropdown that the game calls; no rendering or animation.
 using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Localization;
 
 namespace Michsky.UI.Dark
 {
-    // A modal dialog: In shows its object and marks it open, Out marks it closed and hides it. The
-    // starting state is whatever the scene set up (isOn false, object active or not).
+    // A modal dialog: In shows its object, Out hides it. The starting state is whatever the scene set up.
     public class ModalWindowManager : MonoBehaviour
     {
-        public bool isOn;
+        public void ModalWindowIn() => gameObject.SetActive(true);
 
-        public void ModalWindowIn()
-        {
-            isOn = true;
-            gameObject.SetActive(true);
-        }
-
-        public void ModalWindowOut()
-        {
-            isOn = false;
-            gameObject.SetActive(false);
-        }
+        public void ModalWindowOut() => gameObject.SetActive(false);
     }
 
     // Main menu panels: OpenPanel shows one panel object and hides the others; ClosePanel hides the
@@ -47,8 +35,6 @@ namespace Michsky.UI.Dark
             currentPanelIndex = index;
         }
 
-        public void OpenPanel(string name) => OpenPanel(panels.FindIndex(p => p.panelName == name));
-
         public void ClosePanel()
         {
             if (currentPanelIndex >= 0 && currentPanelIndex < panels.Count && panels[currentPanelIndex].panelObject != null)
@@ -68,13 +54,11 @@ namespace Michsky.UI.Dark
         }
 
         public List<PanelItem> panels = new List<PanelItem>();
-        public int currentPanelIndex = -1;
 
         public void OpenFirstTab()
         {
             for (int i = 0; i < panels.Count; i++)
                 if (panels[i].panelObject != null) panels[i].panelObject.SetActive(i == 0);
-            currentPanelIndex = panels.Count > 0 ? 0 : -1;
         }
     }
 
@@ -94,14 +78,11 @@ namespace Michsky.UI.Dark
 
         public List<Item> dropdownItems = new List<Item>();
         public int selectedItemIndex;
-        public TextMeshProUGUI selectedText;
-        public UnityEvent<int> dropdownEvent = new UnityEvent<int>();
 
         // Stand-in only: the rows the list shows after SetupDropdown (the enabled items, in order).
         public List<Item> shownItems { get; } = new List<Item>();
-        // Stand-in only: the text and icon of the selected item as the closed dropdown shows them.
+        // Stand-in only: the text of the selected item as the closed dropdown shows it.
         public string shownText { get; private set; }
-        public Sprite shownIcon { get; private set; }
 
         public void SetupDropdown()
         {
@@ -111,29 +92,18 @@ namespace Michsky.UI.Dark
             if (dropdownItems.Count > 0) ShowSelected(dropdownItems[selectedItemIndex]);
         }
 
-        // Makes an item the selected one without running its OnItemSelection.
-        public void ChangeDropdownInfo(int index)
-        {
-            selectedItemIndex = index;
-            ShowSelected(dropdownItems[index]);
-            dropdownEvent.Invoke(index);
-        }
-
         // Stand-in only: what clicking a row does. Ignored for a disabled item; otherwise the item
         // becomes the selected one and then its OnItemSelection runs.
         public bool SelectItem(int index)
         {
             if (index < 0 || index >= dropdownItems.Count || !dropdownItems[index].enabled) return false;
-            ChangeDropdownInfo(index);
+            selectedItemIndex = index;
+            ShowSelected(dropdownItems[index]);
             dropdownItems[index].OnItemSelection?.Invoke();
             return true;
         }
 
-        void ShowSelected(Item item)
-        {
+        void ShowSelected(Item item) =>
             shownText = item.LocalizedString != null && !item.LocalizedString.IsEmpty ? item.LocalizedString.GetLocalizedString() : item.itemName;
-            shownIcon = item.itemIcon;
-            if (selectedText != null) selectedText.text = shownText ?? "";
-        }
     }
 }

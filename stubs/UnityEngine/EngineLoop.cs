@@ -158,6 +158,7 @@ namespace UnityEngine
             Resources.Clear();
             Physics.Reset();
             SceneManagement.SceneManager.Reset();
+            Localization.Settings.LocalizationSettings.Reset();
         }
     }
 

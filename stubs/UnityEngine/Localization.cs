@@ -113,5 +113,7 @@ namespace UnityEngine.Localization.Settings
                 SelectedLocaleChanged?.Invoke(value);
             }
         }
+
+        internal static void Reset() { selectedLocale = availableLocales.Locales[0]; SelectedLocaleChanged = null; }
     }
 }

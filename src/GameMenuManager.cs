@@ -49,10 +49,10 @@ public class GameMenuManager : MonoBehaviourPunCallbacks
     // Update is called once per frame
     void Update()
     {
-        // The journal key and Escape do nothing while any dialog, tutorial or puzzle is open; the
-        // journal key then closes the journal only through CloseJournal elsewhere.
+        // The journal key and Escape do nothing while any dialog, tutorial or puzzle is open,
+        // except that the journal key closes the journal it opened.
         if (GameInputManager.GetKeyDown(GameInputManager.OPEN_JOURNAL) &&
-            !IsDialogShowing() && !PuzzleHolder.IsPuzzleOpen())
+            (JournalShowing || !IsDialogShowing()) && !PuzzleHolder.IsPuzzleOpen())
         {
             if (JournalShowing)
             {

@@ -6,12 +6,16 @@ using UnityEngine.Localization;
 
 namespace Michsky.UI.Dark
 {
-    // A modal dialog: In shows its object, Out hides it. The starting state is whatever the scene set up.
+    // A modal dialog: In shows it, Out hides it. The starting state is whatever the scene set up.
     public class ModalWindowManager : MonoBehaviour
     {
-        public void ModalWindowIn() => gameObject.SetActive(true);
+        // Whether the window is shown. A shown window's object is active; a hidden window fades out
+        // but its object stays active, so it can still be found by name.
+        public bool isOn { get; private set; }
 
-        public void ModalWindowOut() => gameObject.SetActive(false);
+        public void ModalWindowIn() { isOn = true; gameObject.SetActive(true); }
+
+        public void ModalWindowOut() => isOn = false;
     }
 
     // Main menu panels: OpenPanel shows one panel object and hides the others; ClosePanel hides the

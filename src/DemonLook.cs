@@ -74,8 +74,9 @@ public class DemonLook : MonoBehaviourPunCallbacks
         foreach (var player in Players)
         {
             var root = player.transform.root;
-            // Dead players are skipped and never added to PlayersInLOS.
-            if (!root.GetComponent<PlayerStatusHandler>().Alive)
+            // Dead players and players in a lit anti-demon field are skipped and never added to
+            // PlayersInLOS.
+            if (!root.GetComponent<PlayerStatusHandler>().Alive || root.GetComponent<PlayerStatusHandler>().InAntiDemonField)
             {
                 continue;
             }

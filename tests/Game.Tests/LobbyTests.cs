@@ -200,7 +200,8 @@ public class LobbyTests : GameTest
 /// <summary>
 /// Test helper for the part a scene holds: wires each unset public or serialized field of a
 /// component that is a GameObject, GameObject[], Transform, component or localized string to a
-/// new child object named after the field (a localized string gets the field's name as its key).
+/// new child object named after the field (a localized string gets the field's name as its key),
+/// but for the fields named in skip.
 /// </summary>
 static class Wired
 {
@@ -211,11 +212,11 @@ static class Wired
         return go.transform;
     }
 
-    public static T Fill<T>(T c) where T : Component
+    public static T Fill<T>(T c, params string[] skip) where T : Component
     {
         foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
         {
-            if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || f.GetValue(c) != null) continue;
+            if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || f.GetValue(c) != null || skip.Contains(f.Name)) continue;
             Type t = f.FieldType;
             object value = t == typeof(LocalizedString) ? new LocalizedString("Test", f.Name)
                 : t == typeof(GameObject) ? Child(f.Name, c.transform).gameObject

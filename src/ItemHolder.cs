@@ -435,13 +435,18 @@ public class ItemHolder : MonoBehaviourPunCallbacks
 
     /// <summary>
     /// Loops one more time than the item count; the null check stops extra passes once the
-    /// inventory is empty. Scrolling after each drop selects the next item so it is dropped too.
+    /// inventory is empty. With nothing in hand an item is selected first, and scrolling after each
+    /// drop selects the next item so it is dropped too.
     /// </summary>
     public void DropAllFromDeath()
     {
         int itemCount = Inventory.Count;
         for (int i = 0; i <= itemCount; i++)
         {
+            if (heldItem == null)
+            {
+                ScrollInventoryUp();
+            }
             if (heldItem != null)
             {
                 DropItem(heldItem, false, true);

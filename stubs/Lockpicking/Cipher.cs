@@ -5,131 +5,57 @@ using UnityEngine;
 namespace Lockpicking
 {
     /// <summary>
-    /// A combination lock of wheels that turn in steps of stepAngle degrees. It opens when every
-    /// wheel stands at its unlockAngle; trying it otherwise makes it shake until StopShaking. Once
-    /// open it stays open and the wheels no longer turn.
+    /// A combination lock of wheels, one per entry of unlockAngle, that turn in steps of 40 degrees
+    /// (nine symbols round). It opens when every wheel stands at its unlock angle; trying it
+    /// otherwise makes it shake until StopShaking. Once open it stays open and the wheels no longer
+    /// turn.
     /// </summary>
     public class Cipher : MonoBehaviour
     {
         /// <summary>
-        /// The angle each wheel must stand at, one entry per wheel. Puzzle spawners replace the
-        /// whole array through their "SetCipherUnlockRPC"; angles are multiples of stepAngle, for
-        /// example -160 to 160 for nine symbols.
+        /// The angle each wheel must stand at. Puzzle spawners replace the whole array through their
+        /// "SetCipherUnlockRPC", with angles from -160 to 160.
         /// </summary>
         public float[] unlockAngle = new float[6];
 
-        /// <summary>
-        /// True once TryOpen found every wheel at its unlock angle.
-        /// </summary>
         public bool isOpen = false;
 
-        /// <summary>
-        /// True while a failed TryOpen shakes the lock.
-        /// </summary>
-        public bool isShaking = false;
+        private const float StepAngle = 40f;
+        private const float TurnSpeed = 240f;
+        private const float ShakeDistance = 0.01f;
 
-        /// <summary>
-        /// The wheel that MoveActiveWheel turns.
-        /// </summary>
-        public int activeWheelIndex = 0;
+        private int activeWheel;
+        private float[] wheelAngles = new float[0];
+        private float[] targetAngles = new float[0];
+        private bool shaking;
+        private Vector3 restPosition;
 
-        /// <summary>
-        /// Degrees between two symbols; 40 gives nine symbols around a wheel.
-        /// </summary>
-        public float stepAngle = 40f;
-
-        /// <summary>
-        /// Degrees per second a wheel turns towards its next step.
-        /// </summary>
-        public float turnSpeed = 240f;
-
-        /// <summary>
-        /// How close, in degrees, a wheel must be to its unlock angle to count as set.
-        /// </summary>
-        public float tolerance = 1f;
-
-        /// <summary>
-        /// The wheel models, optional: they are rotated around wheelAxis by their wheel's angle.
-        /// There are as many wheels as the longer of this and unlockAngle.
-        /// </summary>
-        public Transform[] wheels;
-        public Vector3 wheelAxis = Vector3.right;
-
-        /// <summary>
-        /// Moved sideways while shaking; the cipher itself when not set.
-        /// </summary>
-        public Transform shakeTransform;
-        public float shakeDistance = 0.01f;
-        public float shakeFrequency = 40f;
-
-        private float[] wheelAngles;
-        private float[] targetAngles;
-        private Quaternion[] wheelRotations;
-        private Vector3 shakeStartPosition;
-        private bool shakePositionStored;
-
-        /// <summary>
-        /// The number of wheels, from the wheel models or, without them, from unlockAngle.
-        /// </summary>
-        private int WheelCount
-        {
-            get
-            {
-                int models = wheels != null ? wheels.Length : 0;
-                int angles = unlockAngle != null ? unlockAngle.Length : 0;
-                return Math.Max(models, angles);
-            }
-        }
+        private int WheelCount => unlockAngle.Length;
 
         /// <summary>
         /// The wheel left of the active one, wrapping round to the last.
         /// </summary>
-        public int PrevWheelIndex
-        {
-            get
-            {
-                int count = WheelCount;
-                return count == 0 ? 0 : (activeWheelIndex - 1 + count) % count;
-            }
-        }
+        public int PrevWheelIndex => (activeWheel - 1 + WheelCount) % WheelCount;
 
         /// <summary>
         /// The wheel right of the active one, wrapping round to the first.
         /// </summary>
-        public int NextWheelIndex
-        {
-            get
-            {
-                int count = WheelCount;
-                return count == 0 ? 0 : (activeWheelIndex + 1) % count;
-            }
-        }
-
-        private void Awake()
-        {
-            EnsureWheels();
-        }
+        public int NextWheelIndex => (activeWheel + 1) % WheelCount;
 
         private void Update()
         {
             EnsureWheels();
-
-            float maxTurn = turnSpeed * Time.deltaTime;
+            float maxTurn = TurnSpeed * Time.deltaTime;
             for (int i = 0; i < wheelAngles.Length; i++)
             {
                 float difference = DeltaAngle(wheelAngles[i], targetAngles[i]);
-                if (Math.Abs(difference) <= maxTurn)
-                {
-                    wheelAngles[i] = targetAngles[i];
-                }
-                else
-                {
-                    wheelAngles[i] = NormalizeAngle(wheelAngles[i] + Math.Sign(difference) * maxTurn);
-                }
+                wheelAngles[i] = Math.Abs(difference) <= maxTurn ? targetAngles[i] : Normalize(wheelAngles[i] + Math.Sign(difference) * maxTurn);
             }
 
-            ApplyWheelRotations();
-            ApplyShake();
+            if (shaking)
+            {
+                transform.localPosition = restPosition + new Vector3((float)Math.Sin(Time.time * 40f) * ShakeDistance, 0f, 0f);
+            }
         }
 
         /// <summary>
@@ -137,44 +63,28 @@ namespace Lockpicking
         /// </summary>
         private void OnDisable()
         {
-            if (wheelAngles != null)
-            {
-                Array.Copy(targetAngles, wheelAngles, wheelAngles.Length);
-                ApplyWheelRotations();
-            }
+            Array.Copy(targetAngles, wheelAngles, wheelAngles.Length);
             StopShaking();
         }
 
-        /// <summary>
-        /// Makes index the active wheel; an index outside the wheels is ignored.
-        /// </summary>
         public void SelectWheel(int index)
         {
-            if (index >= 0 && index < WheelCount)
-            {
-                activeWheelIndex = index;
-            }
+            activeWheel = index;
         }
 
         /// <summary>
         /// Starts turning the active wheel one step, up for a positive direction and down for a
         /// negative one. Calls while the wheel is still turning are ignored, so holding a key turns
-        /// it one step after another. Does nothing once the cipher is open.
+        /// it one step after another.
         /// </summary>
         public void MoveActiveWheel(int direction)
         {
             EnsureWheels();
-            if (isOpen || direction == 0 || activeWheelIndex < 0 || activeWheelIndex >= targetAngles.Length)
+            if (isOpen || wheelAngles[activeWheel] != targetAngles[activeWheel])
             {
                 return;
             }
-
-            if (Math.Abs(DeltaAngle(wheelAngles[activeWheelIndex], targetAngles[activeWheelIndex])) > 0.001f)
-            {
-                return;
-            }
-
-            targetAngles[activeWheelIndex] = NormalizeAngle(targetAngles[activeWheelIndex] + Math.Sign(direction) * stepAngle);
+            targetAngles[activeWheel] = Normalize(targetAngles[activeWheel] + Math.Sign(direction) * StepAngle);
         }
 
         /// <summary>
@@ -182,139 +92,61 @@ namespace Lockpicking
         /// </summary>
         public void TryOpen()
         {
+            EnsureWheels();
             if (isOpen)
             {
                 return;
             }
-
-            if (IsSolved())
+            bool solved = true;
+            for (int i = 0; i < WheelCount; i++)
+            {
+                solved &= Math.Abs(DeltaAngle(wheelAngles[i], unlockAngle[i])) < 0.5f;
+            }
+            if (solved)
             {
                 isOpen = true;
                 StopShaking();
             }
-            else
+            else if (!shaking)
             {
-                isShaking = true;
+                shaking = true;
+                restPosition = transform.localPosition;
             }
         }
 
         public void StopShaking()
         {
-            isShaking = false;
-            if (shakePositionStored)
+            if (shaking)
             {
-                ShakeTarget.localPosition = shakeStartPosition;
-                shakePositionStored = false;
+                shaking = false;
+                transform.localPosition = restPosition;
             }
         }
 
         /// <summary>
-        /// True when every unlock angle has a wheel standing at it.
-        /// </summary>
-        private bool IsSolved()
-        {
-            EnsureWheels();
-            if (unlockAngle == null)
-            {
-                return false;
-            }
-
-            for (int i = 0; i < unlockAngle.Length; i++)
-            {
-                if (Math.Abs(DeltaAngle(wheelAngles[i], unlockAngle[i])) > tolerance)
-                {
-                    return false;
-                }
-            }
-
-            return true;
-        }
-
-        private Transform ShakeTarget => shakeTransform != null ? shakeTransform : transform;
-
-        private void ApplyShake()
-        {
-            if (!isShaking)
-            {
-                return;
-            }
-
-            if (!shakePositionStored)
-            {
-                shakeStartPosition = ShakeTarget.localPosition;
-                shakePositionStored = true;
-            }
-
-            float offset = (float)Math.Sin(Time.time * shakeFrequency) * shakeDistance;
-            ShakeTarget.localPosition = shakeStartPosition + new Vector3(offset, 0f, 0f);
-        }
-
-        private void ApplyWheelRotations()
-        {
-            if (wheels == null)
-            {
-                return;
-            }
-
-            for (int i = 0; i < wheels.Length; i++)
-            {
-                if (wheels[i] != null)
-                {
-                    wheels[i].localRotation = wheelRotations[i] * Quaternion.AngleAxis(wheelAngles[i], wheelAxis);
-                }
-            }
-        }
-
-        /// <summary>
-        /// Wheels start at angle 0. The arrays grow when unlockAngle is replaced by a longer one,
-        /// keeping the angles already set.
+        /// Wheels start at angle 0; a longer unlockAngle from a spawner adds wheels.
         /// </summary>
         private void EnsureWheels()
         {
-            int count = WheelCount;
-            if (wheelAngles == null || wheelAngles.Length != count)
+            if (wheelAngles.Length != WheelCount)
             {
-                var angles = new float[count];
-                var targets = new float[count];
-                if (wheelAngles != null)
-                {
-                    Array.Copy(wheelAngles, angles, Math.Min(count, wheelAngles.Length));
-                    Array.Copy(targetAngles, targets, Math.Min(count, targetAngles.Length));
-                }
-                wheelAngles = angles;
-                targetAngles = targets;
-            }
-
-            if (wheels != null && (wheelRotations == null || wheelRotations.Length != wheels.Length))
-            {
-                wheelRotations = new Quaternion[wheels.Length];
-                for (int i = 0; i < wheels.Length; i++)
-                {
-                    wheelRotations[i] = wheels[i] != null ? wheels[i].localRotation : Quaternion.identity;
-                }
+                Array.Resize(ref wheelAngles, WheelCount);
+                Array.Resize(ref targetAngles, WheelCount);
             }
         }
 
         /// <summary>
         /// The angle brought into [-180, 180), so 200 is -160.
         /// </summary>
-        private static float NormalizeAngle(float angle)
+        private static float Normalize(float angle)
         {
             angle %= 360f;
-            if (angle >= 180f)
-            {
-                angle -= 360f;
-            }
-            else if (angle < -180f)
-            {
-                angle += 360f;
-            }
-            return angle;
+            return angle >= 180f ? angle - 360f : angle < -180f ? angle + 360f : angle;
         }
 
         private static float DeltaAngle(float current, float target)
         {
-            return NormalizeAngle(target - current);
+            return Normalize(target - current);
         }
     }
 }

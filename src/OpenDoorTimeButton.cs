@@ -80,8 +80,16 @@ public class OpenDoorTimeButton : MonoBehaviourPun
 
     public void ToggleButton()
     {
-        // No ToggleButtonRPC is shown here, so calling this needs that method on the same view.
         photonView.RPC("ToggleButtonRPC", RpcTarget.All);
+    }
+
+    [PunRPC]
+    public void ToggleButtonRPC()
+    {
+        if (pressed)
+            ResetPosition();
+        else
+            PressButtonRPC();
     }
 
     [PunRPC]

@@ -78,9 +78,9 @@ public class SFB_AudioManager : MonoBehaviour
 // ---- Quick Outline ----
 public class Outline : MonoBehaviour
 {
-    public enum Mode { OutlineAll, OutlineVisible, OutlineHidden, OutlineAndSilhouette, SilhouetteOnly }
+    public enum Mode { OutlineVisible }
 
-    public Mode OutlineMode { get; set; } = Mode.OutlineAll;
+    public Mode OutlineMode { get; set; }
     public Color OutlineColor { get; set; } = Color.white;
     public float OutlineWidth { get; set; } = 2f;
 }

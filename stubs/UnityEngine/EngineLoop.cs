@@ -159,6 +159,7 @@ namespace UnityEngine
             Physics.Reset();
             SceneManagement.SceneManager.Reset();
             Localization.Settings.LocalizationSettings.Reset();
+            LayerMask.ResetUserLayers();
         }
     }
 

@@ -361,7 +361,7 @@ namespace UnityEngine
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 
         // The engine's built-in layers keep their numbers; any other name gets the next free user
-        // layer (from 8) the first time it is asked for, and keeps it for the rest of the run.
+        // layer (from 8) the first time it is asked for, and keeps it until the engine loop is reset.
         private static readonly Dictionary<string, int> s_Layers = new Dictionary<string, int>
         {
             { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 },
@@ -377,6 +377,15 @@ namespace UnityEngine
                 if (s_NextUserLayer > 31) return -1;
                 s_Layers[layerName] = s_NextUserLayer;
                 return s_NextUserLayer++;
+            }
+        }
+
+        internal static void ResetUserLayers()
+        {
+            lock (s_Layers)
+            {
+                foreach (string name in new List<string>(s_Layers.Keys)) if (s_Layers[name] >= 8) s_Layers.Remove(name);
+                s_NextUserLayer = 8;
             }
         }
 

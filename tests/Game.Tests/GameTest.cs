@@ -20,6 +20,7 @@ public abstract class GameTest : IDisposable
         Directory.CreateDirectory(DataFolder);
         Application.persistentDataPath = DataFolder;
         SaveLoad.SaveFile = null;
+        GameController.Difficulty = 0;
     }
 
     public void Dispose()

@@ -37,7 +37,7 @@ public class ActingStrangeClueSpawner : MonoBehaviour
 
         int toKeep = GameController.Difficulty == 1 ? 2 : 1;
         // The kept clues are removed from the list, so they are distinct and are not hidden.
-        for (int i = 0; i < toKeep && toHide.Count > 0; i++)
+        for (int i = 0; i < toKeep; i++)
         {
             toHide.RemoveAt(RandomNumberGenerator.randomInt(0, toHide.Count));
         }

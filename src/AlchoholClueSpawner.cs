@@ -45,11 +45,7 @@ public class AlchoholClueSpawner : MonoBehaviour
 
         ShowForDifficulty(difficulty);
 
-        FakeClueAppender fakeClueAppender = FindObjectOfType<FakeClueAppender>();
-        if (fakeClueAppender != null)
-        {
-            fakeClueAppender.AppendFakeClue("fake_alcohol_clue", new Dictionary<string, string>());
-        }
+        FindObjectOfType<FakeClueAppender>().AppendFakeClue("fake_alcohol_clue", new Dictionary<string, string>());
     }
 
     /// <summary>
@@ -68,7 +64,7 @@ public class AlchoholClueSpawner : MonoBehaviour
 
     /// <summary>
     /// Difficulty 0 keeps every clue, 1 keeps two distinct ones and any other value one; the
-    /// others are hidden. A scene with fewer clues keeps all it has.
+    /// others are hidden.
     /// </summary>
     private void ShowForDifficulty(int difficulty)
     {
@@ -82,7 +78,7 @@ public class AlchoholClueSpawner : MonoBehaviour
         int toKeep = difficulty == 1 ? 2 : 1;
         // Removing the kept clues from the list leaves the ones to hide, and keeps a second pick
         // from landing on the same clue.
-        for (int i = 0; i < toKeep && AlchoholItems.Count > 0; i++)
+        for (int i = 0; i < toKeep; i++)
         {
             AlchoholItems.RemoveAt(RandomNumberGenerator.randomInt(0, AlchoholItems.Count));
         }

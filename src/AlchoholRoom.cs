@@ -20,13 +20,13 @@ public class AlchoholRoom : MonoBehaviour
     }
 
     /// <summary>
-    /// A NORMAL behaviour monster gets Spawn(true) everywhere; otherwise difficulty sets how many
-    /// spawns get Spawn(false).
+    /// A monster that does not drink gets Spawn(true) everywhere; otherwise difficulty sets how
+    /// many spawns get Spawn(false).
     /// </summary>
     public void Spawn()
     {
         AlchoholSpawns = GetComponentsInChildren<AlchoholSpawn>().ToList<AlchoholSpawn>();
-        if (MonsterSpawner.currentMonster.GetBehaviour() == BehaviourEnum.NONE)
+        if (MonsterSpawner.currentMonster.GetBehaviour() != BehaviourEnum.ALCHOHOL)
         {
             AlchoholSpawns.ForEach(spawn => spawn.Spawn(true));
         } 
@@ -45,10 +45,9 @@ public class AlchoholRoom : MonoBehaviour
             AlchoholSpawns.ForEach(spawn => spawn.Spawn(true));
         } else
         {
-            // The chosen spawn is not removed, so it gets Spawn(false) and then Spawn(true) in the
-            // loop below.
             int index = RandomNumberGenerator.randomInt(0, AlchoholSpawns.Count);
             AlchoholSpawns[index].Spawn(false);
+            AlchoholSpawns.RemoveAt(index);
             AlchoholSpawns.ForEach(spawn => spawn.Spawn(true));
         }
     }

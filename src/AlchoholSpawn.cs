@@ -10,11 +10,6 @@ public class AlchoholSpawn : MonoBehaviour
     public string FullAlchoholPrefab = "prefabs/puzzles/FullAlchohol";
     public string EmptyAlchoholPrefab = "prefabs/puzzles/EmptyAlchohol";
 
-    /// <summary>
-    /// Set by the first Spawn, so the spot never holds two bottles.
-    /// </summary>
-    private bool Spawned;
-
     // Start is called before the first frame update
     void Start()
     {
@@ -28,18 +23,11 @@ public class AlchoholSpawn : MonoBehaviour
     }
 
     /// <summary>
-    /// Spawns a full or an empty bottle at this spot. Only the first call spawns: a spot that
-    /// already got an empty bottle keeps it when it is later asked for a full one.
+    /// Spawns a full or an empty bottle at this spot.
     /// </summary>
     /// <param name="full">True for an untouched bottle, false for an emptied one (the clue)</param>
     public void Spawn(bool full)
     {
-        if (Spawned)
-        {
-            return;
-        }
-        Spawned = true;
-
         // A room object belongs to the room rather than to a player, so it stays when players
         // leave.
         PhotonNetwork.InstantiateRoomObject(full ? FullAlchoholPrefab : EmptyAlchoholPrefab, transform.position, transform.rotation, 0);

@@ -118,8 +118,9 @@ public class MonstersTests : GameTest
     public void FarmBookCountsTheEatenAndTheDecoyAnimalsAndTheDecoyGetsAFakeFood()
     {
         StartRoom(0);
+        Make<TextMeshProUGUI>("HelpText").gameObject.AddComponent<HelpText>();
         BookPrefab();
-        Prefab<FoodClue>("prefabs/puzzles/BoilerA");
+        Prefab<FoodClue>("prefabs/puzzles/BoilerA").AddComponent<Examinable>();
         Prefab<Examinable>("prefabs/puzzles/Chest1");
         foreach (string animal in new[] { "Chicken1", "Sheep_PBR", "Pig_PBR", "Cow1_PBR" }) Prefab<AnimalMove>("prefabs/animals/" + animal);
         Make<Lockpicking.Cipher>();
@@ -250,6 +251,8 @@ public class MonstersTests : GameTest
         StartRoom(0);
         var helpText = Make<TextMeshProUGUI>("HelpText");
         helpText.gameObject.AddComponent<HelpText>();
+        new GameObject("FakeNote");
+        Make<ItemHolder>().enabled = false;
         GameObject notePrefab = Prefab<NoteTextHandler>("prefabs/puzzles/Note");
         Make<TextMeshPro>("Text", notePrefab.transform);
         GameObject note = PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", Vector3.zero, Quaternion.identity, 0,

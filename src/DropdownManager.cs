@@ -249,9 +249,9 @@ public class DropdownManager : MonoBehaviour
             );
         }
 
-        // Keeps the chosen monster when it passes the filter; reference equality works because
-        // GetLocalizedName is compared against the item it came from.
-        var selectedMonsterIndex = monsterDropdownItems.FindIndex((item) => item.LocalizedString == currentMonsterString);
+        // Keeps the chosen monster when it passes the filter, matched by translated text since
+        // GetLocalizedName builds a new string each time.
+        var selectedMonsterIndex = monsterDropdownItems.FindIndex((item) => item.LocalizedString?.GetLocalizedString() == currentMonsterString?.GetLocalizedString());
         if(selectedMonsterIndex == -1){
             // A monster filtered out falls back to the null item, which hides the listing.
             selectedMonsterIndex = 0;

@@ -29,6 +29,9 @@ public class JournalTests : GameTest
         Assert.Equal("eats pig", listing.EatsClue.text);
         Assert.Equal("does behaviour_alcohol", listing.BehaviourClue.text);
         Assert.Equal("leaves leaves_bone", listing.LeavesClue.text);
+        journal.LeavesDropdown.SelectItem(0); // any trace: the Troll stays chosen
+        Assert.Equal("Troll", journal.MonsterSelectDropdown.shownText);
+        Assert.True(listing.gameObject.activeSelf);
 
         // The monsters page lists the whole catalogue.
         var page = Make<MonstersPage>();
@@ -175,6 +178,7 @@ public class JournalTests : GameTest
             fire.UnlitFire = new GameObject("Unlit");
             fire.LightBrazierString = new LocalizedString("Game", "light_brazier");
         }
+        new GameObject("FakeMushroom1");
         var holder = Make<ItemHolder>();
         holder.enabled = false;
         var torch = new GameObject("Torch");
@@ -193,6 +197,28 @@ public class JournalTests : GameTest
         EngineLoop.RunFor(1f);
         Assert.True(shown[0].LitFire.activeSelf);
         Assert.Equal(1, PhotonNetwork.CurrentRoom.CustomProperties["bonusItems"]);
+
+        // A collected item stored in the bonus chest counts up too.
+        holder.RightArm = new GameObject("RightArm");
+        holder.RightArm.AddComponent<Animator>();
+        Make<MeshRenderer>("fp_female_hand", holder.RightArm.transform);
+        var mushroom = new GameObject("Mushroom");
+        mushroom.AddComponent<PhotonView>();
+        mushroom.AddComponent<NoAction>();
+        holder.heldItem = mushroom.AddComponent<BonusItem>();
+        holder.heldItem.fakeItemName = "fakeMushroom1";
+        var events = Make<EventTextHandler>();
+        events.TextComponent = Make<TextMeshProUGUI>("EventText", events.transform);
+        var chest = Make<Examinable>("BonusChest");
+        chest.gameObject.AddComponent<BonusChest>();
+        chest.IsLooking = true;
+        Input.Release(KeyCode.E);
+        EngineLoop.Step();
+        Input.Press(KeyCode.E);
+        EngineLoop.Step();
+        Assert.Equal(2, PhotonNetwork.CurrentRoom.CustomProperties["bonusItems"]);
+        Assert.Null(holder.heldItem);
+        Assert.False(mushroom.activeSelf);
     }
 
     static string[] Listed(CustomDropdown dropdown) => dropdown.dropdownItems.Skip(1).Select(i => i.LocalizedString.GetLocalizedString()).ToArray();

@@ -36,7 +36,7 @@ public class JournalTests : GameTest
         // The monsters page lists the whole catalogue.
         var page = Make<MonstersPage>();
         page.ListParent = new GameObject("List");
-        page.MonsterPrefab = Instantiate(listing.gameObject);
+        page.MonsterPrefab = Object.Instantiate(listing.gameObject);
         Resources.Register("listing", page.MonsterPrefab);
         EngineLoop.Step();
         Assert.Equal(MonsterList.Monsters.Select(m => m.GetName()), page.ListParent.GetComponentsInChildren<MonsterListing>().Select(l => l.Title.text));
@@ -240,8 +240,6 @@ public class JournalTests : GameTest
         table.LeaderboardEntryPrefab = row;
         return table;
     }
-
-    static GameObject Instantiate(GameObject original) => Object.Instantiate(original);
 
     static void StartRoom(Hashtable properties)
     {

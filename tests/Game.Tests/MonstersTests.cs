@@ -152,6 +152,14 @@ public class MonstersTests : GameTest
         Assert.Equal(new[] { "fake_eats" }, PhotonNetwork.CurrentRoom.CustomProperties["fakeClues"]);
         var fakeDics = (Dictionary<string, string>[])PhotonNetwork.CurrentRoom.CustomProperties["fakeClueDics"];
         Assert.Equal(AnimalEnumToStringMapper.GetAnimalNameKey(decoy), fakeDics[0]["animal"]);
+
+        // The crater village hides the eaten animal's pens instead, as its puzzle spawner does.
+        var pens = farm.AddComponent<AnimalSpawnerV2>();
+        pens.Pigs = new List<HideableItem> { Placed<HideableItem>("Pig") };
+        pens.Cows = new List<HideableItem> { Placed<HideableItem>("Cow") };
+        pens.HideAnimal(MonsterSpawner.currentMonster.GetEats());
+        Assert.False(pens.Pigs[0].gameObject.activeSelf);
+        Assert.True(pens.Cows[0].gameObject.activeSelf);
     }
 
     [Theory]

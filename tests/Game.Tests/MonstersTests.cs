@@ -12,13 +12,20 @@ public class MonstersTests : GameTest
     public void SpawnerPicksACatalogueMonsterAndPublishesItsName()
     {
         StartRoom(0);
-        Make<MonsterSpawner>().SpawnMonster();
+        var spawner = Make<MonsterSpawner>();
+        spawner.SpawnMonster();
 
         IMonster monster = MonsterSpawner.currentMonster;
         Assert.Contains(monster, MonsterList.Monsters);
         Assert.Equal(monster.GetName(), PhotonNetwork.CurrentRoom.CustomProperties["monster"]);
         Assert.Equal(monster.GetName(), monster.GetLocalizedName().GetLocalizedString());
         Assert.Equal(monster.GetName() + "_description", monster.GetDescription().GetLocalizedString());
+
+        // The tutorial's monster is always the Orc.
+        PhotonNetwork.LocalPlayer.SetCustomProperties(new Hashtable { { "tutorialActive", true } });
+        Make<TutorialController>().enabled = false;
+        spawner.SpawnMonster();
+        Assert.Equal("Orc", PhotonNetwork.CurrentRoom.CustomProperties["monster"]);
     }
 
     [Theory]

@@ -1,6 +1,6 @@
 /// <summary>
 /// The dye and item colours. RED, BLUE and YELLOW are primary; GREEN, ORANGE and VIOLET are mixed
-/// from two of them. PURPLE is asked for by the clothes dyeing puzzle but has no entry in Colours.
+/// from two of them. Colours registers every value, since the count puzzle picks any of them.
 /// </summary>
 public enum ColourEnum
 {
@@ -9,6 +9,5 @@ public enum ColourEnum
     YELLOW,
     GREEN,
     ORANGE,
-    VIOLET,
-    PURPLE
+    VIOLET
 }

@@ -92,6 +92,16 @@ public class DyeContainerAction : NoAction, IPotion
         photonView.RPC("UseRPC", RpcTarget.All);
     }
 
+    [Photon.Pun.PunRPC]
+    public void UseRPC()
+    {
+        // Like the potions: the bottle is emptied and uncorked, and the held copy follows.
+        FillMaterial.gameObject.SetActive(false);
+        Cork.SetActive(false);
+        FakeCork.SetActive(false);
+        UpdateFakeItem();
+    }
+
     public void ChangeColour(ColourEnum colourEnum)
     {
         photonView.RPC("ChangeColourRPC", RpcTarget.All, colourEnum);

@@ -40,7 +40,7 @@ public class DyingClothesPuzzleSpawner : MonoBehaviour
         }
         else
         {
-            List<ColourEnum> colors = new List<ColourEnum> { ColourEnum.PURPLE, ColourEnum.ORANGE, ColourEnum.GREEN };
+            List<ColourEnum> colors = new List<ColourEnum> { ColourEnum.VIOLET, ColourEnum.ORANGE, ColourEnum.GREEN };
             var rndColors = colors.OrderBy(a => System.Guid.NewGuid()).ToList();
             shirtColour = rndColors[0];
             trouserColour = rndColors[1];

@@ -47,7 +47,7 @@ public class PushableBookPuzzle : MonoBehaviour
 
         // Correct books must be pushed and all others left out; Complete keeps the chest from
         // opening twice.
-        if (Books.All(book => book.IsCorrect ? book.IsPushed : !book.IsPushed) && !Complete)
+        if (Books.All(book => book.IsCorrect ? book.IsPushed : !book.IsPushed) && !Complete && !AlreadyWrong)
         {
             Complete = true;            
             Chest.OpenRPC();

@@ -515,16 +515,21 @@ public class FarmTownTests : GameTest
         EngineLoop.Step();
     }
 
-    // Looks at the object, presses USE, and looks away.
-    static void Use(Component target)
+    // Looks at the object for a frame, presses USE if asked, and looks away; returns the help text
+    // shown while looking.
+    string Look(Component target, bool use = false)
     {
         var look = target.GetComponent<Examinable>();
         look.IsLooking = true;
         EngineLoop.Step();
-        Tap(KeyCode.E);
+        string text = Help.text;
+        if (use) Tap(KeyCode.E);
         (look.IsLooking, look.WasLooking) = (false, true);
         EngineLoop.Step();
+        return text;
     }
+
+    void Use(Component target) => Look(target, true);
 
     void Dye(DyeContainerAction dye, Component target)
     {
@@ -532,22 +537,11 @@ public class FarmTownTests : GameTest
         Use(target);
     }
 
-    string Read(Component target)
-    {
-        var look = target.GetComponent<Examinable>();
-        look.IsLooking = true;
-        EngineLoop.Step();
-        string text = Help.text;
-        (look.IsLooking, look.WasLooking) = (false, true);
-        EngineLoop.Step();
-        return text;
-    }
-
     // The book whose title the clue of the wall painting numbered order names.
     PushableBook BookOfPainting(int order)
     {
         string title = "\"" + Object.FindObjectsOfType<WallPainting>().Single(w => w.Order == order).PaintingClue.BookClues[0] + "\"";
-        return Object.FindObjectsOfType<PushableBook>().Single(b => Read(b).StartsWith(title));
+        return Object.FindObjectsOfType<PushableBook>().Single(b => Look(b).StartsWith(title));
     }
 
     // The ghost's second line names the shirt's, trousers' and dress's colours.

@@ -337,7 +337,7 @@ public class FarmTownTests : GameTest
         var map = Add<Colours>("Map");
         With<AlchoholClueSpawner>(map);
         With<ScratchesClueSpawner>(map);
-        With<ActingStrangeClueSpawner>(map);
+        With<ActingStrangeClueSpawner>(map).Clues = new() { Add<HideableItem>("Strange"), Add<HideableItem>("Strange") };
         With<BehaviourPuzzle>(map);
         for (int i = 0; i < 2; i++) Add<ScratchesSpawn>("Door").gameObject.AddComponent<MeshRenderer>().material = new Material();
         With<HornClueSpawner>(map);
@@ -349,6 +349,7 @@ public class FarmTownTests : GameTest
             Add<Horn>();
             Add<Bone>();
             Add<Dirt>();
+            With<HideableItem>(Add<AlchoholItem>());
         }
         return map;
     }

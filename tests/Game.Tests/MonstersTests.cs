@@ -134,6 +134,7 @@ public class MonstersTests : GameTest
         var farm = new GameObject("Farm");
         farm.AddComponent<PhotonView>();
         var chests = farm.AddComponent<ChestPuzzleSpawner>();
+        chests.ChestSpawnLocation = new GameObject("ChestSpot");
         var animals = farm.AddComponent<AnimalSpawner>();
         var eats = farm.AddComponent<EatsAnimalPuzzle>();
         eats.FakeClueString = "fake_eats";

@@ -4,8 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Sets up the candle burning puzzle of the lighthouse: keeps one of the candle puzzles, gives it a
-/// random burning order written on a note, puts the door symbol clue in its chest and, from
-/// difficulty 2, takes the candles off their holders and hides them around the map.
+/// random burning order and puts the door symbol clue in its chest.
 /// </summary>
 public class CandlePuzzleSpawner : MonoBehaviourPun
 {
@@ -13,17 +12,6 @@ public class CandlePuzzleSpawner : MonoBehaviourPun
     /// One is chosen at random and the others are hidden.
     /// </summary>
     public List<BurnCandlePuzzle> Puzzles;
-
-    /// <summary>
-    /// Gets the order as "first", "second" and "third", each a candle number starting at 1.
-    /// </summary>
-    public NoteTextHandler OrderNote;
-
-    /// <summary>
-    /// Loose candles to place on the holders. From difficulty 2 one per holder of the chosen
-    /// puzzle stays, picked at random, so there must be at least that many; all others are hidden.
-    /// </summary>
-    public List<HideableItem> LooseCandles;
 
     private const int CandlesInOrder = 3;
 
@@ -55,13 +43,9 @@ public class CandlePuzzleSpawner : MonoBehaviourPun
             }
         }
 
-        int[] order = CreateOrder(puzzle.Candles.Count);
-        puzzle.photonView.RPC("SetOrder", RpcTarget.AllBuffered, order);
-        SetupNote(order);
+        puzzle.photonView.RPC("SetOrder", RpcTarget.AllBuffered, CreateOrder(puzzle.Candles.Count));
 
         puzzle.Chest.Contains.GetComponent<ButtonClue>().SetupClue(clueName);
-
-        SetupCandles(puzzle);
     }
 
     /// <summary>
@@ -86,40 +70,5 @@ public class CandlePuzzleSpawner : MonoBehaviourPun
         }
 
         return order;
-    }
-
-    private void SetupNote(int[] order)
-    {
-        var dic = new Dictionary<string, string>
-        {
-            { "first", (order[0] + 1).ToString() },
-            { "second", (order[1] + 1).ToString() },
-            { "third", (order[2] + 1).ToString() }
-        };
-
-        OrderNote.photonView.RPC("SetupTextWithDicRPC", RpcTarget.AllBuffered, "candle_order", dic);
-    }
-
-    /// <summary>
-    /// Below difficulty 2 the candles start on their holders and the loose ones are hidden.
-    /// Otherwise the holders are emptied and one loose candle per holder is left to find.
-    /// </summary>
-    private void SetupCandles(BurnCandlePuzzle puzzle)
-    {
-        if (GameController.Difficulty < 2)
-        {
-            LooseCandles.ForEach(candle => candle.Hide());
-            return;
-        }
-
-        puzzle.Candles.ForEach(holder => holder.photonView.RPC("removeCandle", RpcTarget.AllBuffered));
-
-        for (int i = 0; i < puzzle.Candles.Count; i++)
-        {
-            // Removing the kept candle from the list leaves only the unused ones to hide.
-            LooseCandles.RemoveAt(RandomNumberGenerator.randomInt(0, LooseCandles.Count));
-        }
-
-        LooseCandles.ForEach(candle => candle.Hide());
     }
 }

@@ -11,24 +11,16 @@ public class CipherSymbol : MonoBehaviour
     public Texture SymbolTexture;
 
     /// <summary>
-    /// The wheel angle this symbol stands for, which is also a possible cipher unlock angle.
-    /// </summary>
-    public int Key;
-
-    /// <summary>
     /// Shows the symbol for key, a wheel angle such as -160 or 40; the key must be in
-    /// ChestPuzzleSpawner.SymbolsDictionary. Falls back to this object's renderer when SymbolRenderer
-    /// is not assigned.
+    /// ChestPuzzleSpawner.SymbolsDictionary.
     /// </summary>
     public void SetupClue(int key)
     {
-        Key = key;
         SymbolTexture = ChestPuzzleSpawner.SymbolsDictionary[key];
 
-        Renderer renderer = SymbolRenderer != null ? SymbolRenderer : GetComponent<Renderer>();
         // A property block changes only this renderer and leaves the shared material as it is.
         MaterialPropertyBlock mpb = new MaterialPropertyBlock();
         mpb.SetTexture("_DetailAlbedoMap", SymbolTexture);
-        renderer.SetPropertyBlock(mpb);
+        SymbolRenderer.SetPropertyBlock(mpb);
     }
 }

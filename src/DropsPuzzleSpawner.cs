@@ -56,6 +56,12 @@ public class DropsPuzzleSpawner : MonoBehaviourPun
         photonView.RPC("SetCipherUnlockRPC", RpcTarget.AllBuffered, unlockCode);
     }
 
+    [PunRPC]
+    public void SetCipherUnlockRPC(float[] unlockKeys)
+    {
+        Cipher.unlockAngle = unlockKeys;
+    }
+
     private void GenerateClue(PictureEnum correctPicture)
     {
         Debug.Log(correctPicture);

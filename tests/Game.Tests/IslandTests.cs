@@ -6,6 +6,8 @@ using Photon.Pun;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using ProceduralWorlds.WaterSystem;
+using UnityEngine.Localization;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -95,6 +97,7 @@ public abstract class PlayerSceneTest : GameTest
         var go = View(Go(name, null, new[] { typeof(BoxCollider), typeof(Rigidbody), typeof(MyPUNTransformView), typeof(NoAction) }.Concat(components).ToArray()));
         var item = go.AddComponent<Item>();
         item.fakeItemName = fakeItemName;
+        item.itemNameString = new LocalizedString("Game", name);
         return item;
     }
 
@@ -412,5 +415,138 @@ public class IslandTests : PlayerSceneTest
 
         EnterCode(code);
         Assert.False(door.isLocked);
+    }
+
+    [Fact]
+    public void CandlesBurnedToDecreasingHeightsOpenTheChest()
+    {
+        BuildLighthouse();
+        BurnCandlePuzzle puzzle = candlePuzzles.Single(Shown);
+        Assert.Equal(3, puzzle.Order.Distinct().Count());
+        foreach (TorchLitCandles holder in puzzle.Candles)
+        {
+            Item candle = MakeItem("Candle", "fakeCandle", typeof(Candle));
+            Pickup(candle);
+            Use(holder);
+            Assert.True(holder.HasCandle);
+            Assert.False(Shown(candle));
+        }
+        Item torch = MakeItem("Torch", "fakeTorch", typeof(LightControls));
+        Go("Flame", torch.transform, typeof(Light));
+        var lightControls = torch.GetComponent<LightControls>();
+        lightControls.Torchlight = torch.gameObject.AddComponent<Torchelight>();
+        lightControls.FakeTorchKey = "fakeTorch";
+        Pickup(torch);
+
+        // The last candle of the order is lit first, so it burns longest and ends up shortest.
+        foreach (int candle in puzzle.Order.AsEnumerable().Reverse())
+        {
+            Look(puzzle.Candles[candle]);
+            Input.Press(KeyCode.E);
+            EngineLoop.RunFor(0.6f, 0.1f);
+            Input.Release(KeyCode.E);
+            Assert.True(puzzle.Candles[candle].on);
+            EngineLoop.RunFor(10, 0.1f);
+            Assert.Equal(candle != puzzle.Order[2], puzzle.Chest.opened);
+        }
+    }
+
+    /// <summary>Puts a weight on a scale: the player picks it up, looks at the scale and presses use.</summary>
+    void Place(Weight weight, WeightButton scale)
+    {
+        Pickup(weight.GetComponent<Item>());
+        Use(scale);
+    }
+
+    /// <summary>The light (1-3) weight of each target; its heavy (4-6) weight makes up the rest.</summary>
+    (Dictionary<int, Weight> items, List<int> targets, int[] light) ReadScales()
+    {
+        var items = Object.FindObjectsOfType<Weight>().Where(w => w.GetComponent<Item>() != null).ToDictionary(w => (int)w.weight);
+        var targets = weights.WeightButtons.Select(b => (int)b.TargetWeight).ToList();
+        int[][] orders = { new[] { 1, 2, 3 }, new[] { 1, 3, 2 }, new[] { 2, 1, 3 }, new[] { 2, 3, 1 }, new[] { 3, 1, 2 }, new[] { 3, 2, 1 } };
+        int[] light = orders.First(o => o.Select((w, i) => targets[i] - w).OrderBy(w => w).SequenceEqual(new[] { 4, 5, 6 }));
+        return (items, targets, light);
+    }
+
+    [Fact]
+    public void WeightsAddingUpToEveryTargetOpenTheChest()
+    {
+        BuildLighthouse();
+        var (items, targets, light) = ReadScales();
+        // Easy: the first scale's target is shown as that many whole cheeses.
+        Assert.Equal(targets[0], Object.FindObjectsOfType<PhotonView>().Count(v => v.name == "Cheese(Clone)"));
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.False(weights.Chest.opened);
+            Place(items[light[i]], weights.WeightButtons[i]);
+            Place(items[targets[i] - light[i]], weights.WeightButtons[i]);
+        }
+        Assert.True(weights.Chest.opened);
+    }
+
+    [Fact]
+    public void WrongWeightKeepsTheChestShutUntilItIsTakenOff()
+    {
+        BuildLighthouse();
+        var (items, targets, light) = ReadScales();
+        for (int i = 0; i < 3; i++) Place(items[targets[i] - light[i]], weights.WeightButtons[i]);
+        Place(items[light[1]], weights.WeightButtons[0]);
+        Place(items[light[0]], weights.WeightButtons[1]);
+        Place(items[light[2]], weights.WeightButtons[2]);
+        EngineLoop.Run(5);
+        Assert.False(weights.Chest.opened);
+
+        // Picking a weight up takes it off its scale.
+        Place(items[light[1]], weights.WeightButtons[1]);
+        Assert.False(weights.Chest.opened);
+        Place(items[light[0]], weights.WeightButtons[0]);
+        Assert.True(weights.Chest.opened);
+    }
+
+    [Fact]
+    public void WaterRisesEveryIntervalAndTheSwitchLowersIt()
+    {
+        var water = Make<PWS_WaterSystem>();
+        var rising = Make<RisingWater>();
+        rising.EasyFrequency = 10;
+        rising.HardFrequency = 2;
+        rising.RisingWaterString = new LocalizedString("Game", "water_rising");
+        var lever = Thing("Lever").AddComponent<LowerWater>();
+        lever.PressString = new LocalizedString("Game", "press");
+        lever.WaterLowering = new LocalizedString("Game", "water_lowering");
+        EngineLoop.RunFor(25, 0.5f);
+        Assert.Equal(2, water.SeaLevel);
+        Assert.Equal("water_rising", Events.GetText());
+
+        Use(lever);
+        Assert.Equal(0, water.SeaLevel);
+        Assert.Equal("water_lowering", Events.GetText());
+        EngineLoop.RunFor(11, 0.5f);
+        Use(lever);
+        Assert.Equal(0, water.SeaLevel);
+    }
+
+    [Fact]
+    public void OnHardTheWaterRisesFasterAndTheSwitchWorksOnce()
+    {
+        GameController.Difficulty = 2;
+        var water = Make<PWS_WaterSystem>();
+        var rising = Make<RisingWater>();
+        rising.EasyFrequency = 10;
+        rising.HardFrequency = 2;
+        rising.RisingWaterString = new LocalizedString("Game", "water_rising");
+        var lever = Thing("Lever").AddComponent<LowerWater>();
+        lever.PressString = new LocalizedString("Game", "press");
+        lever.WaterLowering = new LocalizedString("Game", "water_lowering");
+        lever.BrokenString = new LocalizedString("Game", "switch_broken");
+        EngineLoop.RunFor(5, 0.5f);
+        Assert.Equal(2, water.SeaLevel);
+        Use(lever);
+        Assert.Equal(0, water.SeaLevel);
+        EngineLoop.RunFor(11, 0.5f);
+        float risen = water.SeaLevel;
+        Use(lever);
+        Assert.Equal(risen, water.SeaLevel);
+        Assert.Equal("switch_broken", Events.GetText());
     }
 }

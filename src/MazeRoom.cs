@@ -100,9 +100,7 @@ public class MazeRoom : MonoBehaviourPun
     {
         photonView.RPC("CreateRiddleRoomRPC", RpcTarget.AllBuffered, clue);
 
-        // This is the prefab's own list and not a copy, so removing the real answer also shrinks
-        // RoomPrefab.Answers.
-        List<Answer> remainingAnswers = RoomPrefab.Answers;
+        List<Answer> remainingAnswers = new List<Answer>(RoomPrefab.Answers);
 
         // With four slots, one is picked at random for the real answer and the other three take
         // wrongAnswers[0..2] in order.

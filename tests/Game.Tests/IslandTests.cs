@@ -25,6 +25,7 @@ public abstract class PlayerSceneTest : GameTest
     protected readonly GameObject Player, SpawnPoint;
     protected readonly EventTextHandler Events;
     protected readonly PuzzleHolder Puzzles;
+    protected readonly TextMeshProUGUI Help;
 
     protected PlayerSceneTest(int difficulty)
     {
@@ -32,7 +33,7 @@ public abstract class PlayerSceneTest : GameTest
         PhotonNetwork.CreateRoom("test");
         GameController.Difficulty = difficulty;
         GameInputManager.InitializeDictionary();
-        Go("Help", null, typeof(TextMeshProUGUI), typeof(HelpText));
+        Help = Go("Help", null, typeof(TextMeshProUGUI), typeof(HelpText)).GetComponent<TextMeshProUGUI>();
         Events = Make<EventTextHandler>();
         Events.TextComponent = Events.gameObject.AddComponent<TextMeshProUGUI>();
         Events.TimeToShow = 1000;
@@ -85,6 +86,15 @@ public abstract class PlayerSceneTest : GameTest
     /// <summary>A networked scene object the player can look at, with the given components.</summary>
     protected GameObject Thing(string name, Transform parent = null, params Type[] components) =>
         View(Go(name, parent, new[] { typeof(BoxCollider), typeof(Examinable), typeof(AudioSource) }.Concat(components).ToArray()));
+
+    protected OpenDoor Door(string name, Transform parent = null)
+    {
+        var door = Thing(name, parent).AddComponent<OpenDoor>();
+        door.audioSource = door.GetComponent<AudioSource>();
+        door.BarricadeOutline = Go("Outline", door.transform, typeof(Examinable)).GetComponent<Examinable>();
+        door.doorObj = door.pivot = Go("Leaf", door.transform);
+        return door;
+    }
 
     protected HideableItem Hideable(string name, Transform parent = null) => View(Go(name, parent)).AddComponent<HideableItem>();
 
@@ -235,6 +245,7 @@ public class IslandTests : PlayerSceneTest
     void BuildLighthouse()
     {
         Renderer Inner(GameObject button) => Go("ButtonInner", button.transform, typeof(Renderer)).GetComponent<Renderer>();
+        LighthouseDoorPuzzleSpawner.CluesDictionary.Clear();
         var panel = View(Go("Door panel", null, typeof(AudioSource)));
         panel.SetActive(false);
         buttons = Symbols.ToDictionary(s => s, s =>
@@ -251,11 +262,8 @@ public class IslandTests : PlayerSceneTest
         controls = panel.AddComponent<LighthouseDoorControls>();
         controls.BlockingCollider = Go("Blocker", null, typeof(BoxCollider)).GetComponent<BoxCollider>();
         controls.BlockingCollider.enabled = false;
-        door = Thing("Lighthouse door").AddComponent<OpenDoor>();
+        door = Door("Lighthouse door");
         door.isLocked = true;
-        door.audioSource = door.GetComponent<AudioSource>();
-        door.BarricadeOutline = Go("Outline", door.transform, typeof(Examinable)).GetComponent<Examinable>();
-        door.doorObj = door.pivot = Go("Leaf", door.transform);
         var golemObject = View(Go("Golem", null, typeof(Animator), typeof(AudioSource), typeof(UnityEngine.AI.NavMeshAgent), typeof(RFX4_CameraShake)));
         golemObject.GetComponent<RFX4_CameraShake>().enabled = false;
         golem = golemObject.AddComponent<RockMonster>();

@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Photon.Pun;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Localization;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class MazeTests : PlayerSceneTest
+{
+    public MazeTests() : base(1) { }
+
+    List<MazeRoom> rooms;
+    WizardMazePuzzleSpawner maze;
+
+    /// <summary>A prefab: built inactive so that its parts wake up in each copy, registered at the end.</summary>
+    GameObject Prefab(string path, Action<GameObject> build = null)
+    {
+        var root = View(Go(path));
+        root.SetActive(false);
+        build?.Invoke(root);
+        Resources.Register(path, root);
+        return root;
+    }
+
+    static List<LocalizedString> Line(string key) => new List<LocalizedString> { new LocalizedString("Game", key) };
+
+    /// <summary>The wizard's maze: fourteen rooms, the room prefabs and the spawner on its map object.</summary>
+    void BuildMaze()
+    {
+        foreach (string path in new[] { "prefabs/items/books/Book", "prefabs/puzzles/FullAlchohol", "prefabs/puzzles/EmptyAlchohol", "Start", "Exit" }) Prefab(path);
+        foreach (string animal in new[] { "Chickens", "Pigs", "Sheep", "Cows" })
+            Prefab(animal, r => r.AddComponent<AnimalRoom>().Animals = Hideables(1, "Animal", r.transform));
+        Prefab("Kitchen", r => r.AddComponent<KitchenRoom>().FoodClue = Thing("Food", r.transform).AddComponent<FoodClue>());
+        Prefab("Scratches", r =>
+        {
+            r.AddComponent<ScratchesRoom>();
+            for (int i = 0; i < 2; i++)
+            {
+                var door = Go("Door", r.transform, typeof(PhotonView), typeof(Renderer));
+                door.GetComponent<Renderer>().material = new Material();
+                door.AddComponent<ScratchesSpawn>().ScratchesMaterial = new Material();
+            }
+        });
+        Prefab("Screams", r =>
+        {
+            var screams = r.AddComponent<ScreamsRoom>();
+            screams.EasyBooks = Hideables(1, "Easy book", r.transform);
+            screams.HiddenBooks = Hideables(1, "Hidden book", r.transform);
+        });
+        Prefab("Alcohol", r =>
+        {
+            r.AddComponent<AlchoholRoom>();
+            for (int i = 0; i < 3; i++) Go("Bottle", r.transform, typeof(AlchoholSpawn));
+        });
+        Prefab("Library", r => r.AddComponent<LibraryRoom>().Clues = Hideables(1, "Clue", r.transform));
+        Prefab("Drops", r =>
+        {
+            var drops = r.AddComponent<DropsRoom>();
+            drops.Chest = Thing("Chest", r.transform, typeof(Animator)).AddComponent<DescriptionOnlyChest>();
+            drops.Bone = Hideable("Bone", r.transform);
+            drops.Dirt = Hideable("Dirt", r.transform);
+            drops.Horn = Hideable("Horn", r.transform);
+            drops.Symbols = Enumerable.Range(0, 9).Select(i =>
+            {
+                var symbol = Go("Symbol " + i, r.transform, typeof(Renderer)).AddComponent<CipherSymbol>();
+                symbol.SymbolRenderer = symbol.GetComponent<Renderer>();
+                return symbol;
+            }).ToList();
+            drops.Books = Enumerable.Range(0, 6).Select(i => Thing("Book " + i, r.transform).AddComponent<LookToRead>()).ToList();
+            drops.BookClues = Enum.GetValues(typeof(PictureEnum)).Cast<PictureEnum>()
+                .Select(p => new DropsRoom.BookClue { picture = p, Clues = new List<string> { "book_" + p } }).ToList();
+        });
+        Prefab("Puzzle room", r =>
+        {
+            var room = r.AddComponent<RoomPrefab>();
+            room.RoomItems = Go("Items", r.transform);
+            room.noteClue = Hideable("Note", r.transform).gameObject.AddComponent<NoteTextHandler>();
+            room.noteClue.gameObject.AddComponent<NoAction>();
+            Go("Text", room.noteClue.transform, typeof(TextMeshPro));
+            room.Answers = Enumerable.Range(0, 4).Select(i =>
+            {
+                var answer = Thing("Answer " + i, room.RoomItems.transform, typeof(HideableItem), typeof(Animator)).AddComponent<Answer>();
+                answer.gameObject.AddComponent<AnswerTriggerButton>().Answer = answer;
+                answer.Word = Go("Word", answer.transform, typeof(TextMeshPro));
+                answer.RoomPrefab = room;
+                return answer;
+            }).ToList();
+            room.WeightPuzzleObjects = Hideable("Scale", r.transform);
+            room.Weights = new[] { 3, 4, 5 }.Select(w =>
+            {
+                var weight = Thing("Weight " + w, r.transform, typeof(Rigidbody), typeof(MyPUNTransformView), typeof(NoAction), typeof(HideableItem), typeof(Weight));
+                weight.GetComponent<Weight>().weight = w;
+                var item = weight.AddComponent<Item>();
+                item.fakeItemName = "fakeWeightType" + w;
+                item.itemNameString = new LocalizedString("Game", "weight");
+                return weight.GetComponent<HideableItem>();
+            }).ToList();
+            room.WeightButton = Thing("Weight button", r.transform, typeof(HideableItem), typeof(WeightButton)).AddComponent<PressWeightButton>();
+            room.WeightButton.RoomPrefab = room;
+            room.WeightButton.GetComponent<WeightButton>().WeightLocations = room.Weights.Select(w =>
+            {
+                var spot = Go("Spot", room.WeightButton.transform).AddComponent<Weight>();
+                spot.weight = w.GetComponent<Weight>().weight;
+                return spot;
+            }).ToList();
+            Thing("Start button", r.transform, typeof(Animator)).AddComponent<PuzzleTriggerButton>().RoomPrefab = room;
+            room.NormalRiddleTimeLimit = room.NormalWeightTimeLimit = 60;
+            room.PuzzleStartVoiceLines = Line("puzzle_start");
+            room.TimeWarningVoiceLines = Line("puzzle_warning");
+            room.CompeleteVoiceLines = Line("puzzle_complete");
+            room.FailVoiceLines = Line("puzzle_fail");
+        });
+
+        rooms = Enumerable.Range(0, 14).Select(i =>
+        {
+            var room = View(Go("Room " + i)).AddComponent<MazeRoom>();
+            room.RoomPrefabSpawnLocation = Go("Centre", room.transform);
+            room.DropPoint = Go("Drop point", room.transform);
+            room.DropPoint.transform.position = new Vector3(i * 10, 0, 5);
+            room.Floor = Go("Floor", room.transform);
+            room.ExitWallToRemove = Go("Wall", Go("Walls", room.transform).transform);
+            Go("TorchHolder", room.ExitWallToRemove.transform.parent);
+            room.AdjoiningDoors = new List<OpenDoor>();
+            Door("Door", room.transform);
+            return room;
+        }).ToList();
+        rooms[0].PotentialStartingRoom = true;
+        rooms[1].PotentialExitRoom = true;
+        Thing("Teleporter").AddComponent<MazeTeleporter>();
+        Make<FakeClueAppender>().enabled = false;
+
+        var map = View(Go("Maze"));
+        map.SetActive(false);
+        map.AddComponent<MonsterSpawner>();
+        map.AddComponent<RiddlePuzzleSpawner>().Riddles.Add(new RiddlePuzzleSpawner.Riddle
+        {
+            ClueString = "riddle", AnswerString = "right", WrongAnswerStrings = new List<string> { "wrong_1", "wrong_2", "wrong_3" }
+        });
+        map.AddComponent<WeightRoomPuzzleSpawner>().NormalWeightClues.Add(new WeightRoomPuzzleSpawner.WeightClue { ClueString = "weigh_seven", Answer = 7 });
+        ChestPuzzleSpawner.SymbolsDictionary.Clear();
+        map.AddComponent<ChestPuzzleSpawner>().SymbolTextures = Enumerable.Range(0, 9).Select(i => new Texture()).ToList();
+        var drops = map.AddComponent<DropsPuzzleSpawner>();
+        drops.DropsRoomPrefab = "Drops";
+        drops.Cipher = Puzzles.Cipher;
+        maze = map.AddComponent<WizardMazePuzzleSpawner>();
+        maze.StartingAreaPrefab = "Start";
+        maze.ExitAreaPrefab = "Exit";
+        maze.ChickenRoomPrefab = "Chickens";
+        maze.PigRoomPrefab = "Pigs";
+        maze.SheepRoomPrefab = "Sheep";
+        maze.CowRoomPrefab = "Cows";
+        maze.KitchenRoomPrefab = "Kitchen";
+        maze.ScratchesRoomPrefab = "Scratches";
+        maze.ScreamsRoomPrefab = "Screams";
+        maze.AlchoholRoomPrefab = "Alcohol";
+        maze.LibraryRoomPrefab = "Library";
+        maze.MazeRoomType1 = "Puzzle room";
+        maze.NumberOfRiddles = 1;
+        maze.NumberOfWeightPuzzles = 1;
+        maze.RoomPrefabs = new List<GameObject>();
+        EngineLoop.Step();
+        map.SetActive(true);
+        EngineLoop.Run(2);
+    }
+
+    static List<T> Made<T>() where T : Component => Object.FindObjectsOfType<T>().ToList();
+
+    RoomPrefab PuzzleRoom(bool weights) => Made<RoomPrefab>().Single(r => r.isWeightPuzzle == weights && r.noteClue.TextValue != null);
+
+    static bool Locked(MazeRoom room) => room.GetComponentInChildren<OpenDoor>().isLocked;
+
+    [Fact]
+    public void MazeSetupGivesEveryRoomItsPart()
+    {
+        BuildMaze();
+        Assert.Equal(MonsterSpawner.currentMonster.GetName(), PhotonNetwork.CurrentRoom.CustomProperties["monster"]);
+        Assert.Same(rooms[0], maze.StartingRoom);
+        Assert.False(rooms[1].ExitWallToRemove.activeSelf);
+        Assert.Equal(4, Made<AnimalRoom>().Count);
+        Assert.Single(Made<KitchenRoom>());
+        Assert.Single(Made<ScratchesRoom>());
+        Assert.Single(Made<ScreamsRoom>());
+        Assert.Single(Made<AlchoholRoom>());
+        Assert.Single(Made<LibraryRoom>());
+        Assert.Single(Made<DropsRoom>());
+        // Two rooms are left for puzzles: one riddle and one weight room, both behind locked doors.
+        Assert.Equal(2, Made<RoomPrefab>().Count);
+        Assert.Equal("riddle", PuzzleRoom(false).noteClue.TextValue);
+        Assert.Equal(7, PuzzleRoom(true).WeightButton.GetComponent<WeightButton>().TargetWeight);
+        Assert.Equal(new[] { "right", "wrong_1", "wrong_2", "wrong_3" },
+            PuzzleRoom(false).Answers.Select(a => a.Word.GetComponent<TextMeshPro>().text).OrderBy(w => w));
+        // Nothing of a puzzle shows before it is started, the real answer included.
+        Assert.All(Made<RoomPrefab>(), r => Assert.DoesNotContain(r.GetComponentsInChildren<HideableItem>(true), Shown));
+        Assert.Equal(2, rooms.Count(Locked));
+        Assert.All(Made<RoomPrefab>(), r => Assert.True(Locked(r.MazeRoom)));
+    }
+}

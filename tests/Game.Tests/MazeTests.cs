@@ -127,6 +127,8 @@ public class MazeTests : PlayerSceneTest
             Door("Door", room.transform);
             return room;
         }).ToList();
+        // The start room is a hub: every room's door opens onto it.
+        rooms[0].AdjoiningDoors = rooms.Skip(1).Select(r => r.GetComponentInChildren<OpenDoor>()).ToList();
         rooms[0].PotentialStartingRoom = true;
         rooms[1].PotentialExitRoom = true;
         Thing("Teleporter").AddComponent<MazeTeleporter>();
@@ -194,7 +196,122 @@ public class MazeTests : PlayerSceneTest
             PuzzleRoom(false).Answers.Select(a => a.Word.GetComponent<TextMeshPro>().text).OrderBy(w => w));
         // Nothing of a puzzle shows before it is started, the real answer included.
         Assert.All(Made<RoomPrefab>(), r => Assert.DoesNotContain(r.GetComponentsInChildren<HideableItem>(true), Shown));
-        Assert.Equal(2, rooms.Count(Locked));
-        Assert.All(Made<RoomPrefab>(), r => Assert.True(Locked(r.MazeRoom)));
+        Assert.DoesNotContain(rooms, Locked);
+    }
+
+    Answer Answer(RoomPrefab room, bool right) => room.Answers.First(a => (a.Word.GetComponent<TextMeshPro>().text == "right") == right);
+
+    void Begin(RoomPrefab room)
+    {
+        Use(room.GetComponentInChildren<PuzzleTriggerButton>());
+        Assert.True(Locked(room.MazeRoom));
+        Assert.True(Shown(room.noteClue));
+        Assert.Equal("puzzle_start", Events.GetText());
+    }
+
+    [Fact]
+    public void RightAnswerUnlocksTheRiddleRoom()
+    {
+        BuildMaze();
+        RoomPrefab room = PuzzleRoom(false);
+        Begin(room);
+        Assert.All(room.Answers, a => Assert.True(Shown(a)));
+        Use(Answer(room, true));
+        Assert.True(room.complete);
+        Assert.False(Locked(room.MazeRoom));
+        Assert.Equal("puzzle_complete", Events.GetText());
+    }
+
+    [Fact]
+    public void WrongAnswerDropsTheFloorAndTheRoomCanBeTriedAgain()
+    {
+        BuildMaze();
+        RoomPrefab room = PuzzleRoom(false);
+        Begin(room);
+        Use(Answer(room, false));
+        Assert.False(room.MazeRoom.Floor.activeSelf);
+        Assert.False(room.RoomItems.activeSelf);
+        Assert.Equal("puzzle_fail", Events.GetText());
+        // The door the player came in by opens again, and the teleporter takes them back to the start.
+        Assert.False(Locked(room.MazeRoom));
+        Use(Object.FindObjectOfType<MazeTeleporter>());
+        Assert.Equal(maze.StartingRoom.DropPoint.transform.position, Player.transform.position);
+        EngineLoop.RunFor(3.1f, 0.1f);
+        Assert.True(room.MazeRoom.Floor.activeSelf);
+        Assert.True(Shown(room.noteClue));
+
+        Player.transform.position = room.transform.position;
+        Use(Answer(room, true));
+        Assert.True(room.complete);
+    }
+
+    [Fact]
+    public void TimeoutDropsTheFloorAfterAWarning()
+    {
+        BuildMaze();
+        RoomPrefab room = PuzzleRoom(false);
+        Begin(room);
+        EngineLoop.RunFor(31, 0.5f);
+        Assert.Equal("puzzle_warning", Events.GetText());
+        Assert.True(room.MazeRoom.Floor.activeSelf);
+        EngineLoop.RunFor(29.5f, 0.5f);
+        Assert.False(room.MazeRoom.Floor.activeSelf);
+        Assert.Equal("puzzle_fail", Events.GetText());
+        EngineLoop.RunFor(3.5f, 0.5f);
+        Assert.True(room.MazeRoom.Floor.activeSelf);
+        Assert.False(room.complete);
+    }
+
+    [Fact]
+    public void WeightRoomOpensForWeightsAddingUpToItsAnswer()
+    {
+        BuildMaze();
+        RoomPrefab room = PuzzleRoom(true);
+        Begin(room);
+        Dictionary<float, Item> weights = room.Weights.ToDictionary(w => w.GetComponent<Weight>().weight, w => w.GetComponent<Item>());
+        void Put(float weight) { Pickup(weights[weight]); Use(room.WeightButton); }
+        Put(5);
+        Use(room.WeightButton);
+        Assert.False(room.MazeRoom.Floor.activeSelf);
+        EngineLoop.RunFor(3.1f, 0.1f);
+        Assert.True(Shown(weights[3]) && Shown(weights[4]));
+
+        Pickup(weights[5]);
+        Put(3);
+        Put(4);
+        Use(room.WeightButton);
+        Assert.True(room.complete);
+        Assert.False(Locked(room.MazeRoom));
+    }
+
+    [Fact]
+    public void DropsRoomCodeReadFromItsBooksOpensItsChest()
+    {
+        BuildMaze();
+        DropsRoom drops = Made<DropsRoom>().Single();
+        List<PictureEnum> pictures = Enum.GetValues(typeof(PictureEnum)).Cast<PictureEnum>().ToList();
+        Use(drops.Chest);
+        Assert.True(Shown(Puzzles.Cipher));
+        for (int wheel = 0; wheel < 6; wheel++)
+        {
+            // Each book tells a picture; the symbol beside that picture is the wheel's.
+            Look(drops.Books[wheel]);
+            PictureEnum picture = drops.BookClues.Single(c => c.Clues.Contains(Help.text)).picture;
+            Texture symbol = drops.Symbols[pictures.IndexOf(picture)].SymbolTexture;
+            int angle = ChestPuzzleSpawner.SymbolsDictionary.Single(kv => kv.Value == symbol).Key;
+            Puzzles.Cipher.SelectWheel(wheel);
+            for (int step = 0; step < Math.Abs(angle) / 40; step++)
+            {
+                Puzzles.Cipher.MoveActiveWheel(Math.Sign(angle));
+                EngineLoop.RunFor(0.25f, 0.05f);
+            }
+        }
+        Puzzles.Cipher.TryOpen();
+        Assert.True(Puzzles.Cipher.isOpen);
+        Look(drops.Chest);
+        Look(drops.Chest);
+        Assert.True(drops.Chest.Opened);
+        var loot = new Dictionary<LeaveBehindEnum, string> { { LeaveBehindEnum.BONE, "chest_bones" }, { LeaveBehindEnum.DIRT, "chest_dirt" }, { LeaveBehindEnum.HORN, "chest_horn" }, { LeaveBehindEnum.NONE, "chest_empty" } };
+        Assert.Equal(loot[MonsterSpawner.currentMonster.GetLeavesBehind()], Help.text);
     }
 }

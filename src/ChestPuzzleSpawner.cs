@@ -1,14 +1,12 @@
 using System.Collections.Generic;
-using Lockpicking;
 using Photon.Pun;
 using UnityEngine;
 
 /// <summary>
 /// Owns the cipher's symbols and spawns the chest puzzle: a chest locked by the shared cipher that
-/// holds a generated clue book. The spawner of the drops room uses its keys and its
-/// SetCipherUnlockRPC to set the code.
+/// holds a generated clue book. The spawner of the drops room uses its keys to set the code.
 /// </summary>
-public class ChestPuzzleSpawner : MonoBehaviourPun
+public class ChestPuzzleSpawner : MonoBehaviour
 {
     /// <summary>
     /// Wheel angle to the symbol texture shown at it, in the order of keys. Static and filled only
@@ -27,7 +25,6 @@ public class ChestPuzzleSpawner : MonoBehaviourPun
     /// </summary>
     public List<Texture> SymbolTextures;
 
-    public Cipher Cipher;
     public GameObject ChestSpawnLocation;
     public bool ChestPuzzleSpawned = false;
 
@@ -63,14 +60,5 @@ public class ChestPuzzleSpawner : MonoBehaviourPun
         // Key id 0 and the cipher flag make the shared cipher the chest's lock.
         PhotonNetwork.InstantiateRoomObject(chestPath, ChestSpawnLocation.transform.position,
             ChestSpawnLocation.transform.rotation, 0, new object[] { book.name, 0, true });
-    }
-
-    /// <summary>
-    /// Also the target of the drops puzzle spawner's RPC, which sits on the same object.
-    /// </summary>
-    [PunRPC]
-    public void SetCipherUnlockRPC(float[] unlockKeys)
-    {
-        Cipher.unlockAngle = unlockKeys;
     }
 }

@@ -132,9 +132,12 @@ public class MonstersTests : GameTest
         foreach (string animal in new[] { "Chicken1", "Sheep_PBR", "Pig_PBR", "Cow1_PBR" }) Prefab<AnimalMove>("prefabs/animals/" + animal);
         Make<Lockpicking.Cipher>();
         var farm = new GameObject("Farm");
+        farm.SetActive(false);
         farm.AddComponent<PhotonView>();
         var chests = farm.AddComponent<ChestPuzzleSpawner>();
         chests.ChestSpawnLocation = new GameObject("ChestSpot");
+        chests.SymbolTextures = chests.keys.ConvertAll(key => new Texture());
+        farm.SetActive(true);
         var animals = farm.AddComponent<AnimalSpawner>();
         var eats = farm.AddComponent<EatsAnimalPuzzle>();
         eats.FakeClueString = "fake_eats";

@@ -258,8 +258,6 @@ namespace Steamworks
 
         public static readonly CSteamID LocalUser = new CSteamID(76561197960265729UL);
         public static string LocalName { get; set; } = "Player";
-        // When true, every call result reaches its handler with ioFailure set.
-        public static bool FailCalls { get; set; }
 
         internal static readonly Dictionary<string, LeaderboardData> boards = new Dictionary<string, LeaderboardData>();
         internal static readonly Dictionary<CSteamID, string> names = new Dictionary<CSteamID, string>();
@@ -284,24 +282,18 @@ namespace Steamworks
             return id;
         }
 
-        public static void AddFriend(CSteamID user) => friends.Add(user);
-
         // Sets a score outright (no keep-best), creating the leaderboard if needed.
         public static void SetScore(string leaderboard, CSteamID user, int score, int[] details = null) => Board(leaderboard).Put(user, score, details);
 
         public static int? GetScore(string leaderboard, CSteamID user) =>
             boards.TryGetValue(leaderboard, out var b) && b.scores.TryGetValue(user, out var s) ? s.score : (int?)null;
 
-        public static int GetRank(string leaderboard, CSteamID user) => boards.TryGetValue(leaderboard, out var b) ? b.RankOf(user) : 0;
-
-        public static IReadOnlyCollection<string> LeaderboardNames => boards.Keys;
-
         public static void Reset()
         {
             boards.Clear(); names.Clear(); friends.Clear(); achievements.Clear(); storedAchievements.Clear();
             pending.Clear(); downloads.Clear();
             nextId = 0; nextUser = LocalUser.m_SteamID; nextOrder = 0;
-            LocalName = "Player"; FailCalls = false;
+            LocalName = "Player";
             SteamManager.Initialized = true;
         }
 
@@ -316,7 +308,7 @@ namespace Steamworks
         internal static SteamAPICall_t Complete(object result)
         {
             ulong id = ++nextId;
-            pending[id] = (result, FailCalls);
+            pending[id] = (result, false);
             return new SteamAPICall_t(id);
         }
     }

@@ -193,16 +193,6 @@ namespace Photon.Pun
             return true;
         }
 
-        public static bool JoinRandomRoom()
-        {
-            if (offlineMode) return EnterOfflineRoom("offline room", null, true, "JoinRandomRoom");
-            if (!CanMatchmake("JoinRandomRoom")) return false;
-            Room room = rooms.Values.FirstOrDefault(r => r.IsOpen && r.IsVisible && (r.MaxPlayers == 0 || r.PlayerCount < r.MaxPlayers));
-            if (room == null) Raise<IMatchmakingCallbacks>(false, c => c.OnJoinRandomFailed(ErrorCode.NoRandomMatchFound, "No match found"));
-            else Enter(room, false);
-            return true;
-        }
-
         public static bool LeaveRoom(bool becomeInactive = true)
         {
             if (currentRoom == null)

@@ -19,7 +19,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => floats[name] = value;
         public float GetFloat(string name) => floats.TryGetValue(name, out float value) ? value : 0f;
         public void SetInteger(string name, int value) => ints[name] = value;
-        public int GetInteger(string name) => ints.TryGetValue(name, out int value) ? value : 0;
 
         // Layers come from the controller asset, which we don't have: a name gets the next index the first time it is asked for.
         public int GetLayerIndex(string layerName)
@@ -28,7 +27,6 @@ namespace UnityEngine
             return layers.IndexOf(layerName);
         }
         public void SetLayerWeight(int layerIndex, float weight) => layerWeights[layerIndex] = weight;
-        public float GetLayerWeight(int layerIndex) => layerWeights.TryGetValue(layerIndex, out float weight) ? weight : 0f;
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { }
         public void SetLookAtWeight(float weight, float bodyWeight = 0f, float headWeight = 1f, float eyesWeight = 0f, float clampWeight = 0.5f) { }

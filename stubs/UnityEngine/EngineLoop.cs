@@ -30,7 +30,6 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             Time.unscaledDeltaTime = deltaTime;
             Time.time += deltaTime;
-            Time.unscaledTime += deltaTime;
             Time.frameCount++;
 
             List<Action> actions = posted.ToList();
@@ -104,8 +103,6 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) =>
             invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + time, repeat = repeat });
-        internal static void CancelInvokes(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(i => i.owner == owner && (method == null || i.method == method));
 
         internal static void ScheduleDestroy(Object obj, float delay) => destroys.Add((obj, Time.time + delay));
 
@@ -152,7 +149,7 @@ namespace UnityEngine
             GameObject.all.Clear();
             coroutines.Clear(); invokes.Clear(); destroys.Clear(); posted.Clear();
             QuitRequested = false;
-            Time.time = Time.unscaledTime = 0f; Time.frameCount = 0; Time.timeScale = 1f;
+            Time.time = 0f; Time.frameCount = 0; Time.timeScale = 1f;
             Input.Reset();
             PlayerPrefs.DeleteAll();
             Resources.Clear();
@@ -165,14 +162,6 @@ namespace UnityEngine
 
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.unscaledTime + time; }
-        public override bool keepWaiting => Time.unscaledTime < until - 1e-5f;
-    }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -181,13 +170,11 @@ namespace UnityEngine
         public void Reset() { }
     }
     public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> predicate; public WaitUntil(Func<bool> predicate) { this.predicate = predicate; } public override bool keepWaiting => !predicate(); }
-    public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> predicate; public WaitWhile(Func<bool> predicate) { this.predicate = predicate; } public override bool keepWaiting => predicate(); }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; } = true;
         public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public sealed class Coroutine : YieldInstruction

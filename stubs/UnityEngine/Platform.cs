@@ -11,13 +11,10 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float deltaTime { get; internal set; } = 1f / 60f;
         public static float unscaledDeltaTime { get; internal set; } = 1f / 60f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup => unscaledTime;
     }
 
     public static class Input
@@ -26,9 +23,7 @@ namespace UnityEngine
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static bool anyDown;
 
-        public static Vector3 mousePosition { get; set; }
         public static Vector2 mouseScrollDelta { get; set; }
-        public static string inputString { get; set; } = "";
 
         // Stand-in only: press a key (down this frame, held until released), release it, set an axis for a frame.
         public static void Press(KeyCode key) { if (held.Add(key)) { down.Add(key); anyDown = true; } }
@@ -44,8 +39,8 @@ namespace UnityEngine
             yield return new Event { type = EventType.Repaint };
         }
 
-        internal static void EndFrame() { down.Clear(); up.Clear(); axes.Clear(); anyDown = false; mouseScrollDelta = Vector2.zero; inputString = ""; }
-        internal static void Reset() { EndFrame(); held.Clear(); mousePosition = Vector3.zero; }
+        internal static void EndFrame() { down.Clear(); up.Clear(); axes.Clear(); anyDown = false; mouseScrollDelta = Vector2.zero; }
+        internal static void Reset() { EndFrame(); held.Clear(); }
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
@@ -53,11 +48,7 @@ namespace UnityEngine
         public static bool GetKey(string name) => GetKey(KeyOf(name));
         public static bool GetKeyDown(string name) => GetKeyDown(KeyOf(name));
         public static bool GetKeyUp(string name) => GetKeyUp(KeyOf(name));
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
         public static bool anyKey => held.Count > 0;
         public static bool anyKeyDown => anyDown;
 
@@ -111,18 +102,13 @@ namespace UnityEngine
         public static void Save() { }
     }
 
-    public enum RuntimePlatform { LinuxPlayer = 13 }
-
     public static class Application
     {
         /// <summary>Settable in the stand-in: the folder that the start or a test gives for the save.</summary>
         public static string persistentDataPath { get; set; } = System.IO.Directory.GetCurrentDirectory();
         public static bool isPlaying => true;
         public static string version { get; set; } = "1.0";
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static int targetFrameRate { get; set; } = -1;
         public static void Quit() => EngineLoop.QuitRequested = true;
-        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
     }
 
     public static class Debug
@@ -136,10 +122,8 @@ namespace UnityEngine
         public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
         public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
     }
 
     public enum CursorLockMode { None, Locked, Confined }
@@ -181,15 +165,10 @@ namespace UnityEngine
     public partial class Camera : Behaviour
     {
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
-        public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public int cullingMask { get; set; } = -1;
 
-        public Ray ScreenPointToRay(Vector3 position) => new Ray(transform.position, transform.forward);
         public Ray ViewportPointToRay(Vector3 position) => new Ray(transform.position, transform.forward);
         public Vector3 ScreenToWorldPoint(Vector3 position) => transform.position + transform.forward * position.z;
-        public Vector3 WorldToScreenPoint(Vector3 position) => new Vector3(Screen.width / 2f, Screen.height / 2f, Vector3.Distance(transform.position, position));
     }
 }
 
@@ -217,7 +196,6 @@ namespace UnityEngine.SceneManagement
         static Scene active = new Scene { name = "", buildIndex = 0 };
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
         public static event Action<Scene, Scene> activeSceneChanged;
 
         public static Scene GetActiveScene() => active;
@@ -231,7 +209,6 @@ namespace UnityEngine.SceneManagement
             foreach (GameObject go in GameObject.all.Where(g => g.transform.parent == null && !g.keepOnLoad).ToList()) Object.DestroyImmediate(go);
             Scene old = active;
             active = scene;
-            sceneUnloaded?.Invoke(old);
             sceneLoaded?.Invoke(scene, LoadSceneMode.Single);
             activeSceneChanged?.Invoke(old, scene);
         }
@@ -239,7 +216,7 @@ namespace UnityEngine.SceneManagement
         internal static void Reset()
         {
             active = new Scene { name = "", buildIndex = 0 };
-            sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null;
+            sceneLoaded = null; activeSceneChanged = null;
         }
     }
 }

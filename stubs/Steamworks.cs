@@ -123,7 +123,7 @@ namespace Steamworks
             {
                 if (mine != generation || !SteamStandIn.pending.TryGetValue(hAPICall.m_SteamAPICall, out var r)) return;
                 active = false;
-                if (r.result is T value) this.func?.Invoke(value, r.ioFailure);
+                if (r is T value) this.func?.Invoke(value, false);
             });
         }
     }
@@ -264,7 +264,7 @@ namespace Steamworks
         internal static readonly HashSet<CSteamID> friends = new HashSet<CSteamID>();
         internal static readonly HashSet<string> achievements = new HashSet<string>();
         internal static readonly HashSet<string> storedAchievements = new HashSet<string>();
-        internal static readonly Dictionary<ulong, (object result, bool ioFailure)> pending = new Dictionary<ulong, (object, bool)>();
+        internal static readonly Dictionary<ulong, object> pending = new Dictionary<ulong, object>();
         internal static readonly Dictionary<ulong, (LeaderboardEntry_t[] rows, int[][] details)> downloads = new Dictionary<ulong, (LeaderboardEntry_t[], int[][])>();
         internal static ulong nextId;
         static ulong nextUser = LocalUser.m_SteamID;
@@ -308,7 +308,7 @@ namespace Steamworks
         internal static SteamAPICall_t Complete(object result)
         {
             ulong id = ++nextId;
-            pending[id] = (result, false);
+            pending[id] = result;
             return new SteamAPICall_t(id);
         }
     }

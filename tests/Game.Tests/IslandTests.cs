@@ -511,8 +511,7 @@ public class IslandTests : PlayerSceneTest
         Assert.True(weights.Chest.opened);
     }
 
-    [Fact]
-    public void WaterRisesEveryIntervalAndTheSwitchLowersIt()
+    (PWS_WaterSystem, LowerWater) WaterAndLever()
     {
         var water = Make<PWS_WaterSystem>();
         var rising = Make<RisingWater>();
@@ -522,6 +521,13 @@ public class IslandTests : PlayerSceneTest
         var lever = Thing("Lever").AddComponent<LowerWater>();
         lever.PressString = new LocalizedString("Game", "press");
         lever.WaterLowering = new LocalizedString("Game", "water_lowering");
+        return (water, lever);
+    }
+
+    [Fact]
+    public void WaterRisesEveryIntervalAndTheSwitchLowersIt()
+    {
+        var (water, lever) = WaterAndLever();
         EngineLoop.RunFor(25, 0.5f);
         Assert.Equal(2, water.SeaLevel);
         Assert.Equal("water_rising", Events.GetText());
@@ -538,14 +544,7 @@ public class IslandTests : PlayerSceneTest
     public void OnHardTheWaterRisesFasterAndTheSwitchWorksOnce()
     {
         GameController.Difficulty = 2;
-        var water = Make<PWS_WaterSystem>();
-        var rising = Make<RisingWater>();
-        rising.EasyFrequency = 10;
-        rising.HardFrequency = 2;
-        rising.RisingWaterString = new LocalizedString("Game", "water_rising");
-        var lever = Thing("Lever").AddComponent<LowerWater>();
-        lever.PressString = new LocalizedString("Game", "press");
-        lever.WaterLowering = new LocalizedString("Game", "water_lowering");
+        var (water, lever) = WaterAndLever();
         lever.BrokenString = new LocalizedString("Game", "switch_broken");
         EngineLoop.RunFor(5, 0.5f);
         Assert.Equal(2, water.SeaLevel);

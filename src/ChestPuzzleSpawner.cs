@@ -3,8 +3,8 @@ using Photon.Pun;
 using UnityEngine;
 
 /// <summary>
-/// Owns the cipher's symbols and spawns the chest puzzle: a chest locked by the shared cipher that
-/// holds a generated clue book. The spawner of the drops room uses its keys to set the code.
+/// Owns the cipher's symbols and spawns the chest puzzle: a chest with no lock that holds a
+/// generated clue book. The spawner of the drops room uses its keys to set the cipher's code.
 /// </summary>
 public class ChestPuzzleSpawner : MonoBehaviour
 {
@@ -57,8 +57,8 @@ public class ChestPuzzleSpawner : MonoBehaviour
             bookClue.Page3Rear, bookClue.Page4Front, bookClue.Page4Rear, bookClue.localizationData });
         book.GetComponent<NameSetter>().SetName("ChestClue");
 
-        // Key id 0 and the cipher flag make the shared cipher the chest's lock.
+        // Key id 0 and no cipher flag: the chest has no lock.
         PhotonNetwork.InstantiateRoomObject(chestPath, ChestSpawnLocation.transform.position,
-            ChestSpawnLocation.transform.rotation, 0, new object[] { book.name, 0, true });
+            ChestSpawnLocation.transform.rotation, 0, new object[] { book.name, 0, false });
     }
 }

@@ -34,7 +34,7 @@ public class FarmTownTests : GameTest
     }
 
     [Fact]
-    public void FarmSpawnsMonsterThenAnimalsThenTheChestBookCountingThem()
+    public void FarmSpawnsMonsterThenAnimalsThenTheUnlockedChestBookCountingThem()
     {
         Level(0);
         var farm = With<Map1PuzzleSpawner>(Map());
@@ -54,7 +54,10 @@ public class FarmTownTests : GameTest
         var monster = MonsterSpawner.currentMonster;
         Assert.Equal(monster.GetName(), PhotonNetwork.CurrentRoom.CustomProperties["monster"]);
         var chest = Object.FindObjectOfType<ChestInteraction>();
-        Assert.True(chest.isCipher && chests.ChestPuzzleSpawned);
+        Cipher.unlockAngle = new float[] { 40, -80, 120, 0, 160, -40 };
+        Use(chest);
+        Assert.True(chest.opened && chests.ChestPuzzleSpawned);
+        Assert.True(chest.Contains.gameObject.activeSelf);
         var pages = chest.Contains.GetComponent<BookTextHandler>().PageValues;
         var counts = ((Dictionary<string, string>[])pages[10])[2];
         var fake = Object.FindObjectOfType<FoodClue>().AnimalInFood;

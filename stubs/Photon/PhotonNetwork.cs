@@ -522,14 +522,14 @@ namespace Photon.Pun
         {
             LevelLoadingProgress = 0f;
             SceneManager.LoadScene(levelName);
-            LevelLoadingProgress = 1f;
+            EngineLoop.Post(() => LevelLoadingProgress = 1f);
         }
 
         public static void LoadLevel(int levelNumber)
         {
             LevelLoadingProgress = 0f;
             SceneManager.LoadScene(levelNumber);
-            LevelLoadingProgress = 1f;
+            EngineLoop.Post(() => LevelLoadingProgress = 1f);
         }
 
         // ---- stand-in only (not in the library): fake remote players and a full reset, for tests and the start ----

@@ -204,7 +204,10 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(string sceneName) { LoadScene(sceneName); return new AsyncOperation(); }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { LoadScene(sceneBuildIndex); return new AsyncOperation(); }
 
-        static void Load(Scene scene)
+        /// <summary>As in the engine, the scene changes on the next frame, after the caller's frame has run to its end.</summary>
+        static void Load(Scene scene) => EngineLoop.Post(() => LoadNow(scene));
+
+        static void LoadNow(Scene scene)
         {
             foreach (GameObject go in GameObject.all.Where(g => g.transform.parent == null && !g.keepOnLoad).ToList()) Object.DestroyImmediate(go);
             Scene old = active;

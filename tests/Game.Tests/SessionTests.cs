@@ -390,13 +390,7 @@ public class SessionTests : GameTest
     public void DeathDropsTheItemsMarksThePlayerDeadAndLeavesABody()
     {
         BuildScene();
-        var key = Add<Item>("RustyKey");
-        key.fakeItemName = "fakeRustyKey";
-        key.gameObject.AddComponent<PhotonView>().ViewID = 900;
-        key.gameObject.AddComponent<NoAction>();
-        key.gameObject.AddComponent<Rigidbody>();
-        key.gameObject.AddComponent<BoxCollider>();
-        key.gameObject.AddComponent<MyPUNTransformView>();
+        var key = Key();
         GameObject player = StartGame();
         var status = player.GetComponent<PlayerStatusHandler>();
         items.PickItem(key);
@@ -418,6 +412,41 @@ public class SessionTests : GameTest
         Assert.True(Camera.main.transform.Find("DeathView").gameObject.activeSelf);
         Assert.True(deathDialog.isOn);
         Assert.Equal(ghost.transform.position, player.transform.position);
+    }
+
+    [Fact]
+    public void TheLastLivingPlayersDeathRunsThroughAndTheNextFrameIsTheFirstScene()
+    {
+        SceneManager.LoadScene(1);
+        JoinRoomWithAnotherPlayer();
+        PhotonNetwork.PlayerListOthers[0].SetCustomProperties(new Hashtable { { "loaded", true }, { "dead", true } });
+        BuildScene();
+        var key = Key();
+        GameObject player = StartGame();
+        items.PickItem(key);
+
+        player.GetComponent<PlayerStatusHandler>().Kill();
+
+        Assert.Empty(items.Inventory);
+        Assert.Null(key.transform.parent);
+        Assert.Single(Object.FindObjectsOfType<RandomAppearance>(), a => a.GetComponent<PlayerStatusHandler>() == null);
+        Assert.Equal(ghost.transform.position, player.transform.position);
+        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+        EngineLoop.Step();
+        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        Assert.True(controller == null);
+    }
+
+    Item Key()
+    {
+        var key = Add<Item>("RustyKey");
+        key.fakeItemName = "fakeRustyKey";
+        key.gameObject.AddComponent<PhotonView>().ViewID = 900;
+        key.gameObject.AddComponent<NoAction>();
+        key.gameObject.AddComponent<Rigidbody>();
+        key.gameObject.AddComponent<BoxCollider>();
+        key.gameObject.AddComponent<MyPUNTransformView>();
+        return key;
     }
 
     // ---- the in-game menu ----

@@ -68,6 +68,7 @@ public class GameController : MonoBehaviour
     {
         if (!Started)
         {
+            PlayerList = PhotonNetwork.PlayerList;
             timer += Time.deltaTime;
             if (LoadingScreen != null)
             {
@@ -127,6 +128,6 @@ public class GameController : MonoBehaviour
 
     public void SetAudioVolumes()
     {
-        AudioListener.volume = Mathf.Log10(PlayerPrefs.GetFloat("Master", 1f) * 20);
+        AudioListener.volume = PlayerPrefs.GetFloat("Master", 1f);
     }
 }

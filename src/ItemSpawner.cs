@@ -182,13 +182,15 @@ public class ItemSpawner : MonoBehaviourPunCallbacks
     #region Networking
     /// <summary>
     /// Runs on the master client. The request is clamped to what remains, and used entries are
-    /// removed so later requests from other players get fresh items.
+    /// removed so later requests from other players get fresh items; what could not be shown is
+    /// handed back to the requesting player.
     /// </summary>
     [PunRPC]
     public void SpawnHealthPotionsRPC(int number, PhotonMessageInfo info)
     {
         int playerId = info.Sender.ActorNumber;
-        number = Mathf.Clamp(number, 0, HealthPotions.Count);
+        int notSpawned = number - Mathf.Clamp(number, 0, HealthPotions.Count);
+        number -= notSpawned;
         for (int i = 0; i < number; i++)
         {
             // Ownership goes to the requesting player's actor number.
@@ -196,40 +198,79 @@ public class ItemSpawner : MonoBehaviourPunCallbacks
             HealthPotions[i].Show();
         }
         HealthPotions.RemoveRange(0, number);
+        if (notSpawned > 0)
+        {
+            photonView.RPC(nameof(ReturnItemsRPC), info.Sender, "healthPotion", notSpawned);
+        }
     }
 
     [PunRPC]
-    public void SpawnUpgradedTorchesRPC(int number)
+    public void SpawnUpgradedTorchesRPC(int number, PhotonMessageInfo info)
     {
-        number = Mathf.Clamp(number, 0, UpgradedTorches.Count);
+        int notSpawned = number - Mathf.Clamp(number, 0, UpgradedTorches.Count);
+        number -= notSpawned;
         for (int i = 0; i < number; i++)
         {
             UpgradedTorches[i].Show();
         }
         UpgradedTorches.RemoveRange(0, number);
+        if (notSpawned > 0)
+        {
+            photonView.RPC(nameof(ReturnItemsRPC), info.Sender, "upgradedTorch", notSpawned);
+        }
     }
     [PunRPC]
     public void SpawnBarricadesRPC(int number, PhotonMessageInfo info)
     {
         int playerId = info.Sender.ActorNumber;
-        number = Mathf.Clamp(number, 0, Barricades.Count);
+        int notSpawned = number - Mathf.Clamp(number, 0, Barricades.Count);
+        number -= notSpawned;
         for (int i = 0; i < number; i++)
         {
             Barricades[i].GetComponent<Barricade>().SetOwner(playerId);
             Barricades[i].Show();
         }
         Barricades.RemoveRange(0, number);
+        if (notSpawned > 0)
+        {
+            photonView.RPC(nameof(ReturnItemsRPC), info.Sender, "barricade", notSpawned);
+        }
     }
 
     [PunRPC]
-    public void SpawnStaffsRPC(int number)
+    public void SpawnStaffsRPC(int number, PhotonMessageInfo info)
     {
-        number = Mathf.Clamp(number, 0, DemonStaffs.Count);
+        int notSpawned = number - Mathf.Clamp(number, 0, DemonStaffs.Count);
+        number -= notSpawned;
         for (int i = 0; i < number; i++)
         {
             DemonStaffs[i].Show();
         }
         DemonStaffs.RemoveRange(0, number);
+        if (notSpawned > 0)
+        {
+            photonView.RPC(nameof(ReturnItemsRPC), info.Sender, "demonStaff", notSpawned);
+        }
+    }
+
+    /// <summary>
+    /// Runs on the player whose request was clamped: the items that did not spawn go back into the
+    /// save, and out of the count that the game's end hands back.
+    /// </summary>
+    [PunRPC]
+    public void ReturnItemsRPC(string property, int number)
+    {
+        if (property == "demonStaff") SaveLoad.SaveFile.demonStaffs += number;
+        else if (property == "barricade") SaveLoad.SaveFile.barricades += number;
+        else if (property == "healthPotion") SaveLoad.SaveFile.HealthPotions += number;
+        else SaveLoad.SaveFile.UpgradedTorches += number;
+        SaveLoad.SaveGame();
+
+        Hashtable left = new Hashtable
+        {
+            { property, (int)PhotonNetwork.LocalPlayer.CustomProperties[property] - number }
+        };
+        PhotonNetwork.SetPlayerCustomProperties(left);
     }
 
     #endregion

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps the first Menu across scene loads; later copies remove this component.
+/// Keeps the first Menu across scene loads; later copies destroy their object.
 /// </summary>
 public class Menu : MonoBehaviour
 
@@ -17,7 +17,7 @@ public class Menu : MonoBehaviour
             instance = this;
         } else
         {
-            Destroy(this);
+            Destroy(gameObject);
         }
     }
 

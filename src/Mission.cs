@@ -86,7 +86,9 @@ public class Mission : MonoBehaviourPunCallbacks
 
     private void ChangedLocaleEvent(UnityEngine.Localization.Locale locale)
     {
-        bonusText.text = bonusObjectiveString.GetLocalizedString();
+        // A view-only card has no bonus string until SetBonusObjectiveText gives it one.
+        if (bonusObjectiveString != null)
+            bonusText.text = bonusObjectiveString.GetLocalizedString();
     }
 
     // Update is called once per frame

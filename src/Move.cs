@@ -212,7 +212,7 @@ public class Move : MonoBehaviourPun
             // height under this gravity.
             moveAir.y = Mathf.Sqrt(jumpHeight * 2f * gravity);
 
-            anim.SetBool("airborne", !isGrounded);
+            anim.SetBool("airborne", true);
         }
 
         // FALLING

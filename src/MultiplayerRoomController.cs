@@ -502,10 +502,12 @@ public class MultiplayerRoomController : MonoBehaviourPunCallbacks
             
             if (propertiesThatChanged.ContainsKey("difficulty")) {
                 // The value is read from the room, not from propertiesThatChanged; a change to
-                // null leaves the old label showing.
+                // null hides the label.
                 object difficulty = ((Room)PhotonNetwork.CurrentRoom).CustomProperties["difficulty"];
                 if (difficulty != null) {
                     SetDifficulty(DifficultyMapper.GetDifficultyNameFromNumber((int)difficulty));
+                } else {
+                    SetDifficulty(null);
                 }
             }
         }   

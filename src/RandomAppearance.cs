@@ -72,7 +72,7 @@ public class RandomAppearance : MonoBehaviourPun
 
     public void SetTheMaterials(int skinColour, int eyeColour, int hairStyle, int hairColour, int shirtStyle, int shirtColour, int genderInt)
     {
-        photonView.RPC("SetMaterialsRPC", RpcTarget.All, skinColour, eyeColour, hairStyle, hairColour, shirtStyle, shirtColour, genderInt);
+        photonView.RPC("SetMaterialsRPC", RpcTarget.AllBuffered, skinColour, eyeColour, hairStyle, hairColour, shirtStyle, shirtColour, genderInt);
     }
 
     [PunRPC]

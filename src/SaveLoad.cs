@@ -18,6 +18,7 @@ public class SaveLoad : MonoBehaviour
         } else if (instance != this)
         {
             Destroy(gameObject);
+            return;
         }
         LoadGame();
     }

@@ -18,7 +18,7 @@ public class UnistormVolume : MonoBehaviour
             var savedSFX = PlayerPrefs.GetFloat("SFX", 0.5f);
             var savedWeather = PlayerPrefs.GetFloat("Weather", 0.5f);
             UniStorm.UniStormManager.Instance.SetMusicVolume(savedMusic);
-            UniStorm.UniStormManager.Instance.SetAmbienceVolume(savedWeather);
+            UniStorm.UniStormManager.Instance.SetAmbienceVolume(savedSFX);
             UniStorm.UniStormManager.Instance.SetWeatherVolume(savedWeather);
             volumeSet = true;
         }

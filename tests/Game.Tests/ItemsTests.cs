@@ -166,12 +166,12 @@ public class ItemsTests : GameTest
     }
 
     [Fact]
-    public void BoughtItemsAreShownAndTakenFromTheSaveAndSceneItemsFollowDifficulty()
+    public void BoughtItemsAreShownAndTakenFromTheSaveUpToThePoolAndSceneItemsFollowDifficulty()
     {
-        SaveLoad.SaveFile = new SaveFile { HealthPotions = 3 };
+        SaveLoad.SaveFile = new SaveFile { HealthPotions = 5 };
         GameController.Difficulty = 1;
         var s = new ItemScene();
-        PhotonNetwork.SetPlayerCustomProperties(new Hashtable { { "healthPotion", 2 } });
+        PhotonNetwork.SetPlayerCustomProperties(new Hashtable { { "healthPotion", 4 } });
         var spawner = ItemScene.Add<PhotonView>("Item spawner");
         spawner.ViewID = 99;
         ItemSpawner items = spawner.gameObject.AddComponent<ItemSpawner>();
@@ -183,10 +183,11 @@ public class ItemsTests : GameTest
         List<HideableItem> potions = items.HealthPotions.ToList(), torches = items.Torches.ToList(), barricades = items.FreeBarricades.ToList();
         EngineLoop.Step();
 
-        Assert.Equal(new[] { true, true, false }, potions.Select(p => p.gameObject.activeSelf));
-        Assert.Equal(1, SaveLoad.SaveFile.HealthPotions);
+        Assert.Equal(new[] { true, true, true }, potions.Select(p => p.gameObject.activeSelf));
+        Assert.Equal(2, SaveLoad.SaveFile.HealthPotions);
         SaveLoad.LoadGame();
-        Assert.Equal(1, SaveLoad.SaveFile.HealthPotions);
+        Assert.Equal(2, SaveLoad.SaveFile.HealthPotions);
+        Assert.Equal(3, PhotonNetwork.LocalPlayer.CustomProperties["healthPotion"]);
         Assert.Equal(true, PhotonNetwork.LocalPlayer.CustomProperties["itemsSpawned"]);
         Assert.Equal(new[] { true, false, false }, torches.Select(t => t.gameObject.activeSelf));
         Assert.Equal(2, barricades.Count(b => b.gameObject.activeSelf));

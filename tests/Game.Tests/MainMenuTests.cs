@@ -27,6 +27,25 @@ public class MainMenuTests : GameTest
         Assert.Equal(120, SaveLoad.SaveFile.Gold);
         Assert.Equal(7, SaveLoad.SaveFile.Renown);
         Assert.True(SaveLoad.SaveFile.Map1EasyComplete);
+
+        SaveLoad.SaveFile.Gold = 200;
+        SaveLoad second = Make<SaveLoad>();
+        EngineLoop.Step();
+        Assert.Equal(200, SaveLoad.SaveFile.Gold);
+        Assert.True(second == null);
+    }
+
+    [Fact]
+    public void TheMenuIsKeptAcrossSceneLoadsAndALaterCopyIsRemoved()
+    {
+        Menu first = Make<Menu>();
+        EngineLoop.Step();
+        SceneManager.LoadScene(0);
+        EngineLoop.Step();
+        GameObject copy = Make<Menu>().gameObject;
+        EngineLoop.Step();
+        Assert.False(first == null);
+        Assert.True(copy == null);
     }
 
     [Fact]

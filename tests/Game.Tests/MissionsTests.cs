@@ -5,6 +5,7 @@ using Photon.Pun;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Localization;
+using UnityEngine.Localization.Settings;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -44,6 +45,21 @@ public class MissionsTests : GameTest
         EngineLoop.RunFor(1.1f);
         Assert.Equal("RealScene1", SceneManager.GetActiveScene().name);
         Assert.True(map1.activeSelf);
+    }
+
+    [Fact]
+    public void AViewOnlyCardLooksUnlockedAndFollowsALanguageChange()
+    {
+        Mission card = MakeCard("Crater Village", "CraterVillage", MakeDialog());
+        card.ViewOnly = true;
+        EngineLoop.Step();
+        Assert.True(card.normalHighlight.activeSelf);
+
+        LocalizationSettings.SelectedLocale = LocalizationSettings.AvailableLocales.Locales[1];
+        card.SetBonusObjectiveText(BonusObjectiveEnum.COINS);
+        card.bonusText.text = "";
+        LocalizationSettings.SelectedLocale = LocalizationSettings.AvailableLocales.Locales[0];
+        Assert.Equal(BonusObjectives.FindByEnum(BonusObjectiveEnum.COINS).Localization_key, card.bonusText.text);
     }
 
     [Fact]

@@ -224,8 +224,10 @@ public class SessionTests : GameTest
 
     // ---- session start ----
 
-    [Fact]
-    public void GameStartsOnceEveryPlayerHasLoaded()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void GameStartsOnceEveryPlayerHasLoadedOrLeft(bool otherLeaves)
     {
         JoinRoomWithAnotherPlayer(new Hashtable { { "difficulty", 2 } });
         BuildScene();
@@ -241,7 +243,8 @@ public class SessionTests : GameTest
         Assert.True(player.GetComponent<PhotonView>().IsMine);
         Assert.Equal(new Vector2(5, 7), new Vector2(player.transform.position.x, player.transform.position.z));
 
-        PhotonNetwork.PlayerListOthers[0].SetCustomProperties(new Hashtable { { "loaded", true } });
+        if (otherLeaves) PhotonNetwork.RemoveRemotePlayer(PhotonNetwork.PlayerListOthers[0]);
+        else PhotonNetwork.PlayerListOthers[0].SetCustomProperties(new Hashtable { { "loaded", true } });
         EngineLoop.Step();
         Assert.True(controller.Started);
         Assert.False(loading.gameObject.activeSelf);

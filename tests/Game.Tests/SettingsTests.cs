@@ -104,7 +104,7 @@ public class SettingsTests : GameTest
         var settings = Make<SettingsManager>();
         Make<GameController>();
         EngineLoop.Step();
-        Assert.Equal(Mathf.Log10(0.25f * 20), AudioListener.volume);
+        Assert.Equal(0.25f, AudioListener.volume);
         UniStormManager storm = UniStormManager.Instance;
         Assert.Equal((0.3f, 0.6f), (storm.MusicVolume, storm.WeatherVolume));
 

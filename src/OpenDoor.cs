@@ -87,7 +87,7 @@ public class OpenDoor : MonoBehaviourPunCallbacks
         }
         else if (doorOpenType == DoorOpenMethod.Z_Mode)
         {
-            startY = doorObj.transform.localRotation.eulerAngles.z;
+            startY = doorObj.transform.localRotation.eulerAngles.y;
             if (isTesting)
                 Debug.Log("start Z: " + startY);
         }
@@ -621,7 +621,7 @@ public class OpenDoor : MonoBehaviourPunCallbacks
                 yield return null;
             }
 
-            doorObj.transform.eulerAngles = new Vector3(doorObj.transform.rotation.x, startY, doorObj.transform.rotation.z);
+            doorObj.transform.localEulerAngles = new Vector3(doorObj.transform.localEulerAngles.x, startY, doorObj.transform.localEulerAngles.z);
             doorObj.transform.localPosition = startPos;
         }
         isClosing = false;

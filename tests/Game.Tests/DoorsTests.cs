@@ -27,6 +27,30 @@ public class DoorsTests : GameTest
         Assert.Equal(0f, door.doorObj.transform.localEulerAngles.y, 3);
     }
 
+    /// <summary>
+    /// A Z mode leaf turned on its own z axis, and a Y mode leaf in a house lying on its side so
+    /// that the swing round the world's left axis turns the leaf's local y.
+    /// </summary>
+    [Theory]
+    [InlineData(DoorOpenMethod.Z_Mode, 0f, 30f)]
+    [InlineData(DoorOpenMethod.Y_Mode, 90f, 0f)]
+    public void ADoorOpensToItsAngleAndClosesBackToItsClosedPose(DoorOpenMethod mode, float houseZ, float leafZ)
+    {
+        var s = new ItemScene();
+        var house = new GameObject("House");
+        OpenDoor door = Door(house.transform, mode, new Vector3(0, 0, leafZ));
+        house.transform.eulerAngles = new Vector3(0, 0, houseZ);
+        Quaternion closed = door.doorObj.transform.localRotation;
+        s.LookAt(door);
+
+        s.Press(KeyCode.E);
+        EngineLoop.RunFor(1.5f);
+        Assert.True(Vector3.Distance(new Vector3(0, 90, leafZ), door.doorObj.transform.localEulerAngles) < 0.01f, door.doorObj.transform.localEulerAngles.ToString());
+        s.Press(KeyCode.E);
+        EngineLoop.RunFor(1.5f);
+        Assert.True(closed == door.doorObj.transform.localRotation, door.doorObj.transform.localEulerAngles.ToString());
+    }
+
     [Fact]
     public void ALockedDoorOpensOnlyWithAHeldKeyOfItsId()
     {
@@ -338,7 +362,7 @@ public class DoorsTests : GameTest
     /// A door on the line of sight that swings round its pivot, with its barricade outline, the
     /// barricade's place and the trigger on its inside, woken as a whole like a scene object.
     /// </summary>
-    static OpenDoor Door(Transform parent = null)
+    static OpenDoor Door(Transform parent = null, DoorOpenMethod mode = DoorOpenMethod.Z_Mode, Vector3 leafAngles = default)
     {
         var go = new GameObject("Door");
         go.SetActive(false);
@@ -350,10 +374,11 @@ public class DoorsTests : GameTest
         go.AddComponent<HoldToActivate>().TimeToHold = 0.5f;
         var door = go.AddComponent<OpenDoor>();
         door.audioSource = go.AddComponent<AudioSource>();
-        door.doorOpenType = DoorOpenMethod.Z_Mode;
+        door.doorOpenType = mode;
         door.pivot = ItemScene.Add<Transform>("Pivot", go.transform).gameObject;
         door.doorObj = ItemScene.Add<Transform>("Leaf", go.transform).gameObject;
         door.doorObj.transform.localPosition = new Vector3(0.5f, 0, 0);
+        door.doorObj.transform.localEulerAngles = leafAngles;
         door.BarricadeOutlineCollider = ItemScene.Add<MeshCollider>("Barricade outline", go.transform);
         door.BarricadeOutline = door.BarricadeOutlineCollider.gameObject.AddComponent<Examinable>();
         door.BarricadeOutlineOutline = door.BarricadeOutline.gameObject.AddComponent<Outline>();

@@ -101,7 +101,7 @@ public class Barricade : MonoBehaviourPunCallbacks, IPunInstantiateMagicCallback
             // Cleared on every client after the first hit, so the count drops at most once.
             owner = null;
         }
-        if (durability <= 0)
+        if (durability <= 0 && attachedTo != null)
         {
             attachedTo.RemoveBarricade();
             attachedTo = null;

@@ -450,9 +450,9 @@ public class OpenDoor : MonoBehaviourPunCallbacks
         BarricadeOutline.gameObject.SetActive(true);
         isBarricaded = false;
         BarricadeItem = null;
-        // If a demon is already in the trigger, the door swings open as soon as the barricade is
-        // gone.
-        if (isBlockedByDemon)
+        // If a demon is already in the trigger, an unlocked door swings open as soon as the
+        // barricade is gone.
+        if (isBlockedByDemon && !isLocked)
         {
             DoOpen();
         }

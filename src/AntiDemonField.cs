@@ -5,8 +5,8 @@ public class AntiDemonField : MonoBehaviour
     public TorchLitCandles TorchLitCandles;
 
     /// <summary>
-    /// One flag for the whole field, not per player; it only gates clearing once the candles are
-    /// out.
+    /// One flag for the whole field, not per player: set once a player stood in the lit field, it
+    /// lets every player still inside be cleared once the candles are out.
     /// </summary>
     bool WasInField;
 
@@ -40,7 +40,6 @@ public class AntiDemonField : MonoBehaviour
                 PlayerStatusHandler psh = other.GetComponent<PlayerStatusHandler>();
                 if (psh != null)
                 {
-                    WasInField = false;
                     psh.InAntiDemonField = false;
                 }
             }

@@ -73,6 +73,11 @@ public class DemonLook : MonoBehaviourPunCallbacks
 
         foreach (var player in Players)
         {
+            // A player who left or whose object was destroyed stays in the cached array.
+            if (player == null)
+            {
+                continue;
+            }
             var root = player.transform.root;
             // Dead players and players in a lit anti-demon field are skipped and never added to
             // PlayersInLOS.

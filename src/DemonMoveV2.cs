@@ -348,9 +348,9 @@ public class DemonMoveV2 : MonoBehaviourPunCallbacks
         if (PreviousPlayerTarget != null)
         {
 
-            // Reaching the last-seen spot within 2 units gives up the chase and drops any speed
-            // boosts.
-            if (Vector3.Distance(PreviousPlayerTarget.LastSeenLocation, transform.position) < 2)
+            // Reaching the last-seen spot within 2 units, or losing the player's object, gives up
+            // the chase and drops any speed boosts.
+            if (PreviousPlayerTarget.PlayerObject == null || Vector3.Distance(PreviousPlayerTarget.LastSeenLocation, transform.position) < 2)
             {
                 PreviousPlayerTarget = null;
                 ResetSpeed();
@@ -514,8 +514,9 @@ public class DemonMoveV2 : MonoBehaviourPunCallbacks
     private bool GoToDoorExit(OpenDoor door)
     {
 
-        // Within 1 unit of the door exit the escape counts as done.
-        if (Vector3.Distance(door.Exit.transform.position, transform.position) > 1)
+        // Within 1 unit of the door exit the escape counts as done; with no door there is no exit
+        // to go to.
+        if (door != null && Vector3.Distance(door.Exit.transform.position, transform.position) > 1)
         {
             SetDestinationOnce(door.Exit.transform.position);
             return true;

@@ -168,6 +168,67 @@ public class DemonTests : GameTest
         Assert.Single(look.PlayersInLOS);
     }
 
+    [Fact]
+    public void InAHouseWhoseDoorsAreAllLockedItFindsNoExitAndWandersOn()
+    {
+        BuildWorld();
+        GameObject wander = WanderPoint(new Vector3(-20, 0, 0));
+        House house = BuildHouse();
+        house.Doors[0].LockDoor(1);
+        Demon demon = SpawnDemon(house.DemonMoveInsideLocation.transform.position);
+        demon.GetComponent<DemonMoveV2>().InHouse = house;
+        EngineLoop.Run(2);
+        Assert.Equal(wander.transform.position, demon.GetComponent<NavMeshAgent>().destination);
+    }
+
+    [Fact]
+    public void APlayerWhoseObjectIsGoneIsSkippedAndTheOthersAreStillSeen()
+    {
+        BuildWorld();
+        BuildPlayer();
+        PlayerStatusHandler gone = BuildPlayer();
+        Collider wall = BuildWall();
+        DemonLook look = SpawnDemon(Vector3.zero).GetComponent<DemonLook>();
+        EngineLoop.Step();
+        Object.Destroy(gone.gameObject);
+        EngineLoop.Step();
+        wall.gameObject.SetActive(false);
+        EngineLoop.Step();
+        Assert.Single(look.PlayersInLOS);
+    }
+
+    [Fact]
+    public void WhenTheChasedPlayersObjectIsGoneItGivesUpTheChaseAndWanders()
+    {
+        BuildWorld();
+        GameObject wander = WanderPoint(new Vector3(-20, 0, 0));
+        PlayerStatusHandler player = BuildPlayer();
+        NavMeshAgent agent = SpawnDemon(Vector3.zero).GetComponent<NavMeshAgent>();
+        EngineLoop.Step();
+        Assert.Equal(PlayerAt, agent.destination);
+        Object.Destroy(player.gameObject);
+        EngineLoop.Run(2);
+        Assert.Equal(wander.transform.position, agent.destination);
+    }
+
+    [Fact]
+    public void EveryPlayerInTheFieldLosesItsCoverWhenTheCandlesGoOut()
+    {
+        BuildWorld();
+        PlayerStatusHandler[] players = { BuildPlayer(), BuildPlayer() };
+        var candles = Wired.Fill(Make<TorchLitCandles>());
+        candles.enabled = false;
+        var field = Make<AntiDemonField>();
+        field.TorchLitCandles = candles;
+        candles.candleOn();
+        foreach (PlayerStatusHandler player in players)
+            field.gameObject.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
+        candles.candleOff();
+        foreach (PlayerStatusHandler player in players)
+            field.gameObject.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
+        Assert.All(players, player => Assert.False(player.InAntiDemonField));
+    }
+
     static GameObject WanderPoint(Vector3 at)
     {
         var point = new GameObject("Wander point") { tag = "DemonWanderPoint" };

@@ -116,6 +116,7 @@ public class RockMonster : MonoBehaviourPun
             
             if(CurrentSelfDestructCount >= TargetSelfDestructCount)
             {
+                IsSelfDesctuctActive = false;
                 SelfDestruct();
             }
             else if(CurrentSelfDestructCount > NextWarning)

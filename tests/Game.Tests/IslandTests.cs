@@ -404,6 +404,27 @@ public class IslandTests : PlayerSceneTest
     }
 
     [Fact]
+    public void TheGolemsCountdownSendsItsKillOnceWhenItEnds()
+    {
+        BuildLighthouse();
+        Player.AddComponent<Move>().enabled = false;
+        var kills = Player.AddComponent<KillsReceived>();
+        EnterCode(ClueSymbols());
+        // The player then dies and plays on as a ghost; the countdown still runs on their client.
+        Player.GetComponent<PlayerStatusHandler>().Alive = false;
+        EngineLoop.RunFor(130, 0.5f);
+        Assert.True(Player.GetComponent<Move>().isBlocked);
+        Assert.Equal(1, kills.Count);
+    }
+
+    /// <summary>Counts the kill RPCs that reach the player.</summary>
+    class KillsReceived : MonoBehaviour
+    {
+        public int Count;
+        [PunRPC] void KillRPC() => Count++;
+    }
+
+    [Fact]
     public void WrongSymbolsSetTheGolemOnThePresserThenTheButtonsReset()
     {
         BuildLighthouse();

@@ -69,6 +69,8 @@ public class DemonStaff : AttackAction
         {
             CurrentRechargeTimer = 0;
             ShowChargingText = false;
+            ChargingTextSet = false;
+            ShowChargingTextTimer = 0;
             ReadyToFire = true;
             UpdateLight(true);
             if (helpText.text == ChargingText)

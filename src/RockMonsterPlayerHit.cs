@@ -13,6 +13,15 @@ public class RockMonsterPlayerHit : MonoBehaviour
         }
     }
 
+    private void OnDisable()
+    {
+        RFX4_RaycastCollision RaycastCollision = GetComponentInChildren<RFX4_RaycastCollision>(true);
+        if(RaycastCollision != null)
+        {
+            RaycastCollision.CollisionEnter -= PlayerHit;
+        }
+    }
+
     void Update()
     {
 

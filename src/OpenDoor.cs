@@ -87,7 +87,7 @@ public class OpenDoor : MonoBehaviourPunCallbacks
         }
         else if (doorOpenType == DoorOpenMethod.Z_Mode)
         {
-            startY = doorObj.transform.localRotation.eulerAngles.z;
+            startY = doorObj.transform.localRotation.eulerAngles.y;
             if (isTesting)
                 Debug.Log("start Z: " + startY);
         }
@@ -450,9 +450,9 @@ public class OpenDoor : MonoBehaviourPunCallbacks
         BarricadeOutline.gameObject.SetActive(true);
         isBarricaded = false;
         BarricadeItem = null;
-        // If a demon is already in the trigger, the door swings open as soon as the barricade is
-        // gone.
-        if (isBlockedByDemon)
+        // If a demon is already in the trigger, an unlocked door swings open as soon as the
+        // barricade is gone.
+        if (isBlockedByDemon && !isLocked)
         {
             DoOpen();
         }
@@ -621,7 +621,7 @@ public class OpenDoor : MonoBehaviourPunCallbacks
                 yield return null;
             }
 
-            doorObj.transform.eulerAngles = new Vector3(doorObj.transform.rotation.x, startY, doorObj.transform.rotation.z);
+            doorObj.transform.localEulerAngles = new Vector3(doorObj.transform.localEulerAngles.x, startY, doorObj.transform.localEulerAngles.z);
             doorObj.transform.localPosition = startPos;
         }
         isClosing = false;

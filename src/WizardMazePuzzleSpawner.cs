@@ -130,29 +130,29 @@ public class WizardMazePuzzleSpawner : MonoBehaviourPun
     }
 
     /// <summary>
-    /// Removing at i while i grows skips one room each pass: with rooms A,B,C,D and two riddles, A
-    /// and C are used and B and D remain.
+    /// Takes the first room left each pass and removes it: with rooms A,B,C,D and two riddles, A
+    /// and B are used and C and D remain.
     /// </summary>
     private void CreateRiddleRooms()
     {
-        // Needs Rooms.Count above about twice NumberOfRiddles, or the indexing throws.
+        // Needs Rooms.Count of at least NumberOfRiddles, or the indexing throws.
         for (int i = 0; i < NumberOfRiddles; i++)
         {
-            RiddlePuzzleSpawner.SpawnRiddlePuzzle(Rooms[i]);
-            Rooms.RemoveAt(i);
+            RiddlePuzzleSpawner.SpawnRiddlePuzzle(Rooms[0]);
+            Rooms.RemoveAt(0);
         }
     }
 
     /// <summary>
-    /// Uses the same remove-while-indexing pattern as CreateRiddleRooms, so it draws from the rooms
-    /// the riddles left behind.
+    /// Takes rooms the same way as CreateRiddleRooms, so it draws from the rooms the riddles left
+    /// behind.
     /// </summary>
     private void CreateWeightRooms()
     {
         for (int i = 0; i < NumberOfWeightPuzzles; i++)
         {
-            WeightPuzzleSpawner.SpawnWeightPuzzle(Rooms[i]);
-            Rooms.RemoveAt(i);
+            WeightPuzzleSpawner.SpawnWeightPuzzle(Rooms[0]);
+            Rooms.RemoveAt(0);
         }
     }
 

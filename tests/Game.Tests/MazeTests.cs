@@ -28,7 +28,7 @@ public class MazeTests : PlayerSceneTest
     static List<LocalizedString> Line(string key) => new List<LocalizedString> { new LocalizedString("Game", key) };
 
     /// <summary>The wizard's maze: fourteen rooms, the room prefabs and the spawner on its map object.</summary>
-    void BuildMaze()
+    void BuildMaze(int riddles = 1, int weights = 1)
     {
         foreach (string path in new[] { "prefabs/items/books/Book", "prefabs/puzzles/FullAlchohol", "prefabs/puzzles/EmptyAlchohol", "Start", "Exit" }) Prefab(path);
         foreach (string animal in new[] { "Chickens", "Pigs", "Sheep", "Cows" })
@@ -137,11 +137,16 @@ public class MazeTests : PlayerSceneTest
         var map = View(Go("Maze"));
         map.SetActive(false);
         map.AddComponent<MonsterSpawner>();
-        map.AddComponent<RiddlePuzzleSpawner>().Riddles.Add(new RiddlePuzzleSpawner.Riddle
+        var riddleSpawner = map.AddComponent<RiddlePuzzleSpawner>();
+        var weightSpawner = map.AddComponent<WeightRoomPuzzleSpawner>();
+        for (int i = 0; i < Math.Max(riddles, weights); i++)
         {
-            ClueString = "riddle", AnswerString = "right", WrongAnswerStrings = new List<string> { "wrong_1", "wrong_2", "wrong_3" }
-        });
-        map.AddComponent<WeightRoomPuzzleSpawner>().NormalWeightClues.Add(new WeightRoomPuzzleSpawner.WeightClue { ClueString = "weigh_seven", Answer = 7 });
+            riddleSpawner.Riddles.Add(new RiddlePuzzleSpawner.Riddle
+            {
+                ClueString = "riddle", AnswerString = "right", WrongAnswerStrings = new List<string> { "wrong_1", "wrong_2", "wrong_3" }
+            });
+            weightSpawner.NormalWeightClues.Add(new WeightRoomPuzzleSpawner.WeightClue { ClueString = "weigh_seven", Answer = 7 });
+        }
         ChestPuzzleSpawner.SymbolsDictionary.Clear();
         map.AddComponent<ChestPuzzleSpawner>().SymbolTextures = Enumerable.Range(0, 9).Select(i => new Texture()).ToList();
         var drops = map.AddComponent<DropsPuzzleSpawner>();
@@ -160,8 +165,8 @@ public class MazeTests : PlayerSceneTest
         maze.AlchoholRoomPrefab = "Alcohol";
         maze.LibraryRoomPrefab = "Library";
         maze.MazeRoomType1 = "Puzzle room";
-        maze.NumberOfRiddles = 1;
-        maze.NumberOfWeightPuzzles = 1;
+        maze.NumberOfRiddles = riddles;
+        maze.NumberOfWeightPuzzles = weights;
         maze.RoomPrefabs = new List<GameObject>();
         EngineLoop.Step();
         map.SetActive(true);
@@ -196,6 +201,18 @@ public class MazeTests : PlayerSceneTest
             PuzzleRoom(false).Answers.Select(a => a.Word.GetComponent<TextMeshPro>().text).OrderBy(w => w));
         // Nothing of a puzzle shows before it is started, the real answer included.
         Assert.All(Made<RoomPrefab>(), r => Assert.DoesNotContain(r.GetComponentsInChildren<HideableItem>(true), Shown));
+        Assert.DoesNotContain(rooms, Locked);
+    }
+
+    [Theory]
+    [InlineData(2, 0)]
+    [InlineData(0, 2)]
+    public void EveryRoomLeftCanHoldAPuzzleAndAllDoorsStillUnlock(int riddles, int weights)
+    {
+        // Two rooms are left after the special rooms: both take a riddle, or both a weight puzzle.
+        BuildMaze(riddles, weights);
+        Assert.Equal(riddles, Made<RoomPrefab>().Count(r => !r.isWeightPuzzle && r.noteClue.TextValue != null));
+        Assert.Equal(weights, Made<RoomPrefab>().Count(r => r.isWeightPuzzle));
         Assert.DoesNotContain(rooms, Locked);
     }
 

@@ -50,7 +50,8 @@ public class SlidingPuzzleSpawner : MonoBehaviour
 
     internal void HideOthersNormal(House house)
     {
-        house.GetComponentInChildren<SlidingPuzzle>().Hide();
+        // SlidingPuzzleHard is a SlidingPuzzle too, so the normal one is found by its exact type.
+        System.Array.Find(house.GetComponentsInChildren<SlidingPuzzle>(), puzzle => puzzle.GetType() == typeof(SlidingPuzzle)).Hide();
     }
 
     internal void HideOthersEasy(House house)

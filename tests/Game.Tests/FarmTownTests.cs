@@ -126,6 +126,16 @@ public class FarmTownTests : GameTest
         Assert.True(puzzle.Done && puzzle.Chest.opened);
     }
 
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void HardDifficultyShowsOnlyTheHardSlidingPuzzleWhereverItSits(bool hardFirst)
+    {
+        var house = SlidingHouse(2, hardFirst);
+        Assert.IsType<SlidingPuzzleHard>(Assert.Single(house.GetComponentsInChildren<SlidingPuzzle>()));
+        Assert.Null(house.GetComponentInChildren<PlaceOnlyPuzzle>());
+    }
+
     [Fact]
     public void PlacingThePaintingPiecesInOrderOpensTheChest()
     {
@@ -301,11 +311,12 @@ public class FarmTownTests : GameTest
         EngineLoop.Step();
     }
 
-    House SlidingHouse(int difficulty)
+    House SlidingHouse(int difficulty, bool hardFirst = false)
     {
         Level(difficulty);
         var spawner = Town(Map());
-        var house = House();
+        spawner.PossibleSlidingPuzzlesHard.AddRange(spawner.PossibleSlidingPuzzlesNormal);
+        var house = House(hardFirst);
         Load();
         spawner.SetupPuzzle(house);
         EngineLoop.Step();
@@ -367,8 +378,8 @@ public class FarmTownTests : GameTest
         return sliding;
     }
 
-    // A locked house holding every puzzle form the town may use.
-    House House()
+    // A locked house holding every puzzle form the town may use, the hard sliding puzzle last or first.
+    House House(bool hardFirst = false)
     {
         var house = Add<House>("House");
         var plotting = Add<MapPlottingPuzzle>("MapPlotting", house.transform);
@@ -400,8 +411,9 @@ public class FarmTownTests : GameTest
             painting.photonView.ViewID = ++ViewIds;
             place.Paintings.Add(painting);
         }
+        if (hardFirst) Sliding<SlidingPuzzleHard>(house.transform);
         Sliding<SlidingPuzzle>(house.transform);
-        Sliding<SlidingPuzzleHard>(house.transform);
+        if (!hardFirst) Sliding<SlidingPuzzleHard>(house.transform);
         return house;
     }
 

@@ -46,8 +46,8 @@ public class PressWeightButton : MonoBehaviourPun
             HelpText.text = "Some weights should probably be added";
         }
         
-        // This runs even when complete is set or no weights are on the button.
-        if (GameInputManager.GetKeyDown(GameInputManager.USE))
+        // A completed button sends no more presses; this still runs with no weights on the button.
+        if (!complete && GameInputManager.GetKeyDown(GameInputManager.USE))
         {
             photonView.RPC("PressButtonRPC", RpcTarget.All);
         }

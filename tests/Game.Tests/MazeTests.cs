@@ -282,6 +282,7 @@ public class MazeTests : PlayerSceneTest
     [Fact]
     public void WeightRoomOpensForWeightsAddingUpToItsAnswer()
     {
+        Make<ProceduralWorlds.WaterSystem.PWS_WaterSystem>().transform.position = Vector3.down * 10; // below the floor, so items can be dropped
         BuildMaze();
         RoomPrefab room = PuzzleRoom(true);
         Begin(room);
@@ -299,6 +300,13 @@ public class MazeTests : PlayerSceneTest
         Use(room.WeightButton);
         Assert.True(room.complete);
         Assert.False(Locked(room.MazeRoom));
+
+        // Once complete, a press with a weight taken off and dropped is no answer at all.
+        Pickup(weights[4]);
+        Tap(KeyCode.G);
+        Use(room.WeightButton);
+        Assert.True(room.MazeRoom.Floor.activeSelf);
+        Assert.Equal("puzzle_complete", Events.GetText());
     }
 
     [Fact]

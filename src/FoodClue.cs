@@ -69,8 +69,8 @@ public class FoodClue : MonoBehaviourPunCallbacks, IPunInstantiateMagicCallback
     void Start()
     {
         // The search includes inactive objects, so it still finds a help text that starts
-        // disabled.
-        HelpText = FindObjectOfType<HelpText>(true).GetComponent<TextMeshProUGUI>();
+        // disabled; with none in the scene yet, Update looks for it by name.
+        HelpText = FindObjectOfType<HelpText>(true)?.GetComponent<TextMeshProUGUI>();
         ItemHolder = FindObjectOfType<ItemHolder>();
         Examinable = GetComponent<Examinable>();
         GameScoreManager = FindObjectOfType<GameScoreManager>();

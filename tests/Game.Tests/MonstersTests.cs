@@ -222,6 +222,19 @@ public class MonstersTests : GameTest
     }
 
     [Fact]
+    public void FoodStartedBeforeAnyHelpTextShowsItsHintOnceOneTurnsUp()
+    {
+        StartRoom(0);
+        Make<ItemHolder>().enabled = false;
+        var look = Placed<FoodClue>("Food").gameObject.AddComponent<Examinable>();
+        EngineLoop.Step();
+        var help = Make<TextMeshProUGUI>("HelpText");
+        look.IsLooking = true;
+        EngineLoop.Step();
+        Assert.Equal("food_clue_unused", help.text);
+    }
+
+    [Fact]
     public void BookFillsItsPagesFromTheSpawnDataAndTurnsThem()
     {
         StartRoom(0);

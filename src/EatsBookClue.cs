@@ -72,14 +72,15 @@ public class EatsBookClue : Clue
             return AnimalEnum.CHICKEN;
         }
 
-        // The enum values include NONE, so the decoy can be NONE.
+        // The enum values include NONE, which is left out with the real animal, so the decoy is
+        // always one of the other animals.
         var animals = (AnimalEnum[])System.Enum.GetValues(typeof(AnimalEnum)); // All possible animals
         var possibleMissingAnimal = new List<AnimalEnum>();
 
         // Filter missing animal to check for
         for (int i = 0; i < animals.Length; i++)
         {
-            if (animals[i] != realMissingAnimal)
+            if (animals[i] != realMissingAnimal && animals[i] != AnimalEnum.NONE)
             {
                 possibleMissingAnimal.Add(animals[i]);
             }

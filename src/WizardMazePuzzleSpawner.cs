@@ -198,9 +198,8 @@ public class WizardMazePuzzleSpawner : MonoBehaviourPun
             missingAnimal = AnimalEnum.NONE;
         else
         {
-            // Picks any other enum value, NONE included; a NONE result leaves every pen full but
-            // still adds the fake clue and the kitchen.
-            missingAnimal = PuzzleUtils.GetMissingAnimal(new List<AnimalEnum> { eatenAnimal } );
+            // Picks any other animal, NONE left out, for the fake clue and the kitchen.
+            missingAnimal = PuzzleUtils.GetMissingAnimal(new List<AnimalEnum> { eatenAnimal, AnimalEnum.NONE } );
             var fakeClue = new Dictionary<string, string> { { "animal", AnimalEnumToStringMapper.GetAnimalNameKey(missingAnimal) } };
             FindObjectOfType<FakeClueAppender>().AppendFakeClue("wizard_maze_fake", fakeClue);
             InstantiateKitchenRoom(missingAnimal);

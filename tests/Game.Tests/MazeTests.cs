@@ -182,12 +182,16 @@ public class MazeTests : PlayerSceneTest
     [Fact]
     public void MazeSetupGivesEveryRoomItsPart()
     {
+        // A monster that eats an animal, and the first decoy pick: the first value left.
+        UnityEngine.Random.InitState(1);
+        RandomNumberGenerator.RandomGenerator = new System.Random(1);
         BuildMaze();
         Assert.Equal(MonsterSpawner.currentMonster.GetName(), PhotonNetwork.CurrentRoom.CustomProperties["monster"]);
         Assert.Same(rooms[0], maze.StartingRoom);
         Assert.False(rooms[1].ExitWallToRemove.activeSelf);
         Assert.Equal(4, Made<AnimalRoom>().Count);
-        Assert.Single(Made<KitchenRoom>());
+        // The kitchen's food holds the decoy: another animal, never none.
+        Assert.DoesNotContain(Made<KitchenRoom>().Single().FoodClue.AnimalInFood, new[] { AnimalEnum.NONE, MonsterSpawner.currentMonster.GetEats() });
         Assert.Single(Made<ScratchesRoom>());
         Assert.Single(Made<ScreamsRoom>());
         Assert.Single(Made<AlchoholRoom>());

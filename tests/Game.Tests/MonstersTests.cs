@@ -173,6 +173,16 @@ public class MonstersTests : GameTest
         Assert.True(pens.Cows[0].gameObject.activeSelf);
     }
 
+    [Fact]
+    public void FarmBookDecoyIsAlwaysAnotherAnimal()
+    {
+        RandomNumberGenerator.RandomGenerator = new System.Random(1);
+        MonsterSpawner.currentMonster = Monster("Troll");
+        var animals = Make<AnimalSpawner>();
+        for (int i = 0; i < 20; i++)
+            Assert.DoesNotContain(((BookClue)new EatsBookClue().Generate(animals, false)).FakeAnimal, new[] { AnimalEnum.NONE, AnimalEnum.PIG });
+    }
+
     [Theory]
     [InlineData(0, 4)]
     [InlineData(1, 6)]

@@ -47,8 +47,7 @@ public abstract class TriggerButton : MonoBehaviourPun
                 HelpText.text = "The button is already pressed.";
             }
         }
-            
-        if (Examinable.WasLooking)
+        else if (Examinable.WasLooking)
         {
             HelpText.text = "";
             Examinable.WasLooking = false;

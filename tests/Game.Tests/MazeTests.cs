@@ -284,6 +284,20 @@ public class MazeTests : PlayerSceneTest
     }
 
     [Fact]
+    public void AnswerWatchedThroughTheDropShowsItsHintAsSoonAsItIsBack()
+    {
+        BuildMaze();
+        RoomPrefab room = PuzzleRoom(false);
+        Begin(room);
+        Look(Answer(room, true));
+        EngineLoop.RunFor(61, 0.5f);
+        Assert.False(room.RoomItems.activeSelf);
+        while (!room.RoomItems.activeSelf) EngineLoop.Step(0.5f);
+        EngineLoop.Step();
+        Assert.Equal("Press [E] to press button", Help.text);
+    }
+
+    [Fact]
     public void WeightRoomOpensForWeightsAddingUpToItsAnswer()
     {
         Make<ProceduralWorlds.WaterSystem.PWS_WaterSystem>().transform.position = Vector3.down * 10; // below the floor, so items can be dropped

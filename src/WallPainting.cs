@@ -31,8 +31,8 @@ public class WallPainting : BasePainting
             if (ItemHolder.heldItem != null)
             {
                 var paintingItem = ItemHolder.heldItem.GetComponent<PaintingItem>();
-                // PaintingAdded is set only on the client that hung the painting, so other clients
-                // still offer the prompt for this frame.
+                // PaintingAdded is set on every client when the painting is shown, so a hung frame
+                // offers no prompt.
                 if (paintingItem != null && !PaintingAdded)
                 {
                     HelpText.text = GameInputManager.GetLocalizedStringWithKeyInserted(GameInputManager.USE, AddPaintingString);
@@ -67,9 +67,9 @@ public class WallPainting : BasePainting
 
     public void ShowPainting(PaintingEnum paintingEnum, int order)
     {
-        // Not buffered, so a player joining after the painting was hung does not see it.
-        photonView.RPC("ShowPaintingRPC", RpcTarget.All, paintingEnum, order);
-        PaintingAdded = true;
+        // Buffered after the buffered hide, so a player joining after the painting was hung sees
+        // it too.
+        photonView.RPC("ShowPaintingRPC", RpcTarget.AllBuffered, paintingEnum, order);
     }
 
     [PunRPC]
@@ -88,5 +88,6 @@ public class WallPainting : BasePainting
         SetPaintingRPC(paintingEnum);
         Renderer.gameObject.SetActive(true);
         OrderField.gameObject.SetActive(true);
+        PaintingAdded = true;
     }
 }

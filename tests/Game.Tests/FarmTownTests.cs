@@ -219,6 +219,20 @@ public class FarmTownTests : GameTest
     }
 
     [Fact]
+    public void AFrameHungByAnotherPlayerTakesNoSecondPainting()
+    {
+        Library(2);
+        var wall = Object.FindObjectsOfType<WallPainting>()[0];
+        var paintings = Object.FindObjectsOfType<PaintingItem>();
+        // The other player's hang arrives as its message.
+        wall.photonView.RPC("ShowPaintingRPC", RpcTarget.All, paintings[0].PaintingClue.PaintingEnum, paintings[0].Order);
+        Holder.heldItem = With<Item>(paintings[1]);
+        Use(wall);
+        Assert.Same(paintings[0].PaintingClue, wall.PaintingClue);
+        Assert.Same(paintings[1], Holder.heldItem.GetComponent<PaintingItem>());
+    }
+
+    [Fact]
     public void DyesMixedInTheBowlColourTheClothesAndTheGhostThenGivesItsAnswer()
     {
         var dyeing = DyeingRoom(2);
@@ -323,9 +337,9 @@ public class FarmTownTests : GameTest
         return house;
     }
 
-    PushableBookPuzzle Library()
+    PushableBookPuzzle Library(int difficulty = 1)
     {
-        Level(1);
+        Level(difficulty);
         var spawner = Books(Map());
         Load();
         With<MonsterSpawner>(spawner).SpawnMonster();

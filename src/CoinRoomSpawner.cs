@@ -11,8 +11,7 @@ public class CoinRoomSpawner : MonoBehaviourPun
     {
         if (!photonView.IsMine) return;
         var bonusObjective = PhotonNetwork.CurrentRoom.CustomProperties["bonusObjective"];
-        if (bonusObjective == null) { return; }
-        if ((BonusObjectiveEnum)bonusObjective == BonusObjectiveEnum.COINS)
+        if (bonusObjective != null && (BonusObjectiveEnum)bonusObjective == BonusObjectiveEnum.COINS)
         {
             SpawnCoins();
         }

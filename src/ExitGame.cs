@@ -261,8 +261,8 @@ public class ExitGame : MonoBehaviourPun
                 break;
         }
 
-        // Tick only on exact equality with the required number; a count above it shows the cross.
-        if (progress == bonusObjective.NumberRequiredForCompletion)
+        // Tick once the required number is reached; a count above it is complete too.
+        if (progress >= bonusObjective.NumberRequiredForCompletion)
         {
             this.ExitDialog.Tick.SetActive(true);
             this.ExitDialog.Cross.SetActive(false);

@@ -219,7 +219,7 @@ public class GameOver : MonoBehaviour
             if(numCollectedObj != null)
             {
                 int numCollected = (int)numCollectedObj;
-                if(numCollected == bonusObjective.NumberRequiredForCompletion)
+                if(numCollected >= bonusObjective.NumberRequiredForCompletion)
                 {
                     GoldGain += bonusObjective.Reward;
                     bonusSuccess = true;

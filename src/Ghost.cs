@@ -78,8 +78,8 @@ public class Ghost : MonoBehaviourPun
 
     public void SetComplete()
     {
-        // Not buffered, so only players already in the room see the ghost become complete.
-        photonView.RPC("SetCompleteRPC", RpcTarget.All);
+        // Buffered like the setup, so players who join later also see the ghost complete.
+        photonView.RPC("SetCompleteRPC", RpcTarget.AllBuffered);
     }
 
     [PunRPC]

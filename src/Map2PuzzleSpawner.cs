@@ -16,8 +16,13 @@ public class Map2PuzzleSpawner : MonoBehaviourPun
         CountItemsLockPuzzleSpawner = GetComponent<CountItemsLockPuzzleSpawner>();
         PushingBooksPuzzleSpawner = GetComponent<PushingBooksPuzzleSpawner>();
 
-        // Unlike the other maps, there is no room-property check here, so a new owner running
-        // Start would create the puzzles again.
+        // A monster room property means the puzzles were already made for this room, so they are
+        // not created again.
+        if (PhotonNetwork.CurrentRoom.CustomProperties.ContainsKey("monster"))
+        {
+            return;
+        }
+
         if (photonView.IsMine)
         {
             Debug.Log("Creating puzzles");

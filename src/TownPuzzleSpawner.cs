@@ -14,6 +14,13 @@ public class TownPuzzleSpawner : MonoBehaviourPun
     /// </summary>
     void Start()
     {
+        // A monster room property means the town was already built for this room, so it is not
+        // built again.
+        if (PhotonNetwork.CurrentRoom.CustomProperties.ContainsKey("monster"))
+        {
+            return;
+        }
+
         if (photonView.IsMine)
         {
             // Copied so that picking puzzle houses does not change LockedHouses.

@@ -230,9 +230,9 @@ public class MazeRoom : MonoBehaviourPun
             {
                 DropItem(RoomPrefab.noteClue.GetComponent<Item>());
             }
-
-            RoomPrefab.noteClue.GetComponent<HideableItem>().Hide();
         }
+        // The note is hidden held or loose; ReenableFloor puts it back.
+        RoomPrefab.noteClue.GetComponent<HideableItem>().Hide();
 
         // Reopens only the doors that were open before the puzzle locked the room.
         UnlockOpenedDoors();

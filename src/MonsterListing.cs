@@ -31,7 +31,8 @@ public class MonsterListing : MonoBehaviour
 
     void ChangedLocaleEvent(UnityEngine.Localization.Locale locale)
     {
-        SetupText();
+        // A hidden listing stays hidden; DisplayForMonster sets its text when it is shown again.
+        if (gameObject.activeSelf) SetupText();
     }
 
     // Update is called once per frame

@@ -32,5 +32,6 @@ public class ReadBook : MonoBehaviour
     {
         //Player prefabs exits its collider, so the text gui disappears
         textGUI.SetActive(false);
+        on = false;
     }
 }

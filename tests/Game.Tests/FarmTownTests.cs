@@ -126,6 +126,16 @@ public class FarmTownTests : GameTest
         Assert.True(puzzle.Done && puzzle.Chest.opened);
     }
 
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void HardDifficultyShowsOnlyTheHardSlidingPuzzleWhereverItSits(bool hardFirst)
+    {
+        var house = SlidingHouse(2, hardFirst);
+        Assert.IsType<SlidingPuzzleHard>(Assert.Single(house.GetComponentsInChildren<SlidingPuzzle>()));
+        Assert.Null(house.GetComponentInChildren<PlaceOnlyPuzzle>());
+    }
+
     [Fact]
     public void PlacingThePaintingPiecesInOrderOpensTheChest()
     {
@@ -206,6 +216,20 @@ public class FarmTownTests : GameTest
         Assert.All(right, b => Assert.True(b.IsPushed));
         Use(Object.FindObjectsOfType<PushableBook>().First(b => !b.IsCorrect));
         Assert.All(Object.FindObjectsOfType<PushableBook>(), b => Assert.False(b.IsPushed));
+    }
+
+    [Fact]
+    public void AFrameHungByAnotherPlayerTakesNoSecondPainting()
+    {
+        Library(2);
+        var wall = Object.FindObjectsOfType<WallPainting>()[0];
+        var paintings = Object.FindObjectsOfType<PaintingItem>();
+        // The other player's hang arrives as its message.
+        wall.photonView.RPC("ShowPaintingRPC", RpcTarget.All, paintings[0].PaintingClue.PaintingEnum, paintings[0].Order);
+        Holder.heldItem = With<Item>(paintings[1]);
+        Use(wall);
+        Assert.Same(paintings[0].PaintingClue, wall.PaintingClue);
+        Assert.Same(paintings[1], Holder.heldItem.GetComponent<PaintingItem>());
     }
 
     [Fact]
@@ -301,20 +325,21 @@ public class FarmTownTests : GameTest
         EngineLoop.Step();
     }
 
-    House SlidingHouse(int difficulty)
+    House SlidingHouse(int difficulty, bool hardFirst = false)
     {
         Level(difficulty);
         var spawner = Town(Map());
-        var house = House();
+        spawner.PossibleSlidingPuzzlesHard.AddRange(spawner.PossibleSlidingPuzzlesNormal);
+        var house = House(hardFirst);
         Load();
         spawner.SetupPuzzle(house);
         EngineLoop.Step();
         return house;
     }
 
-    PushableBookPuzzle Library()
+    PushableBookPuzzle Library(int difficulty = 1)
     {
-        Level(1);
+        Level(difficulty);
         var spawner = Books(Map());
         Load();
         With<MonsterSpawner>(spawner).SpawnMonster();
@@ -367,8 +392,8 @@ public class FarmTownTests : GameTest
         return sliding;
     }
 
-    // A locked house holding every puzzle form the town may use.
-    House House()
+    // A locked house holding every puzzle form the town may use, the hard sliding puzzle last or first.
+    House House(bool hardFirst = false)
     {
         var house = Add<House>("House");
         var plotting = Add<MapPlottingPuzzle>("MapPlotting", house.transform);
@@ -400,8 +425,9 @@ public class FarmTownTests : GameTest
             painting.photonView.ViewID = ++ViewIds;
             place.Paintings.Add(painting);
         }
+        if (hardFirst) Sliding<SlidingPuzzleHard>(house.transform);
         Sliding<SlidingPuzzle>(house.transform);
-        Sliding<SlidingPuzzleHard>(house.transform);
+        if (!hardFirst) Sliding<SlidingPuzzleHard>(house.transform);
         return house;
     }
 

@@ -173,6 +173,16 @@ public class MonstersTests : GameTest
         Assert.True(pens.Cows[0].gameObject.activeSelf);
     }
 
+    [Fact]
+    public void FarmBookDecoyIsAlwaysAnotherAnimal()
+    {
+        RandomNumberGenerator.RandomGenerator = new System.Random(1);
+        MonsterSpawner.currentMonster = Monster("Troll");
+        var animals = Make<AnimalSpawner>();
+        for (int i = 0; i < 20; i++)
+            Assert.DoesNotContain(((BookClue)new EatsBookClue().Generate(animals, false)).FakeAnimal, new[] { AnimalEnum.NONE, AnimalEnum.PIG });
+    }
+
     [Theory]
     [InlineData(0, 4)]
     [InlineData(1, 6)]
@@ -219,6 +229,19 @@ public class MonstersTests : GameTest
         Assert.Equal(Color.black, looked.FoodRenderer.material.GetColor("_Color"));
         Assert.Equal("food_clue_used", Object.FindObjectOfType<HelpText>().GetComponent<TextMeshProUGUI>().text);
         Assert.Equal(100 + 2000, PhotonNetwork.CurrentRoom.CustomProperties["score"]);
+    }
+
+    [Fact]
+    public void FoodStartedBeforeAnyHelpTextShowsItsHintOnceOneTurnsUp()
+    {
+        StartRoom(0);
+        Make<ItemHolder>().enabled = false;
+        var look = Placed<FoodClue>("Food").gameObject.AddComponent<Examinable>();
+        EngineLoop.Step();
+        var help = Make<TextMeshProUGUI>("HelpText");
+        look.IsLooking = true;
+        EngineLoop.Step();
+        Assert.Equal("food_clue_unused", help.text);
     }
 
     [Fact]

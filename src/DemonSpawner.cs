@@ -83,11 +83,11 @@ public class DemonSpawner : MonoBehaviourPunCallbacks
         Debug.Log("Random demon spawn rolled: " + rand);
 
         // Any difficulty other than 0 or 1 uses the hard chance.
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
             return rand <= this.EasySpawnChance;
         }
-        else if (GameController.Difficulty == 1)
+        else if (GameController.Difficulty == Difficulty.MEDIUM)
         {
             return rand <= this.NormalSpawnChance;
         }

@@ -34,11 +34,11 @@ public class HiddenKeyPuzzleSpawner : MonoBehaviourPun
 
         // Removing the key from the list is what keeps it visible, since every key still in a list
         // is hidden below. Difficulty 2 and above use the hard keys.
-        if (difficulty == 0)
+        if (difficulty == Difficulty.EASY)
         {
             EasyKeys.RemoveAt(RandomNumberGenerator.randomInt(0, EasyKeys.Count));
         }
-        else if (difficulty == 1)
+        else if (difficulty == Difficulty.MEDIUM)
         {
             NormalKeys.RemoveAt(RandomNumberGenerator.randomInt(0, NormalKeys.Count));
         }

@@ -32,7 +32,7 @@ public class LockDoorPuzzleSpawner : MonoBehaviourPun
     public void SpawnLockPuzzles()
     {
         // The easiest difficulty has no locked houses at all.
-        if (GameController.Difficulty == 0) return;
+        if (GameController.Difficulty == Difficulty.EASY) return;
         //Currently the number to lock is not dependent on difficulty
         LockHouses(1);
     }

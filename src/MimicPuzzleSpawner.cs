@@ -34,7 +34,7 @@ public class MimicPuzzleSpawner : MonoBehaviourPun
     {
         // Easy: only plain mimics take part, and every ornate spot shows its mimic with the chest
         // hidden.
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
             SpawnMimicPuzzle(PlainMimics);
             // Called after SpawnMimicPuzzle, which has already removed one entry from PlainMimics.
@@ -93,7 +93,7 @@ public class MimicPuzzleSpawner : MonoBehaviourPun
 
     private void AddPage0Rear(BookClue bookClue)
     {
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
             bookClue.Page0Rear = "mimic_journal_0_rear_1";
         else
             bookClue.Page0Rear = "mimic_journal_0_rear_2";
@@ -101,9 +101,9 @@ public class MimicPuzzleSpawner : MonoBehaviourPun
 
     private void AddPage1(BookClue bookClue)
     {
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
             bookClue.Page1Front = "mimic_journal_1_front_1";
-        else if (GameController.Difficulty == 1)
+        else if (GameController.Difficulty == Difficulty.MEDIUM)
             bookClue.Page1Front = "mimic_journal_1_front_2";
         else
             bookClue.Page1Front = "mimic_journal_1_front_3";
@@ -117,13 +117,13 @@ public class MimicPuzzleSpawner : MonoBehaviourPun
         string mimic3Front = "";
         string mimic3Rear = "";
 
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
             mimic2Front = "mimic_a";
             mimic2Rear = "mimic_b";
             mimic3Front = "mimic_c";
         }
-        else if (GameController.Difficulty == 1)
+        else if (GameController.Difficulty == Difficulty.MEDIUM)
         {
             // Ten slots, one per page side. Slots 3 to 7 fill the placeholders on Page1Rear to
             // Page3Rear. This needs at least five mimics.

@@ -32,9 +32,9 @@ public class OpenDoorTimeButton : MonoBehaviourPun
         Animator = GetComponentInChildren<Animator>();
         Examinable = GetComponent<Examinable>();
         HelpText = FindObjectOfType<HelpText>(true).GetComponent<TextMeshProUGUI>();
-        if(GameController.Difficulty == 0)
+        if(GameController.Difficulty == Difficulty.EASY)
             TotalTime = TotalTimeEasy;
-        else if(GameController.Difficulty == 1)
+        else if(GameController.Difficulty == Difficulty.MEDIUM)
             TotalTime = TotalTimeNormal;
         else
             TotalTime = TotalTimeHard;

@@ -17,10 +17,10 @@ public class RisingWater : MonoBehaviour
     {
         Water = FindObjectOfType<PWS_WaterSystem>();
         EventTextHandler = FindObjectOfType<EventTextHandler>();
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
             Interval = EasyFrequency;
-        } else if (GameController.Difficulty == 1)
+        } else if (GameController.Difficulty == Difficulty.MEDIUM)
         {
             Interval = NormalFrequency;
         } else

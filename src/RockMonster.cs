@@ -169,11 +169,11 @@ public class RockMonster : MonoBehaviourPun
         Animator.SetBool("rubbleToIdle", true);
         IsSelfDesctuctActive = true;
         // Any difficulty above 1 uses the hard time.
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
             TargetSelfDestructCount = EasySelfDestructTime;
         }
-        else if (GameController.Difficulty == 1)
+        else if (GameController.Difficulty == Difficulty.MEDIUM)
         {
             TargetSelfDestructCount = NormalSelfDestructTime;
         }

@@ -30,13 +30,13 @@ public class SimpleChestSpawner : MonoBehaviourPun
     /// </summary>
     public void SpawnChestPuzzle(string clueName)
     {
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
             SetupKey(EasyKeys, NormalKeys, HardKeys);
             HideClues(NormalClue, HardClue);
             EasyClue.photonView.RPC("SetupTextRPC", RpcTarget.AllBuffered, "totem_pole");
         }
-        else if (GameController.Difficulty == 1)
+        else if (GameController.Difficulty == Difficulty.MEDIUM)
         {
             SetupKey(NormalKeys, EasyKeys, HardKeys);
             HideClues(EasyClue, HardClue);

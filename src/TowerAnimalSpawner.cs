@@ -43,11 +43,11 @@ public class TowerAnimalSpawner : MonoBehaviourPun
 
         SpawnBookClue();
 
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
             SetupEasyMode(eats);
         }
-        else if (GameController.Difficulty == 1)
+        else if (GameController.Difficulty == Difficulty.MEDIUM)
         {
             SetupNormalMode(eats);
         }

@@ -103,7 +103,7 @@ public class WeightPuzzleSpawner : MonoBehaviourPun
     void SetupNote()
     {
         
-        if(GameController.Difficulty == 0)
+        if(GameController.Difficulty == Difficulty.EASY)
         {
             var text = "weights_all_in";
             // AllBuffered also delivers the text to players who join later.
@@ -159,7 +159,7 @@ public class WeightPuzzleSpawner : MonoBehaviourPun
     /// </summary>
     void SpawnCheeseItems(int targetWeight) 
     {
-        if(GameController.Difficulty == 0) 
+        if(GameController.Difficulty == Difficulty.EASY) 
         {
             for (int j = 0; j < targetWeight; j++)
             {

@@ -191,7 +191,7 @@ public class TorchLitCandles : MonoBehaviourPun
         on = false;
         HasCandle = true;
         candleShaft.SetActive(true);
-        burntime = 130;
+        burntime = maxburntime;
         candleShaft.gameObject.transform.localScale = new Vector3(1, 1, 1);
     }
 
@@ -204,7 +204,7 @@ public class TorchLitCandles : MonoBehaviourPun
         on = false;
         HasCandle = false;
         candleShaft.SetActive(false);
-        burntime = 130;
+        burntime = maxburntime;
         candleShaft.gameObject.transform.localScale = new Vector3(1, 1, 1);
     }
 

@@ -114,9 +114,7 @@ public class DemonSpawner : MonoBehaviourPunCallbacks
 
         // Room object, so it belongs to the room and not to the master who created it; spawn
         // position is also passed as instantiation data.
-        GameObject NewDemon = PhotonNetwork.InstantiateRoomObject("prefabs/monster/Demon", demonSpawnLocation.transform.position, Quaternion.identity, 0, new object[] { spawnLocation.x, spawnLocation.y , spawnLocation .z});
-
-        Demon = NewDemon;
+        Demon = PhotonNetwork.InstantiateRoomObject("prefabs/monster/Demon", demonSpawnLocation.transform.position, Quaternion.identity, 0, new object[] { spawnLocation.x, spawnLocation.y , spawnLocation .z});
     }
 
     public void Awake()

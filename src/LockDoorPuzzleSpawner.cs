@@ -83,8 +83,7 @@ public class LockDoorPuzzleSpawner : MonoBehaviourPun
         {
             var position = lockedHouse.LockedNoteLocation;
             var notePrefab = "prefabs/puzzles/Note";
-            var localNoteText = NoteText;
-            PhotonNetwork.InstantiateRoomObject(notePrefab, position.transform.position, position.transform.rotation, 0, new object[] { localNoteText });
+            PhotonNetwork.InstantiateRoomObject(notePrefab, position.transform.position, position.transform.rotation, 0, new object[] { NoteText });
         }
     }
 }

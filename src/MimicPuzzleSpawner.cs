@@ -201,8 +201,7 @@ public class MimicPuzzleSpawner : MonoBehaviourPun
                                             int mimicNumber, List<MimicAndChest> mimics)
     {
         var mimic = mimics[mimicNumber];
-        var pageLocalizationData = GetMimicDescription(mimic, mimicNumber + 1);
-        return pageLocalizationData;
+        return GetMimicDescription(mimic, mimicNumber + 1);
     }
 
     /// <summary>

@@ -198,11 +198,11 @@ public class ChestInteraction : MonoBehaviourPunCallbacks, IPunInstantiateMagicC
     /// </summary>
     public void OnPhotonInstantiate(PhotonMessageInfo info)
     {
-        var itemId = (string)info.photonView.InstantiationData[0];
+        var itemName = (string)info.photonView.InstantiationData[0];
         var keyId = (int)info.photonView.InstantiationData[1];
         isCipher = (bool)info.photonView.InstantiationData[2];
 
-        SetContains(GameObject.Find(itemId).GetComponent<Item>(), keyId);
+        SetContains(GameObject.Find(itemName).GetComponent<Item>(), keyId);
     }
 
     public void SetContains(Item item, int keyId)

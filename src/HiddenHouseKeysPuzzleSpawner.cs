@@ -32,12 +32,12 @@ public class HiddenHouseKeysPuzzleSpawner : MonoBehaviour
 
     private void LockDoor(List<House> lockedHouses, int keyId)
     {
-        var door = lockedHouses[RandomNumberGenerator.randomInt(0,lockedHouses.Count)];
-        door.Doors.ForEach(door =>
+        var house = lockedHouses[RandomNumberGenerator.randomInt(0,lockedHouses.Count)];
+        house.Doors.ForEach(door =>
         {
             door.LockDoor(keyId);
         });
         // Removing the chosen house stops two keys from locking the same house.
-        lockedHouses.Remove(door);
+        lockedHouses.Remove(house);
     }
 }

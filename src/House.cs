@@ -61,7 +61,7 @@ public class House : MonoBehaviour
     /// </summary>
     public OpenDoor GetBestDoor()
     {
-        List<OpenDoor> openDoors = new List<OpenDoor>();
+        List<OpenDoor> unlockedDoors = new List<OpenDoor>();
         List<OpenDoor> openedDoors = new List<OpenDoor>();
 
         Doors.ForEach(door =>
@@ -81,11 +81,11 @@ public class House : MonoBehaviour
         {
             if (!door.isLocked)
             {
-                openDoors.Add(door);
+                unlockedDoors.Add(door);
             }
         });
         
-        return FindClosestDoor(openDoors);
+        return FindClosestDoor(unlockedDoors);
     }
 
     private OpenDoor FindClosestDoor(List<OpenDoor> doors)

@@ -107,12 +107,12 @@ public class LighthouseDoorPuzzleSpawner : MonoBehaviourPun
         for(int i = 0; i < 4; i++)
         {
             // The upper bound is clues.Count, which means it is taken as exclusive here.
-            var num = RandomNumberGenerator.randomInt(0, clues.Count);
-            var currentClue = clues[num];
+            var clueIndex = RandomNumberGenerator.randomInt(0, clues.Count);
+            var currentClue = clues[clueIndex];
             returnedClues.Add(currentClue);
             Debug.Log("Creating Clue for: " + currentClue);
             LighthouseDoorControls.SetCorrectButton(currentClue);
-            clues.RemoveAt(num);
+            clues.RemoveAt(clueIndex);
         }
 
         return returnedClues;

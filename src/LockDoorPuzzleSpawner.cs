@@ -81,9 +81,9 @@ public class LockDoorPuzzleSpawner : MonoBehaviourPun
         PhotonNetwork.InstantiateRoomObject(keyPrefabName, mapAndKeyCurrentHouse.KeySpawn.transform.position, mapAndKeyCurrentHouse.KeySpawn.transform.rotation, 0, new object[] { id });
         if (lockedHouse.LockedNoteLocation != null)
         {
-            var position = lockedHouse.LockedNoteLocation;
+            var noteLocation = lockedHouse.LockedNoteLocation;
             var notePrefab = "prefabs/puzzles/Note";
-            PhotonNetwork.InstantiateRoomObject(notePrefab, position.transform.position, position.transform.rotation, 0, new object[] { NoteText });
+            PhotonNetwork.InstantiateRoomObject(notePrefab, noteLocation.transform.position, noteLocation.transform.rotation, 0, new object[] { NoteText });
         }
     }
 }

@@ -216,7 +216,7 @@ public class MimicPuzzleSpawner : MonoBehaviourPun
         Dictionary<string, string> note4 = new Dictionary<string, string>();
         Dictionary<string, string> note5 = new Dictionary<string, string>();
 
-        var prefabKey = "mimic_entry_description";
+        var noteTextKey = "mimic_entry_description";
         note1 = GetMimicDescriptionPage(0, mimics);
         note2 = GetMimicDescriptionPage(1, mimics);
         note3 = GetMimicDescriptionPage(2, mimics);
@@ -244,11 +244,11 @@ public class MimicPuzzleSpawner : MonoBehaviourPun
         spawn5.Hide();
         // Each note gets the shared key plus the values for one mimic. The spots chosen at random
         // decide which note goes where.
-        PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", spawn.transform.position, spawn.transform.rotation, 0, new object[] { prefabKey, note1 });
-        PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", spawn2.transform.position, spawn2.transform.rotation, 0, new object[] { prefabKey, note2 });
-        PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", spawn3.transform.position, spawn3.transform.rotation, 0, new object[] { prefabKey, note3 });
-        PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", spawn4.transform.position, spawn4.transform.rotation, 0, new object[] { prefabKey, note4 });
-        PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", spawn5.transform.position, spawn5.transform.rotation, 0, new object[] { prefabKey, note5 });
+        PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", spawn.transform.position, spawn.transform.rotation, 0, new object[] { noteTextKey, note1 });
+        PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", spawn2.transform.position, spawn2.transform.rotation, 0, new object[] { noteTextKey, note2 });
+        PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", spawn3.transform.position, spawn3.transform.rotation, 0, new object[] { noteTextKey, note3 });
+        PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", spawn4.transform.position, spawn4.transform.rotation, 0, new object[] { noteTextKey, note4 });
+        PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", spawn5.transform.position, spawn5.transform.rotation, 0, new object[] { noteTextKey, note5 });
 
         //And hide the remaining
         Notes.ForEach(note => note.Hide());

@@ -111,9 +111,9 @@ public class WeightPuzzleSpawner : MonoBehaviourPun
         }
         else
         {
-            SpawnRandomNode("cheese_weight");
-            SpawnRandomNode("jug_weight");
-            SpawnRandomNode("sack_weight");
+            SpawnRandomNote("cheese_weight");
+            SpawnRandomNote("jug_weight");
+            SpawnRandomNote("sack_weight");
             // The chosen spots were removed from SingleNotes, so only the unused ones are hidden
             // here.
             EasyNote.GetComponent<HideableItem>().Hide();
@@ -121,7 +121,7 @@ public class WeightPuzzleSpawner : MonoBehaviourPun
         SingleNotes.ForEach(note => note.GetComponent<HideableItem>().Hide());
     }
 
-    void SpawnRandomNode(string text)
+    void SpawnRandomNote(string text)
     {
         int rndInt = RandomNumberGenerator.randomInt(0, SingleNotes.Count);
         NoteTextHandler spawn = SingleNotes[rndInt];

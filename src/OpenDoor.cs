@@ -22,7 +22,7 @@ public class OpenDoor : MonoBehaviourPunCallbacks
     [SerializeField] private float startY;
     [SerializeField] public DoorOpenMethod doorOpenType;
     ItemHolder itemHolder;
-    bool holdingAkey;
+    bool holdingRightKey;
     public bool holdingAbarricade;
     Examinable Examinable;
 
@@ -142,22 +142,22 @@ public class OpenDoor : MonoBehaviourPunCallbacks
             {
                 if (key.Id == KeyId)
                 {
-                    holdingAkey = true;
+                    holdingRightKey = true;
                 }
                 else
                 {
-                    holdingAkey = false;
+                    holdingRightKey = false;
                     holdingWrongKey = true;
                 }
             }
             else
             {
-                holdingAkey = false;
+                holdingRightKey = false;
             }
         }
         else
         {
-            holdingAkey = false;
+            holdingRightKey = false;
         }
 
         if (itemHolder.heldItem != null && itemHolder.heldItem.GetComponent<Barricade>() != null)
@@ -178,10 +178,10 @@ public class OpenDoor : MonoBehaviourPunCallbacks
 
         // The ghost barricade is shown, rendered and made clickable only while a barricade could
         // actually be placed.
-        bool enabled = IsBarricadeOutlineEnabled();
-        BarricadeOutlineOutline.enabled = enabled;
-        BarricadeOutlineMeshRenderer.enabled = enabled;
-        BarricadeOutlineCollider.enabled = enabled;
+        bool outlineEnabled = IsBarricadeOutlineEnabled();
+        BarricadeOutlineOutline.enabled = outlineEnabled;
+        BarricadeOutlineMeshRenderer.enabled = outlineEnabled;
+        BarricadeOutlineCollider.enabled = outlineEnabled;
 
         // Only the local player's input sends the RPC, and ToggleDoor runs on every client, so
         // each one flips its own isOpen.
@@ -193,7 +193,7 @@ public class OpenDoor : MonoBehaviourPunCallbacks
 
         // Needs the matching key, a locked door and a completed hold on the primary button before
         // it unlocks.
-        if (GameInputManager.GetKeyHeld(GameInputManager.ITEM_PRIMARY) && Examinable.IsLooking && holdingAkey && isLocked
+        if (GameInputManager.GetKeyHeld(GameInputManager.ITEM_PRIMARY) && Examinable.IsLooking && holdingRightKey && isLocked
             && HoldToActivate.CheckKeyHolding(WasHolding, GameInputManager.ITEM_PRIMARY))
         {
             photonView.RPC("LockDoorToggleRPC", RpcTarget.All);
@@ -270,7 +270,7 @@ public class OpenDoor : MonoBehaviourPunCallbacks
         }
         else if (!isBarricaded && isLocked)
         {
-            if (holdingAkey)
+            if (holdingRightKey)
                 helpText.text = GameInputManager.GetLocalizedStringWithKeyInserted(GameInputManager.ITEM_PRIMARY, UnlockDoorString);
             else if (holdingWrongKey)
                 helpText.text = WrongKeyDoorString.GetLocalizedString();

@@ -54,7 +54,7 @@ public class TorchLitCandles : MonoBehaviourPun
                 helpText.text = GameInputManager.GetLocalizedStringWithKeyInserted(GameInputManager.USE, PlaceCandleString);
 
                 // Placement only while a candle is held and the holder is looked at.
-                CanAddCandle();
+                CheckAddCandle();
             }
             else if (Examinable.IsLooking)
             {
@@ -70,7 +70,7 @@ public class TorchLitCandles : MonoBehaviourPun
 
         // Fraction left before this frame's decrement, e.g. 65 of 130 gives 0.5 for the shaft's Z
         // scale.
-        float burnttime = this.burntime / maxburntime;
+        float fractionLeft = this.burntime / maxburntime;
         // Captured before the clearing below resets WasLooking, for HoldToActivate.
         bool WasLooking = Examinable.WasLooking;
         if (on)
@@ -81,7 +81,7 @@ public class TorchLitCandles : MonoBehaviourPun
             if (burntime > 0)
             {
                 burntime -= Time.deltaTime;
-                candleShaft.gameObject.transform.localScale = new Vector3(1, 1, burnttime);
+                candleShaft.gameObject.transform.localScale = new Vector3(1, 1, fractionLeft);
             }
             // Exactly zero passes neither test; any overshoot below zero ends the candle.
             if (burntime < 0)
@@ -149,7 +149,7 @@ public class TorchLitCandles : MonoBehaviourPun
     /// <summary>
     /// Places the held candle on all clients and removes it from the inventory.
     /// </summary>
-    private void CanAddCandle()
+    private void CheckAddCandle()
     {
         if (GameInputManager.GetKeyDown(GameInputManager.USE))
         {

@@ -44,7 +44,7 @@ public class DemonMoveV2 : MonoBehaviourPunCallbacks
     public float SpeedBoostInterval;
     public float SpeedBoostAmount;
 
-    private float TimeUntilSpeedBoost;
+    private float TimeSinceSpeedBoost;
     private float OriginalSpeed;
 
     // Start is called before the first frame update
@@ -438,14 +438,14 @@ public class DemonMoveV2 : MonoBehaviourPunCallbacks
     private void MaybeIncreaseSpeed()
     {
 
-        if (TimeUntilSpeedBoost > SpeedBoostInterval)
+        if (TimeSinceSpeedBoost > SpeedBoostInterval)
         {
-            TimeUntilSpeedBoost = 0;
+            TimeSinceSpeedBoost = 0;
             navMeshAgent.speed = navMeshAgent.speed + SpeedBoostAmount;
         }
         else
         {
-            TimeUntilSpeedBoost += Time.deltaTime;
+            TimeSinceSpeedBoost += Time.deltaTime;
         }
 
     }
@@ -455,10 +455,10 @@ public class DemonMoveV2 : MonoBehaviourPunCallbacks
         navMeshAgent.speed = OriginalSpeed;
     }
 
-    private void GoToPlayerOrDoor(GameObject currentPlayerTarget)
+    private void GoToPlayerOrDoor(GameObject playerTarget)
     {
 
-        PlayerStatusHandler playerStatus = GetPlayerStatusHandler(currentPlayerTarget);
+        PlayerStatusHandler playerStatus = GetPlayerStatusHandler(playerTarget);
 
         bool HasUsingDoor = false;
 
@@ -487,7 +487,7 @@ public class DemonMoveV2 : MonoBehaviourPunCallbacks
             }
             else
             {
-                SetDestinationOnce(currentPlayerTarget.transform.position);
+                SetDestinationOnce(playerTarget.transform.position);
             }
 
             HeadingToHouse = null;
@@ -639,12 +639,12 @@ public class DemonMoveV2 : MonoBehaviourPunCallbacks
             GameObject Closest = null;
             float ClosestDis = 0;
 
-            foreach (GameObject smell in objects)
+            foreach (GameObject target in objects)
             {
-                float Dis = Vector3.Distance(smell.transform.position, transform.position);
+                float Dis = Vector3.Distance(target.transform.position, transform.position);
                 if (Closest == null || Dis < ClosestDis)
                 {
-                    Closest = smell;
+                    Closest = target;
                     ClosestDis = Dis;
                 }
             }

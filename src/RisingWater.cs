@@ -9,7 +9,7 @@ public class RisingWater : MonoBehaviour
     public float NormalFrequency;
     public float HardFrequency;
     private PWS_WaterSystem Water;
-    private float LastUpdate;
+    private float TimeSinceRise;
     private float Interval;
     private EventTextHandler EventTextHandler;
 
@@ -31,11 +31,11 @@ public class RisingWater : MonoBehaviour
 
     void Update()
     {
-        LastUpdate += Time.deltaTime;
+        TimeSinceRise += Time.deltaTime;
         // Raises the sea level by 1 every Interval seconds, with the interval set by difficulty.
-        if (LastUpdate > Interval)
+        if (TimeSinceRise > Interval)
         {
-            LastUpdate = 0;
+            TimeSinceRise = 0;
             Water.UpdateSeaLevel(Water.SeaLevel + 1, false);
             EventTextHandler.SetText(RisingWaterString.GetLocalizedString());
         }

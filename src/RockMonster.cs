@@ -154,13 +154,13 @@ public class RockMonster : MonoBehaviourPun
     }
 
     /// <summary>
-    /// player is a PhotonView ID. The chase starts 5 seconds after the guardian rises.
+    /// playerViewId is a PhotonView ID. The chase starts 5 seconds after the guardian rises.
     /// </summary>
-    public void WrongCodeInput(int player)
+    public void WrongCodeInput(int playerViewId)
     {
         Animator.SetBool("rubbleToIdle", true);
         EventTextHandler.SetText(DeployGolem.GetLocalizedString());
-        Target = PhotonNetwork.GetPhotonView(player).gameObject;
+        Target = PhotonNetwork.GetPhotonView(playerViewId).gameObject;
         StartCoroutine(WaitToKill());
     }
 

@@ -83,11 +83,11 @@ public class DemonSpawner : MonoBehaviourPunCallbacks
         Debug.Log("Random demon spawn rolled: " + rand);
 
         // Any difficulty other than 0 or 1 uses the hard chance.
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
             return rand <= this.EasySpawnChance;
         }
-        else if (GameController.Difficulty == 1)
+        else if (GameController.Difficulty == Difficulty.MEDIUM)
         {
             return rand <= this.NormalSpawnChance;
         }
@@ -114,9 +114,7 @@ public class DemonSpawner : MonoBehaviourPunCallbacks
 
         // Room object, so it belongs to the room and not to the master who created it; spawn
         // position is also passed as instantiation data.
-        GameObject NewDemon = PhotonNetwork.InstantiateRoomObject("prefabs/monster/Demon", demonSpawnLocation.transform.position, Quaternion.identity, 0, new object[] { spawnLocation.x, spawnLocation.y , spawnLocation .z});
-
-        Demon = NewDemon;
+        Demon = PhotonNetwork.InstantiateRoomObject("prefabs/monster/Demon", demonSpawnLocation.transform.position, Quaternion.identity, 0, new object[] { spawnLocation.x, spawnLocation.y , spawnLocation .z});
     }
 
     public void Awake()

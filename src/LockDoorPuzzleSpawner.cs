@@ -32,7 +32,7 @@ public class LockDoorPuzzleSpawner : MonoBehaviourPun
     public void SpawnLockPuzzles()
     {
         // The easiest difficulty has no locked houses at all.
-        if (GameController.Difficulty == 0) return;
+        if (GameController.Difficulty == Difficulty.EASY) return;
         //Currently the number to lock is not dependent on difficulty
         LockHouses(1);
     }
@@ -81,10 +81,9 @@ public class LockDoorPuzzleSpawner : MonoBehaviourPun
         PhotonNetwork.InstantiateRoomObject(keyPrefabName, mapAndKeyCurrentHouse.KeySpawn.transform.position, mapAndKeyCurrentHouse.KeySpawn.transform.rotation, 0, new object[] { id });
         if (lockedHouse.LockedNoteLocation != null)
         {
-            var position = lockedHouse.LockedNoteLocation;
+            var noteLocation = lockedHouse.LockedNoteLocation;
             var notePrefab = "prefabs/puzzles/Note";
-            var localNoteText = NoteText;
-            PhotonNetwork.InstantiateRoomObject(notePrefab, position.transform.position, position.transform.rotation, 0, new object[] { localNoteText });
+            PhotonNetwork.InstantiateRoomObject(notePrefab, noteLocation.transform.position, noteLocation.transform.rotation, 0, new object[] { NoteText });
         }
     }
 }

@@ -34,7 +34,7 @@ public class MimicPuzzleSpawner : MonoBehaviourPun
     {
         // Easy: only plain mimics take part, and every ornate spot shows its mimic with the chest
         // hidden.
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
             SpawnMimicPuzzle(PlainMimics);
             // Called after SpawnMimicPuzzle, which has already removed one entry from PlainMimics.
@@ -93,7 +93,7 @@ public class MimicPuzzleSpawner : MonoBehaviourPun
 
     private void AddPage0Rear(BookClue bookClue)
     {
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
             bookClue.Page0Rear = "mimic_journal_0_rear_1";
         else
             bookClue.Page0Rear = "mimic_journal_0_rear_2";
@@ -101,9 +101,9 @@ public class MimicPuzzleSpawner : MonoBehaviourPun
 
     private void AddPage1(BookClue bookClue)
     {
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
             bookClue.Page1Front = "mimic_journal_1_front_1";
-        else if (GameController.Difficulty == 1)
+        else if (GameController.Difficulty == Difficulty.MEDIUM)
             bookClue.Page1Front = "mimic_journal_1_front_2";
         else
             bookClue.Page1Front = "mimic_journal_1_front_3";
@@ -117,13 +117,13 @@ public class MimicPuzzleSpawner : MonoBehaviourPun
         string mimic3Front = "";
         string mimic3Rear = "";
 
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
             mimic2Front = "mimic_a";
             mimic2Rear = "mimic_b";
             mimic3Front = "mimic_c";
         }
-        else if (GameController.Difficulty == 1)
+        else if (GameController.Difficulty == Difficulty.MEDIUM)
         {
             // Ten slots, one per page side. Slots 3 to 7 fill the placeholders on Page1Rear to
             // Page3Rear. This needs at least five mimics.
@@ -201,8 +201,7 @@ public class MimicPuzzleSpawner : MonoBehaviourPun
                                             int mimicNumber, List<MimicAndChest> mimics)
     {
         var mimic = mimics[mimicNumber];
-        var pageLocalizationData = GetMimicDescription(mimic, mimicNumber + 1);
-        return pageLocalizationData;
+        return GetMimicDescription(mimic, mimicNumber + 1);
     }
 
     /// <summary>
@@ -217,7 +216,7 @@ public class MimicPuzzleSpawner : MonoBehaviourPun
         Dictionary<string, string> note4 = new Dictionary<string, string>();
         Dictionary<string, string> note5 = new Dictionary<string, string>();
 
-        var prefabKey = "mimic_entry_description";
+        var noteTextKey = "mimic_entry_description";
         note1 = GetMimicDescriptionPage(0, mimics);
         note2 = GetMimicDescriptionPage(1, mimics);
         note3 = GetMimicDescriptionPage(2, mimics);
@@ -245,11 +244,11 @@ public class MimicPuzzleSpawner : MonoBehaviourPun
         spawn5.Hide();
         // Each note gets the shared key plus the values for one mimic. The spots chosen at random
         // decide which note goes where.
-        PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", spawn.transform.position, spawn.transform.rotation, 0, new object[] { prefabKey, note1 });
-        PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", spawn2.transform.position, spawn2.transform.rotation, 0, new object[] { prefabKey, note2 });
-        PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", spawn3.transform.position, spawn3.transform.rotation, 0, new object[] { prefabKey, note3 });
-        PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", spawn4.transform.position, spawn4.transform.rotation, 0, new object[] { prefabKey, note4 });
-        PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", spawn5.transform.position, spawn5.transform.rotation, 0, new object[] { prefabKey, note5 });
+        PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", spawn.transform.position, spawn.transform.rotation, 0, new object[] { noteTextKey, note1 });
+        PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", spawn2.transform.position, spawn2.transform.rotation, 0, new object[] { noteTextKey, note2 });
+        PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", spawn3.transform.position, spawn3.transform.rotation, 0, new object[] { noteTextKey, note3 });
+        PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", spawn4.transform.position, spawn4.transform.rotation, 0, new object[] { noteTextKey, note4 });
+        PhotonNetwork.InstantiateRoomObject("prefabs/puzzles/Note", spawn5.transform.position, spawn5.transform.rotation, 0, new object[] { noteTextKey, note5 });
 
         //And hide the remaining
         Notes.ForEach(note => note.Hide());

@@ -34,9 +34,9 @@ public class BoneClueSpawner : MonoBehaviour
         // throws.
         Bones = new List<Bone>(FindObjectsOfType<Bone>());
 
-        foreach(Bone horn in Bones)
+        foreach(Bone bone in Bones)
         {
-            horn.GetComponent<HideableItem>().Hide();
+            bone.GetComponent<HideableItem>().Hide();
         }
         
     }

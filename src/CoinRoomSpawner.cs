@@ -29,6 +29,6 @@ public class CoinRoomSpawner : MonoBehaviourPun
 
     private void HideRemainingCoins()
     {
-        Coins.ForEach(mushroom => { mushroom.Hide(); });
+        Coins.ForEach(coin => { coin.Hide(); });
     }
 }

@@ -28,7 +28,7 @@ public class CoinSpawner : MonoBehaviourPun
             }
 
             // This runs even when the objective key is absent, so then every coin is hidden.
-            Coins.ForEach(mushroom => mushroom.Hide());
+            Coins.ForEach(coin => coin.Hide());
         }
     }
 

@@ -35,9 +35,9 @@ public class DirtClueSpawner : MonoBehaviour
         DirtLocations = new List<Dirt>(FindObjectsOfType<Dirt>());
 
 
-        foreach (Dirt horn in DirtLocations)
+        foreach (Dirt dirt in DirtLocations)
         {
-            horn.GetComponent<HideableItem>().Hide();
+            dirt.GetComponent<HideableItem>().Hide();
         }
         
     }
@@ -52,10 +52,10 @@ public class DirtClueSpawner : MonoBehaviour
         DirtLocations = new List<Dirt>(FindObjectsOfType<Dirt>());
         if (GameController.Difficulty == 0)
         {
-            foreach (GameObject boneLocation in DirtSpawnLocations)
+            foreach (GameObject dirtLocation in DirtSpawnLocations)
             {
                 // These are room objects, so they outlive the player who spawned them.
-                PhotonNetwork.InstantiateRoomObject(DirtPrefab, boneLocation.transform.position, boneLocation.transform.rotation, 0);
+                PhotonNetwork.InstantiateRoomObject(DirtPrefab, dirtLocation.transform.position, dirtLocation.transform.rotation, 0);
             }
         }
         else if (GameController.Difficulty == 1)

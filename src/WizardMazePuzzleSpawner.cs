@@ -236,13 +236,13 @@ public class WizardMazePuzzleSpawner : MonoBehaviourPun
     /// The parameter receives the missing animal, not the eaten one; the kitchen food clue points
     /// at the decoy.
     /// </summary>
-    private void InstantiateKitchenRoom(AnimalEnum eatenAnimal)
+    private void InstantiateKitchenRoom(AnimalEnum missingAnimal)
     {
         int randomIndex = RandomNumberGenerator.randomInt(0, Rooms.Count());
         KitchenRoom = Rooms[randomIndex];
         Rooms.Remove(KitchenRoom);
         GameObject KitchenInstance = PhotonNetwork.InstantiateRoomObject(KitchenRoomPrefab, KitchenRoom.RoomPrefabSpawnLocation.transform.position, Quaternion.identity);
-        KitchenInstance.GetComponent<KitchenRoom>().FoodClue.SetContains(eatenAnimal);
+        KitchenInstance.GetComponent<KitchenRoom>().FoodClue.SetContains(missingAnimal);
     }
 
     private void InstantiateScratchesRoom()
@@ -250,8 +250,8 @@ public class WizardMazePuzzleSpawner : MonoBehaviourPun
         int randomIndex = RandomNumberGenerator.randomInt(0, Rooms.Count());
         ScratchesRoom = Rooms[randomIndex];
         Rooms.Remove(ScratchesRoom);
-        GameObject KitchenInstance = PhotonNetwork.InstantiateRoomObject(ScratchesRoomPrefab, ScratchesRoom.RoomPrefabSpawnLocation.transform.position, Quaternion.identity);
-        KitchenInstance.GetComponent<ScratchesRoom>().Setup();
+        GameObject ScratchesInstance = PhotonNetwork.InstantiateRoomObject(ScratchesRoomPrefab, ScratchesRoom.RoomPrefabSpawnLocation.transform.position, Quaternion.identity);
+        ScratchesInstance.GetComponent<ScratchesRoom>().Setup();
     }
 
     private void InstantiateScreamsRoom()
@@ -259,8 +259,8 @@ public class WizardMazePuzzleSpawner : MonoBehaviourPun
         int randomIndex = RandomNumberGenerator.randomInt(0, Rooms.Count());
         ScreamsRoom = Rooms[randomIndex];
         Rooms.Remove(ScreamsRoom);
-        GameObject KitchenInstance = PhotonNetwork.InstantiateRoomObject(ScreamsRoomPrefab, ScreamsRoom.RoomPrefabSpawnLocation.transform.position, Quaternion.identity);
-        KitchenInstance.GetComponent<ScreamsRoom>().Setup();
+        GameObject ScreamsInstance = PhotonNetwork.InstantiateRoomObject(ScreamsRoomPrefab, ScreamsRoom.RoomPrefabSpawnLocation.transform.position, Quaternion.identity);
+        ScreamsInstance.GetComponent<ScreamsRoom>().Setup();
     }
 
     private void InstantiateAlchoholRoom()
@@ -268,8 +268,8 @@ public class WizardMazePuzzleSpawner : MonoBehaviourPun
         int randomIndex = RandomNumberGenerator.randomInt(0, Rooms.Count());
         AlchoholRoom = Rooms[randomIndex];
         Rooms.Remove(AlchoholRoom);
-        GameObject KitchenInstance = PhotonNetwork.InstantiateRoomObject(AlchoholRoomPrefab, AlchoholRoom.RoomPrefabSpawnLocation.transform.position, Quaternion.identity);
-        KitchenInstance.GetComponent<AlchoholRoom>().Spawn();
+        GameObject AlchoholInstance = PhotonNetwork.InstantiateRoomObject(AlchoholRoomPrefab, AlchoholRoom.RoomPrefabSpawnLocation.transform.position, Quaternion.identity);
+        AlchoholInstance.GetComponent<AlchoholRoom>().Spawn();
     }
 
     private void InstantiateLibraryRoom()
@@ -277,7 +277,7 @@ public class WizardMazePuzzleSpawner : MonoBehaviourPun
         int randomIndex = RandomNumberGenerator.randomInt(0, Rooms.Count());
         LibraryRoom = Rooms[randomIndex];
         Rooms.Remove(LibraryRoom);
-        GameObject KitchenInstance = PhotonNetwork.InstantiateRoomObject(LibraryRoomPrefab, LibraryRoom.RoomPrefabSpawnLocation.transform.position, Quaternion.identity);
-        KitchenInstance.GetComponent<LibraryRoom>().Spawn();
+        GameObject LibraryInstance = PhotonNetwork.InstantiateRoomObject(LibraryRoomPrefab, LibraryRoom.RoomPrefabSpawnLocation.transform.position, Quaternion.identity);
+        LibraryInstance.GetComponent<LibraryRoom>().Spawn();
     }
 }

@@ -27,7 +27,7 @@ public class BookSpawnAndTest : MonoBehaviour
     public Vector3 location;
     void Start()
     {
-        string[] temp = { cover, page0, page1, page2, page3, page4, page5, page6, page7, page8 };
+        string[] pages = { cover, page0, page1, page2, page3, page4, page5, page6, page7, page8 };
         
         // The array goes to every client as instantiation data: cover first, then pages 0-8. Only
         // the master client can create room objects, which stay after it leaves.
@@ -36,7 +36,7 @@ public class BookSpawnAndTest : MonoBehaviour
             new Vector3(location.x, location.y, location.z),
             Quaternion.identity,
             0,
-            temp);
+            pages);
     }
 
     // Update is called once per frame

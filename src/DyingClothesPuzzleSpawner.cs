@@ -79,20 +79,20 @@ public class DyingClothesPuzzleSpawner : MonoBehaviour
         {
             // Each pick is removed right after it is used, so the three colours land on three
             // different pots. This needs at least three entries in NormalDyeLocations.
-            int normalDye = RandomNumberGenerator.randomInt(0, NormalDyeLocations.Count);
+            int redDyeIndex = RandomNumberGenerator.randomInt(0, NormalDyeLocations.Count);
 
-            NormalDyeLocations[normalDye].GetComponent<DyeContainerAction>().ChangeColour(ColourEnum.RED);
-            NormalDyeLocations.RemoveAt(normalDye);
+            NormalDyeLocations[redDyeIndex].GetComponent<DyeContainerAction>().ChangeColour(ColourEnum.RED);
+            NormalDyeLocations.RemoveAt(redDyeIndex);
 
-            int normalDye1 = RandomNumberGenerator.randomInt(0, NormalDyeLocations.Count);
+            int blueDyeIndex = RandomNumberGenerator.randomInt(0, NormalDyeLocations.Count);
 
-            NormalDyeLocations[normalDye1].GetComponent<DyeContainerAction>().ChangeColour(ColourEnum.BLUE);
-            NormalDyeLocations.RemoveAt(normalDye1);
+            NormalDyeLocations[blueDyeIndex].GetComponent<DyeContainerAction>().ChangeColour(ColourEnum.BLUE);
+            NormalDyeLocations.RemoveAt(blueDyeIndex);
 
-            int normalDye2 = RandomNumberGenerator.randomInt(0, NormalDyeLocations.Count);
+            int yellowDyeIndex = RandomNumberGenerator.randomInt(0, NormalDyeLocations.Count);
 
-            NormalDyeLocations[normalDye2].GetComponent<DyeContainerAction>().ChangeColour(ColourEnum.YELLOW);
-            NormalDyeLocations.RemoveAt(normalDye2);
+            NormalDyeLocations[yellowDyeIndex].GetComponent<DyeContainerAction>().ChangeColour(ColourEnum.YELLOW);
+            NormalDyeLocations.RemoveAt(yellowDyeIndex);
 
             NormalDyeLocations.ForEach(dye =>
             {

@@ -108,12 +108,12 @@ public class FoodClue : MonoBehaviourPunCallbacks, IPunInstantiateMagicCallback
         // When no help text exists yet, this searches by name every frame until one turns up.
         if (HelpText == null) 
         { 
-            GameObject obj = GameObject.Find("HelpText");
-            if (obj == null)
+            GameObject helpTextObject = GameObject.Find("HelpText");
+            if (helpTextObject == null)
             {
                 return;
             }
-            HelpText = obj.GetComponent<TextMeshProUGUI>();
+            HelpText = helpTextObject.GetComponent<TextMeshProUGUI>();
         }
 
         // If we blur, turn us off so we don't still clear text later

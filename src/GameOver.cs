@@ -227,13 +227,13 @@ public class GameOver : MonoBehaviour
             }
         }
 
-        var dycts = new Dictionary<string, int>
+        var rewards = new Dictionary<string, int>
             {
                 { "renownGain", RenownGain},
                 { "goldGain", GoldGain}
             };
 
-        ChangesText.text = RewardString.GetLocalizedString(dycts);
+        ChangesText.text = RewardString.GetLocalizedString(rewards);
 
         SetupReport((string)roomProperties["monster"]);
 
@@ -298,20 +298,20 @@ public class GameOver : MonoBehaviour
     }
     private Dictionary<string, string> ResolveDic(Dictionary<string, string> values)
     {
-        var values2 = new Dictionary<string, string>();
+        var resolvedValues = new Dictionary<string, string>();
         foreach(var key in values.Keys)
         {
             LocalizedString loc = new LocalizedString("Game", values[key]);
             if(loc.IsEmpty || loc.GetLocalizedString().Contains("No translation found"))
             {
-                values2.Add(key, values[key]);
+                resolvedValues.Add(key, values[key]);
             }
             else
             {
-                values2.Add(key, loc.GetLocalizedString());
+                resolvedValues.Add(key, loc.GetLocalizedString());
             }
         }
-        return values2;
+        return resolvedValues;
     }
 
     void Update()

@@ -94,17 +94,17 @@ public class SlidingPuzzle : MonoBehaviourPun
         int inversions = 0;
         for (int i = 0; i < originalTextures.Count - 1; i++)
         {
-            SlidingPuzzleSpawner.SlidingTexture iWho = originalTextures[i];
-            if (iWho != null)
+            SlidingPuzzleSpawner.SlidingTexture iTexture = originalTextures[i];
+            if (iTexture != null)
             {
-                Debug.Log("Current ID : " + iWho.id);
+                Debug.Log("Current ID : " + iTexture.id);
                 for (int j = i + 1; j < originalTextures.Count; j++)
                 {
-                    SlidingPuzzleSpawner.SlidingTexture jWho = originalTextures[j];
-                    if (jWho != null)
+                    SlidingPuzzleSpawner.SlidingTexture jTexture = originalTextures[j];
+                    if (jTexture != null)
                     {
-                        Debug.Log("Comparing to : " + jWho.id);
-                        if (jWho.id < iWho.id)
+                        Debug.Log("Comparing to : " + jTexture.id);
+                        if (jTexture.id < iTexture.id)
                         {
                             inversions++;
                         }

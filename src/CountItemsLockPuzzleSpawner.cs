@@ -143,7 +143,7 @@ public class CountItemsLockPuzzleSpawner : MonoBehaviourPun
         // Removing the chosen clue means each clue type is used once; Clues needs at least six
         // entries.
         var randomClueIndex = RandomNumberGenerator.randomInt(0, Clues.Count);
-        Clue item = Clues[randomClueIndex];
+        Clue clue = Clues[randomClueIndex];
         Clues.RemoveAt(randomClueIndex);
         ColourEnum correctColour = GetCorrectColour();
         ColourEnum fakeColour = GetFakeColour(correctColour);
@@ -151,18 +151,18 @@ public class CountItemsLockPuzzleSpawner : MonoBehaviourPun
         // hidden.
         if (GameController.Difficulty < 2)
         {
-            item.HardObjects.ForEach(item => item.Hide());
-            SetupClueItems(item.EasyObjects, number, correctColour, fakeColour);
+            clue.HardObjects.ForEach(item => item.Hide());
+            SetupClueItems(clue.EasyObjects, number, correctColour, fakeColour);
         }
         else
         {
-            item.EasyObjects.ForEach(item => item.Hide());
-            SetupClueItems(item.HardObjects, number, correctColour, fakeColour);
+            clue.EasyObjects.ForEach(item => item.Hide());
+            SetupClueItems(clue.HardObjects, number, correctColour, fakeColour);
         }
 
-        Debug.Log("item: " + item.nameString + " should have: " + number + "colour: " + correctColour);
+        Debug.Log("item: " + clue.nameString + " should have: " + number + "colour: " + correctColour);
         // On difficulty 0 no colour is given, and the book page then shows an empty colour.
-        return GameController.Difficulty > 0 ? new ClueDetails(item.nameString, number, Colours.GetColour(correctColour)) : new ClueDetails(item.nameString, number, null);
+        return GameController.Difficulty > 0 ? new ClueDetails(clue.nameString, number, Colours.GetColour(correctColour)) : new ClueDetails(clue.nameString, number, null);
     }
 
     /// <summary>
@@ -290,15 +290,15 @@ public class CountItemsLockPuzzleSpawner : MonoBehaviourPun
         }
 
         // Needs at least one other leave-behind type, otherwise the list is empty and Next throws.
-        var fakeLeaf = leavesBehindOptions[RandomNumberGenerator.RandomGenerator.Next(0, leavesBehindOptions.Count)];
-        Debug.Log("Fake Leaves: " + fakeLeaf);
+        var fakeLeavesBehind = leavesBehindOptions[RandomNumberGenerator.RandomGenerator.Next(0, leavesBehindOptions.Count)];
+        Debug.Log("Fake Leaves: " + fakeLeavesBehind);
         var clueGenerator = GetComponent<LeavesBehindPuzzle>();
-        clueGenerator.GenerateClue(fakeLeaf);
+        clueGenerator.GenerateClue(fakeLeavesBehind);
         clueGenerator.GenerateAppropriateClue();
-        var hideOthersList = new List<LeaveBehindEnum> { fakeLeaf, MonsterSpawner.currentMonster.GetLeavesBehind() };
+        var hideOthersList = new List<LeaveBehindEnum> { fakeLeavesBehind, MonsterSpawner.currentMonster.GetLeavesBehind() };
         clueGenerator.HideOthers(hideOthersList);
         
-        switch (fakeLeaf)
+        switch (fakeLeavesBehind)
         {
             case LeaveBehindEnum.BONE:
                 FakeClueAppender.AppendFakeClue("fake_counting_clue_bone", new Dictionary<string, string>());

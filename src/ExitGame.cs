@@ -133,11 +133,11 @@ public class ExitGame : MonoBehaviourPun
         List<CustomDropdown.Item> items = new List<CustomDropdown.Item>();
 
         CustomDropdown.Item noneItem = new CustomDropdown.Item();
-        UnityEvent NoneEvent = new UnityEvent();
-        NoneEvent.AddListener(MonsterSelected);
+        UnityEvent MonsterSelectedEvent = new UnityEvent();
+        MonsterSelectedEvent.AddListener(MonsterSelected);
         noneItem.itemName = "NONE";
         noneItem.LocalizedString = this.noneString;
-        noneItem.OnItemSelection = NoneEvent;
+        noneItem.OnItemSelection = MonsterSelectedEvent;
 
         // "None" must stay at index 0; the selection lookup falls back to it.
         items.Add(noneItem);
@@ -148,7 +148,7 @@ public class ExitGame : MonoBehaviourPun
             item.itemName = monster.GetName();
             item.LocalizedString = monster.GetLocalizedName();
             // Every item shares the same event, so any choice calls MonsterSelected.
-            item.OnItemSelection = NoneEvent;
+            item.OnItemSelection = MonsterSelectedEvent;
 
             items.Add(item);
         }

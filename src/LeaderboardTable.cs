@@ -38,8 +38,8 @@ public class LeaderboardTable : MonoBehaviour
 			// longer reaches its handler.
 			LeaderboardFindResult = new CallResult<LeaderboardFindResult_t>(OnLeaderboardFindResult);
 			LeaderboardResults = new CallResult<LeaderboardScoresDownloaded_t>(OnLeaderboardDownloaded);
-			SteamAPICall_t leaderboard = SteamUserStats.FindLeaderboard(LeaderboardName);
-			LeaderboardFindResult.Set(leaderboard);
+			SteamAPICall_t handle = SteamUserStats.FindLeaderboard(LeaderboardName);
+			LeaderboardFindResult.Set(handle);
 		}
 	}
 
@@ -96,21 +96,21 @@ public class LeaderboardTable : MonoBehaviour
 		}
 
 
-		LeaderboardEntry_t LeaderboardEntry = new LeaderboardEntry_t();
+		LeaderboardEntry_t entry = new LeaderboardEntry_t();
 
 		for (int i = 0; i < results.m_cEntryCount; i++)
 		{
-			SteamUserStats.GetDownloadedLeaderboardEntry(results.m_hSteamLeaderboardEntries, i, out LeaderboardEntry, null, 0);
+			SteamUserStats.GetDownloadedLeaderboardEntry(results.m_hSteamLeaderboardEntries, i, out entry, null, 0);
 
 			LeaderboardEntry listEntry = Instantiate(LeaderboardEntryPrefab, new Vector3(0f, 0f, 0f), Quaternion.identity);
 			listEntry.transform.SetParent(ListLocation.transform, worldPositionStays: false);
 
 			// Friends results have no list-local rank, so the position in the download order is
 			// used, starting at 1.
-			int rank = IsGlobal ? LeaderboardEntry.m_nGlobalRank : i + 1;
+			int rank = IsGlobal ? entry.m_nGlobalRank : i + 1;
 
 			// returns either the global rank or local friends rank
-			listEntry.SetValues(rank, GetName(LeaderboardEntry.m_steamIDUser, listEntry), LeaderboardEntry.m_nScore);
+			listEntry.SetValues(rank, GetName(entry.m_steamIDUser, listEntry), entry.m_nScore);
 		}
 
 	}

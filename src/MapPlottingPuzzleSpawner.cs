@@ -40,7 +40,7 @@ public class MapPlottingPuzzleSpawner : MonoBehaviourPun
 
     internal void HideOthers(House house)
     {
-        var mazePuzzle = house.GetComponentInChildren<MapPlottingPuzzle>();
-        mazePuzzle.Hide();
+        var plottingPuzzle = house.GetComponentInChildren<MapPlottingPuzzle>();
+        plottingPuzzle.Hide();
     }
 }

@@ -67,7 +67,7 @@ public class DropdownManager : MonoBehaviour
             createNoneItem(NewSelectionListener)
         };
 
-        var behvaiourDropdownItems = new List<CustomDropdown.Item>
+        var behaviourDropdownItems = new List<CustomDropdown.Item>
         {
             createNoneItem(NewSelectionListener)
         };
@@ -92,13 +92,13 @@ public class DropdownManager : MonoBehaviour
             );
         }
         
-        behvaiourDropdownItems.AddRange(createBehaviourDropdownItems(NewSelectionListener));
+        behaviourDropdownItems.AddRange(createBehaviourDropdownItems(NewSelectionListener));
         eatDropDownItems.AddRange(createEatsDropdownItems(NewSelectionListener));
         leaveDropdownItems.AddRange(createLeavesDropdownItems(NewSelectionListener));
 
         
         setupDropdown(EatsDropdown, eatDropDownItems);
-        setupDropdown(BehaviourDropdown, behvaiourDropdownItems);
+        setupDropdown(BehaviourDropdown, behaviourDropdownItems);
         setupDropdown(LeavesDropdown, leaveDropdownItems);
         setupDropdown(MonsterSelectDropdown, monsterDropdownItems);
     }
@@ -116,11 +116,11 @@ public class DropdownManager : MonoBehaviour
     
     private List<CustomDropdown.Item> createBehaviourDropdownItems(UnityAction callback)
     {
-        var behvaiourDropdownItems = new List<CustomDropdown.Item>();
+        var behaviourDropdownItems = new List<CustomDropdown.Item>();
 
         foreach (var behaviour in BehaviourDictionary)
         {
-            behvaiourDropdownItems.Add(
+            behaviourDropdownItems.Add(
                     createDropdownItem(
                         behaviour.Key,
                         callback
@@ -128,7 +128,7 @@ public class DropdownManager : MonoBehaviour
                 );
         }
 
-        return behvaiourDropdownItems;
+        return behaviourDropdownItems;
     }
 
     private List<CustomDropdown.Item> createEatsDropdownItems(UnityAction callback)

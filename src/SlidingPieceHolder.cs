@@ -71,10 +71,10 @@ public class SlidingPieceHolder : MonoBehaviourPun
     {
         PhotonView view = PhotonNetwork.GetPhotonView(viewId);
         Item item = view.GetComponent<Item>();
-        SlidingCluePainting paiting = view.GetComponent<SlidingCluePainting>();
-        Painting = paiting;
+        SlidingCluePainting painting = view.GetComponent<SlidingCluePainting>();
+        Painting = painting;
         item.Attach(transform, transform.position, transform.rotation, transform.localScale);
-        paiting.AttachedTo = this;
+        painting.AttachedTo = this;
 
         Puzzle.PaintingAdded();
 

@@ -269,7 +269,7 @@ public class FoodClue : MonoBehaviourPunCallbacks, IPunInstantiateMagicCallback
     public void OnPhotonInstantiate(PhotonMessageInfo info)
     {
         // InstantiationData[0] must hold a boxed byte. Any other boxed type throws on the cast.
-        byte animalInFood = (byte)((object[])info.photonView.InstantiationData)[0];
+        byte animalInFood = (byte)info.photonView.InstantiationData[0];
         AnimalInFood = (AnimalEnum)animalInFood;
     }
 }

@@ -29,11 +29,11 @@ public class NoteTextHandler : MonoBehaviourPun, IPunInstantiateMagicCallback
 	public void OnPhotonInstantiate(PhotonMessageInfo info)
 	{
 		// Entry 0 is the text key, and an optional entry 1 holds the localization parameters.
-		TextValue = (string)((object[])info.photonView.InstantiationData)[0];
+		TextValue = (string)info.photonView.InstantiationData[0];
 
-		if (((object[])info.photonView.InstantiationData).Length == 2)
+		if (info.photonView.InstantiationData.Length == 2)
 		{	
-			LocalizationParams = (Dictionary<string, string>)((object[])info.photonView.InstantiationData)[1];
+			LocalizationParams = (Dictionary<string, string>)info.photonView.InstantiationData[1];
 		}
 		
 		SetupNote();

@@ -201,7 +201,7 @@ public class MapPlottingPuzzle : MonoBehaviourPun
             { "direction", clues[5].clueDirectionString }
         };
         pageInfo[9] = new Dictionary<string, string>();
-        var output = new object[]{
+        return new object[]{
             clue.Page0Front,
             clue.Page0Rear,
             clue.Page1Front,
@@ -214,8 +214,6 @@ public class MapPlottingPuzzle : MonoBehaviourPun
             clue.Page4Rear,
             pageInfo
         };
-
-        return output;
     }
 
  

@@ -11,7 +11,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Area 10: the farm and town maps and their puzzles, in scenes built from the game's components.
+/// The farm and town maps and their puzzles, in scenes built from the game's components.
 /// The player's look (Examinable.IsLooking) and held item (ItemHolder.heldItem) are set as the
 /// player's own scripts would set them.
 /// </summary>
@@ -287,7 +287,7 @@ public class FarmTownTests : GameTest
         Events.TextComponent = With<TextMeshProUGUI>(Events);
         Events.TimeToShow = 100;
         var exit = Add<ExitGame>("Exit");
-        exit.enabled = false; // the exit dialog is another job
+        exit.enabled = false; // the exit dialog is not under test here
         With<GameScoreManager>(exit);
         Add<FakeClueAppender>("FakeClues");
         Node("FakeNote");

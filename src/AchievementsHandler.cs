@@ -42,9 +42,9 @@ public class AchievementsHandler : MonoBehaviour
         // Same numbering as DifficultyMapper: 0, 1 and 2 run easiest to hardest.
         switch (difficulty)
         {
-            case 0:
+            case Difficulty.EASY:
                 return achievement.ApprenticeAchievementName;
-            case 1:
+            case Difficulty.MEDIUM:
                 return achievement.InvestigatorAchievementName;
             case 2:
                 return achievement.InquisitorAchievementName;

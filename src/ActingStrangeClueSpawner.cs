@@ -30,12 +30,12 @@ public class ActingStrangeClueSpawner : MonoBehaviour
         // A copy is taken, so the serialized list keeps every clue.
         var toHide = new List<HideableItem>(Clues);
 
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
             return;
         }
 
-        int toKeep = GameController.Difficulty == 1 ? 2 : 1;
+        int toKeep = GameController.Difficulty == Difficulty.MEDIUM ? 2 : 1;
         // The kept clues are removed from the list, so they are distinct and are not hidden.
         for (int i = 0; i < toKeep; i++)
         {

@@ -37,7 +37,7 @@ public class AlchoholClueSpawner : MonoBehaviour
     /// <param name="difficulty">The difficulty: 0 easy, 1 normal, 2 hard</param>
     public void GenerateWithFake(int difficulty)
     {
-        if (difficulty == 0)
+        if (difficulty == Difficulty.EASY)
         {
             Hide();
             return;
@@ -70,12 +70,12 @@ public class AlchoholClueSpawner : MonoBehaviour
     {
         AlchoholItems = new List<AlchoholItem>(FindObjectsOfType<AlchoholItem>());
 
-        if (difficulty == 0)
+        if (difficulty == Difficulty.EASY)
         {
             return;
         }
 
-        int toKeep = difficulty == 1 ? 2 : 1;
+        int toKeep = difficulty == Difficulty.MEDIUM ? 2 : 1;
         // Removing the kept clues from the list leaves the ones to hide, and keeps a second pick
         // from landing on the same clue.
         for (int i = 0; i < toKeep; i++)

@@ -30,10 +30,10 @@ public class AlchoholRoom : MonoBehaviour
         {
             AlchoholSpawns.ForEach(spawn => spawn.Spawn(true));
         } 
-        else if (GameController.Difficulty == 0)
+        else if (GameController.Difficulty == Difficulty.EASY)
         {
             AlchoholSpawns.ForEach(spawn => spawn.Spawn(false));
-        } else if (GameController.Difficulty == 1)
+        } else if (GameController.Difficulty == Difficulty.MEDIUM)
         {
             // Needs at least three spawns, or the indexing throws.
             for (int i = 0; i < 3; i++)

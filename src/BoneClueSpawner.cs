@@ -49,7 +49,7 @@ public class BoneClueSpawner : MonoBehaviour
         // This is collected even when spawn locations are used, so the scene bones serve as the
         // fallback slots.
         Bones = new List<Bone>(FindObjectsOfType<Bone>());
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
             foreach (GameObject boneLocation in BoneSpawnLocations)
             {
@@ -58,7 +58,7 @@ public class BoneClueSpawner : MonoBehaviour
                 PhotonNetwork.InstantiateRoomObject(Bone1Location, boneLocation.transform.position, boneLocation.transform.rotation, 0);
             }
         }
-        else if (GameController.Difficulty == 1)
+        else if (GameController.Difficulty == Difficulty.MEDIUM)
         {
             if (BoneSpawnLocations.Count > 0)
             {

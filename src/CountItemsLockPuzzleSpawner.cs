@@ -162,7 +162,7 @@ public class CountItemsLockPuzzleSpawner : MonoBehaviourPun
 
         Debug.Log("item: " + clue.nameString + " should have: " + number + "colour: " + correctColour);
         // On difficulty 0 no colour is given, and the book page then shows an empty colour.
-        return GameController.Difficulty > 0 ? new ClueDetails(clue.nameString, number, Colours.GetColour(correctColour)) : new ClueDetails(clue.nameString, number, null);
+        return GameController.Difficulty > Difficulty.EASY ? new ClueDetails(clue.nameString, number, Colours.GetColour(correctColour)) : new ClueDetails(clue.nameString, number, null);
     }
 
     /// <summary>
@@ -175,7 +175,7 @@ public class CountItemsLockPuzzleSpawner : MonoBehaviourPun
         for (var i = 0; i < number; i++)
         {
             var targetObjectIndex = RandomNumberGenerator.randomInt(0, items.Count);
-            if (GameController.Difficulty > 0)
+            if (GameController.Difficulty > Difficulty.EASY)
             {
                 items[targetObjectIndex].GetComponent<ColourItem>().SetColour(correctColour);
             }
@@ -183,7 +183,7 @@ public class CountItemsLockPuzzleSpawner : MonoBehaviourPun
             items.RemoveAt(targetObjectIndex);
         }
 
-        if (GameController.Difficulty > 0)
+        if (GameController.Difficulty > Difficulty.EASY)
         {
             items.ForEach(item => item.GetComponent<ColourItem>().SetColour(fakeColour));
         }
@@ -241,7 +241,7 @@ public class CountItemsLockPuzzleSpawner : MonoBehaviourPun
         localizationValues[8] = new();
         localizationValues[9] = new();
         
-        if (GameController.Difficulty > 1)
+        if (GameController.Difficulty > Difficulty.MEDIUM)
         {
             bookClue.Page4Front = HardClueString;
         }

@@ -50,7 +50,7 @@ public class DirtClueSpawner : MonoBehaviour
         // This is collected even when spawn locations are used, so the scene piles serve as the
         // fallback slots.
         DirtLocations = new List<Dirt>(FindObjectsOfType<Dirt>());
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
             foreach (GameObject dirtLocation in DirtSpawnLocations)
             {
@@ -58,7 +58,7 @@ public class DirtClueSpawner : MonoBehaviour
                 PhotonNetwork.InstantiateRoomObject(DirtPrefab, dirtLocation.transform.position, dirtLocation.transform.rotation, 0);
             }
         }
-        else if (GameController.Difficulty == 1)
+        else if (GameController.Difficulty == Difficulty.MEDIUM)
         {
             if (DirtSpawnLocations.Count > 0)
             {

@@ -68,7 +68,7 @@ public class DyingClothesPuzzleSpawner : MonoBehaviour
     {
         // On difficulty 0 only the easy dye pots stay visible. On other difficulties three random
         // normal pots become red, blue and yellow, and every other pot is hidden.
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
             NormalDyeLocations.ForEach(dye =>
             {

@@ -20,7 +20,7 @@ public class GameScoreManager: MonoBehaviourPun
     void Start()
     {
         GameController = FindObjectOfType<GameController>();
-        if (GameController.Difficulty == 1)
+        if (GameController.Difficulty == Difficulty.MEDIUM)
         {
             PuzzleScore += normalBonus;
         } else if (GameController.Difficulty == 2)

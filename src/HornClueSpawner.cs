@@ -50,14 +50,14 @@ public class HornClueSpawner : MonoBehaviour
         // This is collected even when spawn locations are used, so the scene horns serve as the
         // fallback slots.
         Horns = new List<Horn>(FindObjectsOfType<Horn>());
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
             foreach (GameObject hornLocation in HornSpawnLocations)
             {
                 PhotonNetwork.InstantiateRoomObject(HornLocation, hornLocation.transform.position, hornLocation.transform.rotation, 0);
             }
         }
-        else if (GameController.Difficulty == 1)
+        else if (GameController.Difficulty == Difficulty.MEDIUM)
         {
             if(HornSpawnLocations.Count > 0)
             {

@@ -122,11 +122,11 @@ public class RoomPrefab : MonoBehaviourPun, IPunInstantiateMagicCallback
 
         // A difficulty other than 0, 1 or 2 leaves TotalTimeLimit at 0, which fails on the first
         // timed frame.
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
             TotalTimeLimit = EasyRiddleTimeLimit;
         }
-        else if (GameController.Difficulty == 1)
+        else if (GameController.Difficulty == Difficulty.MEDIUM)
         {
             TotalTimeLimit = NormalRiddleTimeLimit;
         }
@@ -155,13 +155,13 @@ public class RoomPrefab : MonoBehaviourPun, IPunInstantiateMagicCallback
         
         WeightButton.GetComponent<WeightButton>().SetTargetWeight(answer);
         
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
             TotalTimeLimit = EasyWeightTimeLimit;
         }
         
         // A separate if, not else-if; difficulty 0 still ends up with the easy limit.
-        if (GameController.Difficulty == 1)
+        if (GameController.Difficulty == Difficulty.MEDIUM)
         {
             TotalTimeLimit = NormalWeightTimeLimit;
         }

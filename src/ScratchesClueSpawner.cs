@@ -31,7 +31,7 @@ public class ScratchesClueSpawner : MonoBehaviour
         ScratchesSpawns = new List<ScratchesSpawn>(FindObjectsOfType<ScratchesSpawn>());
         // Difficulty 0 marks every spawn, 1 marks two distinct spawns, and any other value marks
         // one.
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
             // Adds scratches to all spawns
             foreach (ScratchesSpawn scratch in ScratchesSpawns)
@@ -39,7 +39,7 @@ public class ScratchesClueSpawner : MonoBehaviour
                 scratch.SetScratches();
             }
         }
-        else if (GameController.Difficulty == 1)
+        else if (GameController.Difficulty == Difficulty.MEDIUM)
         {
             // Adds scratches to 2 spawns
             for (int i = 0; i < 2; i++)

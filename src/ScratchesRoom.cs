@@ -28,14 +28,14 @@ public class ScratchesRoom : MonoBehaviour
         // Easy shows every spawn, normal shows two, hard shows one.
         if (MonsterSpawner.currentMonster.GetBehaviour() == BehaviourEnum.SCRATCHS)
         {
-            if (GameController.Difficulty == 0)
+            if (GameController.Difficulty == Difficulty.EASY)
             {
                 ScratchesSpawns.ForEach(spawn =>
                 {
                     spawn.SetScratches();
                 });
             }
-            else if (GameController.Difficulty == 1)
+            else if (GameController.Difficulty == Difficulty.MEDIUM)
             {
                 // Each chosen spawn is removed so the same one is not picked twice; this needs at
                 // least two spawns.

@@ -29,14 +29,14 @@ public class ScreamClueSpawner : MonoBehaviourPunCallbacks
     {
         // Without a null guard, an empty location list spawns nothing on easy but throws on medium
         // or hard.
-        if (GameController.Difficulty == 0) // Easy, one at every location
+        if (GameController.Difficulty == Difficulty.EASY) // Easy, one at every location
         {
             foreach (GameObject scream in ScreamLocations)
             {
                 PhotonNetwork.InstantiateRoomObject(ScreamPrefab, scream.transform.position, scream.transform.rotation, 0);
             }
         }
-        else if (GameController.Difficulty == 1) // Medium, two
+        else if (GameController.Difficulty == Difficulty.MEDIUM) // Medium, two
         {
             for (int i = 0; i < 2; i++)
             {

@@ -30,7 +30,7 @@ public class ScreamsRoom : MonoBehaviourPun
         List<HideableItem> bookHolders;
         
         // Easy uses the easy placement list; any other difficulty uses the hidden spots.
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
             bookHolders = EasyBooks;
         }

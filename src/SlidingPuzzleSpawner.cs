@@ -30,12 +30,12 @@ public class SlidingPuzzleSpawner : MonoBehaviour
         // The index is drawn from the Normal list's count but also indexes the Hard list, so Hard
         // needs at least as many entries.
         int puzzleToUse = RandomNumberGenerator.randomInt(0, PossibleSlidingPuzzlesNormal.Count);
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
             house.GetComponentInChildren<PlaceOnlyPuzzle>().Setup(puzzleToUse);
             HideOthersNormal(house);
             HideOthersHard(house);
-        } else if (GameController.Difficulty == 1)
+        } else if (GameController.Difficulty == Difficulty.MEDIUM)
         {
             HideOthersEasy(house);
             HideOthersHard(house);

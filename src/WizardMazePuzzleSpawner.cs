@@ -194,7 +194,7 @@ public class WizardMazePuzzleSpawner : MonoBehaviourPun
         
         AnimalEnum missingAnimal;
         // On easy difficulty nothing else is missing, so only the eaten animal's pen is empty.
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
             missingAnimal = AnimalEnum.NONE;
         else
         {

@@ -35,9 +35,9 @@ public class DirtClueSpawner : MonoBehaviour
         DirtLocations = new List<Dirt>(FindObjectsOfType<Dirt>());
 
 
-        foreach (Dirt horn in DirtLocations)
+        foreach (Dirt dirt in DirtLocations)
         {
-            horn.GetComponent<HideableItem>().Hide();
+            dirt.GetComponent<HideableItem>().Hide();
         }
         
     }
@@ -50,15 +50,15 @@ public class DirtClueSpawner : MonoBehaviour
         // This is collected even when spawn locations are used, so the scene piles serve as the
         // fallback slots.
         DirtLocations = new List<Dirt>(FindObjectsOfType<Dirt>());
-        if (GameController.Difficulty == 0)
+        if (GameController.Difficulty == Difficulty.EASY)
         {
-            foreach (GameObject boneLocation in DirtSpawnLocations)
+            foreach (GameObject dirtLocation in DirtSpawnLocations)
             {
                 // These are room objects, so they outlive the player who spawned them.
-                PhotonNetwork.InstantiateRoomObject(DirtPrefab, boneLocation.transform.position, boneLocation.transform.rotation, 0);
+                PhotonNetwork.InstantiateRoomObject(DirtPrefab, dirtLocation.transform.position, dirtLocation.transform.rotation, 0);
             }
         }
-        else if (GameController.Difficulty == 1)
+        else if (GameController.Difficulty == Difficulty.MEDIUM)
         {
             if (DirtSpawnLocations.Count > 0)
             {

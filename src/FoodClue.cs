@@ -108,12 +108,12 @@ public class FoodClue : MonoBehaviourPunCallbacks, IPunInstantiateMagicCallback
         // When no help text exists yet, this searches by name every frame until one turns up.
         if (HelpText == null) 
         { 
-            GameObject obj = GameObject.Find("HelpText");
-            if (obj == null)
+            GameObject helpTextObject = GameObject.Find("HelpText");
+            if (helpTextObject == null)
             {
                 return;
             }
-            HelpText = obj.GetComponent<TextMeshProUGUI>();
+            HelpText = helpTextObject.GetComponent<TextMeshProUGUI>();
         }
 
         // If we blur, turn us off so we don't still clear text later
@@ -269,7 +269,7 @@ public class FoodClue : MonoBehaviourPunCallbacks, IPunInstantiateMagicCallback
     public void OnPhotonInstantiate(PhotonMessageInfo info)
     {
         // InstantiationData[0] must hold a boxed byte. Any other boxed type throws on the cast.
-        byte animalInFood = (byte)((object[])info.photonView.InstantiationData)[0];
+        byte animalInFood = (byte)info.photonView.InstantiationData[0];
         AnimalInFood = (AnimalEnum)animalInFood;
     }
 }

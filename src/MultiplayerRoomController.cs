@@ -93,7 +93,7 @@ public class MultiplayerRoomController : MonoBehaviourPunCallbacks
           SetupExistingRoom();
           ItemsList.SetActive(true);
           // Difficulty is stored as an int room property and may be null until the host picks one.
-          object difficulty = ((Room)PhotonNetwork.CurrentRoom).CustomProperties["difficulty"];
+          object difficulty = PhotonNetwork.CurrentRoom.CustomProperties["difficulty"];
           if (difficulty != null) {
                SetDifficulty(DifficultyMapper.GetDifficultyNameFromNumber((int)difficulty));
           }
@@ -132,7 +132,7 @@ public class MultiplayerRoomController : MonoBehaviourPunCallbacks
     /// </summary>
     void ChangedLocaleEvent(Locale locale) {
         if (PhotonNetwork.CurrentRoom != null) {
-            object difficulty = ((Room)PhotonNetwork.CurrentRoom).CustomProperties["difficulty"];
+            object difficulty = PhotonNetwork.CurrentRoom.CustomProperties["difficulty"];
             if (difficulty != null) {
                 SetDifficulty(DifficultyMapper.GetDifficultyNameFromNumber((int)difficulty));
             }
@@ -377,7 +377,7 @@ public class MultiplayerRoomController : MonoBehaviourPunCallbacks
         {
             IsVisible = false,
             IsOpen = true,
-            MaxPlayers = (byte)this.maxPlayersPerRoom,
+            MaxPlayers = this.maxPlayersPerRoom,
             PlayerTtl = 0, // player should be kicked immediately when losing connectiom
             EmptyRoomTtl = 0, // empty room should be destroyed immediately
             CleanupCacheOnLeave = false // keep room properties
@@ -413,7 +413,7 @@ public class MultiplayerRoomController : MonoBehaviourPunCallbacks
                 SelectedMission = mission;
                 // Assumes the host sets "bonusObjective" whenever it sets "selectedMission"; a
                 // null value here would fail the cast.
-                BonusObjectiveEnum selectedBonusObjective = (BonusObjectiveEnum)((Room)PhotonNetwork.CurrentRoom).CustomProperties["bonusObjective"]; 
+                BonusObjectiveEnum selectedBonusObjective = (BonusObjectiveEnum)PhotonNetwork.CurrentRoom.CustomProperties["bonusObjective"]; 
                 mission.SetBonusObjectiveText(selectedBonusObjective);
                 missionCard.SetActive(true);
             }
@@ -503,7 +503,7 @@ public class MultiplayerRoomController : MonoBehaviourPunCallbacks
             if (propertiesThatChanged.ContainsKey("difficulty")) {
                 // The value is read from the room, not from propertiesThatChanged; a change to
                 // null hides the label.
-                object difficulty = ((Room)PhotonNetwork.CurrentRoom).CustomProperties["difficulty"];
+                object difficulty = PhotonNetwork.CurrentRoom.CustomProperties["difficulty"];
                 if (difficulty != null) {
                     SetDifficulty(DifficultyMapper.GetDifficultyNameFromNumber((int)difficulty));
                 } else {
@@ -533,8 +533,8 @@ public class MultiplayerRoomController : MonoBehaviourPunCallbacks
             UpdatePlayerList();
             ShowHideButtons(true);
             ShowServerCode(roomToJoin);
-            SelectGameRoom((string)((Room)PhotonNetwork.CurrentRoom).CustomProperties["selectedMission"]);
-            object difficulty = ((Room)PhotonNetwork.CurrentRoom).CustomProperties["difficulty"];
+            SelectGameRoom((string)PhotonNetwork.CurrentRoom.CustomProperties["selectedMission"]);
+            object difficulty = PhotonNetwork.CurrentRoom.CustomProperties["difficulty"];
             if (difficulty != null) {
                 SetDifficulty(DifficultyMapper.GetDifficultyNameFromNumber((int)difficulty));
             }

@@ -71,7 +71,6 @@ public class SaveLoad : MonoBehaviour
 
     private static SaveFile CreateSave()
     {
-        SaveFile save = new SaveFile();
-        return save;
+        return new SaveFile();
     }
 }

@@ -77,20 +77,20 @@ public class GameController : MonoBehaviour
             }
 
             int loaded = 0;
-            int number = PlayerList.Length;
+            int playerCount = PlayerList.Length;
             foreach (Player player in PlayerList)
             {
-                object b = player.CustomProperties["loaded"];
-                if (b != null)
+                object isLoaded = player.CustomProperties["loaded"];
+                if (isLoaded != null)
                 {
-                    if ((bool)b)
+                    if ((bool)isLoaded)
                     {
                         loaded++;
                     }
                 }
             }
 
-            if(loaded == number)
+            if(loaded == playerCount)
             {
                 Started = true;
                 if (LoadingScreen != null)

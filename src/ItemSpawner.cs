@@ -116,9 +116,9 @@ public class ItemSpawner : MonoBehaviourPunCallbacks
             }
         }
 
-        TutorialController tc = FindObjectOfType<TutorialController>();
+        TutorialController tutorialController = FindObjectOfType<TutorialController>();
         // Activate room defaults if not in game tutorial
-        if (tc == null || !tc.TutorialEnabled)
+        if (tutorialController == null || !tutorialController.TutorialEnabled)
         {
             SpawnRoomBarricades();
         }
@@ -153,14 +153,14 @@ public class ItemSpawner : MonoBehaviourPunCallbacks
         {
             return;
         }
-        int diff = GameController.Difficulty;
+        int difficulty = GameController.Difficulty;
         int numBarricades;
         // Easy shows 4 free barricades, normal 2, harder none.
-        if (diff == 0)
+        if (difficulty == 0)
         {
             numBarricades = 4;
         }
-        else if (diff == 1)
+        else if (difficulty == 1)
         {
             numBarricades = 2;
         }

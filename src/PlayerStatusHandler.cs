@@ -205,10 +205,10 @@ public class PlayerStatusHandler : MonoBehaviourPunCallbacks
 
     void CreateDeadPlayer()
     {
-        GameObject newOne = PhotonNetwork.Instantiate(DeadPlayer, transform.position, transform.rotation);
+        GameObject deadBody = PhotonNetwork.Instantiate(DeadPlayer, transform.position, transform.rotation);
         RandomAppearance randomAppearance = GetComponent<RandomAppearance>();
         // The body copies this player's appearance indices, so it looks like the player who died.
-        newOne.GetComponent<RandomAppearance>().SetTheMaterials(randomAppearance.SkinColour, randomAppearance.EyeColour, randomAppearance.HairStyle,
+        deadBody.GetComponent<RandomAppearance>().SetTheMaterials(randomAppearance.SkinColour, randomAppearance.EyeColour, randomAppearance.HairStyle,
             randomAppearance.HairColour, randomAppearance.ShirtStyle, randomAppearance.ShirtColour, randomAppearance.GenderInt);
     }
 

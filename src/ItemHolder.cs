@@ -114,9 +114,9 @@ public class ItemHolder : MonoBehaviourPunCallbacks
 
 
         // Hidden here rather than in Awake so every Find above has already succeeded.
-        foreach (var o in fakeItems.Values)
+        foreach (var fakeItem in fakeItems.Values)
         {
-            o.Go.SetActive(false);
+            fakeItem.Go.SetActive(false);
         }
         // State 100 is the same idle value DropItem sets when a hand is emptied.
         LeftArm.GetComponent<Animator>().SetInteger("State", 100);
@@ -526,13 +526,13 @@ public class ItemHolder : MonoBehaviourPunCallbacks
 
     private void ShowFakeItem(string name, bool torch = false)
     {
-        FakeItemModel props = fakeItems[name];
+        FakeItemModel fakeItem = fakeItems[name];
         GameObject hand = torch ? LeftArm : RightArm;
         Animator armAnimator = hand.GetComponent<Animator>();
 
         // Grasped items use hand state 6 and a lower pose. Others use state 1, the hand tilted 60
         // degrees and moved outward. Torch arm transforms are never moved.
-        if (props.Grasp)
+        if (fakeItem.Grasp)
         {
             armAnimator.SetInteger("State", 6);
             if (!torch)
@@ -551,7 +551,7 @@ public class ItemHolder : MonoBehaviourPunCallbacks
             }
         }
 
-        props.Go.SetActive(true);
+        fakeItem.Go.SetActive(true);
 
     }
 

@@ -35,9 +35,9 @@ public class PhotonLauncher : MonoBehaviourPunCallbacks
     {
         progressLabel.SetActive(false);
 
-        foreach (GameObject o in buttons)
+        foreach (GameObject button in buttons)
         {
-            o.SetActive(true);
+            button.SetActive(true);
         }
     }
 
@@ -64,9 +64,9 @@ public class PhotonLauncher : MonoBehaviourPunCallbacks
     {
         progressLabel.SetActive(true);
 
-        foreach (GameObject o in buttons)
+        foreach (GameObject button in buttons)
         {
-            o.SetActive(false);
+            button.SetActive(false);
         }
 
         // When already connected the room is joined at once; otherwise OnConnectedToMaster joins
@@ -113,9 +113,9 @@ public class PhotonLauncher : MonoBehaviourPunCallbacks
         if (progressLabel != null)
         {
             progressLabel.SetActive(false);
-            foreach (GameObject o in buttons)
+            foreach (GameObject button in buttons)
             {
-                o.SetActive(true);
+                button.SetActive(true);
             }
             isConnecting = false;
         }

@@ -14,9 +14,9 @@ public class PrefabPool : MonoBehaviour
 
         if (DefaultPool != null && Prefabs != null)
         {
-            foreach (GameObject obj in Prefabs)
+            foreach (GameObject prefab in Prefabs)
             {
-                DefaultPool.ResourceCache.Add(obj.name, obj);
+                DefaultPool.ResourceCache.Add(prefab.name, prefab);
             }
         }
     }

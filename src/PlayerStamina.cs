@@ -21,12 +21,12 @@ public class PlayerStamina : MonoBehaviourPun
             return;
         }
 
-        float DeltaSpeed = Time.deltaTime;
+        float deltaTime = Time.deltaTime;
 
         // Sprinting drains stamina and skips recovery that frame.
         if (Move.isSprinting)
         {
-            StaminaBar.DrainStamina(DeltaSpeed);
+            StaminaBar.DrainStamina(deltaTime);
             return;
         }
 
@@ -34,9 +34,9 @@ public class PlayerStamina : MonoBehaviourPun
         if(Move.isGrounded)
         {
             if (StaminaBar.IsExhausted())
-                StaminaBar.AddStamina(DeltaSpeed / 2);
+                StaminaBar.AddStamina(deltaTime / 2);
             else
-                StaminaBar.AddStamina(DeltaSpeed);
+                StaminaBar.AddStamina(deltaTime);
         }
     }
 }

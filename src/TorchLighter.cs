@@ -9,7 +9,7 @@ using UnityEngine.Localization;
 public class TorchLighter : MonoBehaviour
 {
     private TextMeshProUGUI helpText;
-    private ItemHolder holdingTorch;
+    private ItemHolder itemHolder;
     private bool holdingATorch = false;
     private Examinable Examinable;
     private LightControls lc;
@@ -21,7 +21,7 @@ public class TorchLighter : MonoBehaviour
     {
         helpText = FindObjectOfType<HelpText>(true).GetComponent<TextMeshProUGUI>();
         Examinable = GetComponent<Examinable>();
-        holdingTorch = FindObjectOfType<ItemHolder>();
+        itemHolder = FindObjectOfType<ItemHolder>();
         LightTorchString = new LocalizedString("Game", "light_torch");
         TorchBurningString = new LocalizedString("Game", "torch_burning");
     }
@@ -29,7 +29,7 @@ public class TorchLighter : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (holdingTorch.heldTorch != null)
+        if (itemHolder.heldTorch != null)
         {
             holdingATorch = true;
         } else
@@ -38,21 +38,21 @@ public class TorchLighter : MonoBehaviour
         }
 
         // Only an unlit held torch gets the light prompt.
-        if (holdingATorch && Examinable.IsLooking && !holdingTorch.heldTorch.GetComponent<LightControls>().turnedOn)
+        if (holdingATorch && Examinable.IsLooking && !itemHolder.heldTorch.GetComponent<LightControls>().turnedOn)
         {
             helpText.text = GameInputManager.GetLocalizedStringWithKeyInserted(GameInputManager.USE, LightTorchString);
 
             // The conditions are rechecked here alongside the key press.
-            if (GameInputManager.GetKeyDown(GameInputManager.USE) && Examinable.IsLooking && holdingATorch && !holdingTorch.heldTorch.GetComponent<LightControls>().turnedOn)
+            if (GameInputManager.GetKeyDown(GameInputManager.USE) && Examinable.IsLooking && holdingATorch && !itemHolder.heldTorch.GetComponent<LightControls>().turnedOn)
             {
-                holdingTorch.heldTorch.GetComponent<LightControls>().TurnOn();
+                itemHolder.heldTorch.GetComponent<LightControls>().TurnOn();
                 // TurnOn is an RPC, so turnedOn can still be false here; the fake torch copies the
                 // intensity as it stands.
-                holdingTorch.heldTorch.GetComponent<LightControls>().SetupFakeTorch();
+                itemHolder.heldTorch.GetComponent<LightControls>().SetupFakeTorch();
             }
         }
         // Once lit, the burning text replaces the prompt on a later frame.
-        if (holdingATorch && Examinable.IsLooking && holdingTorch.heldTorch.GetComponent<LightControls>().turnedOn)
+        if (holdingATorch && Examinable.IsLooking && itemHolder.heldTorch.GetComponent<LightControls>().turnedOn)
         {
             helpText.text = TorchBurningString.GetLocalizedString();
         } else if (!Examinable.IsLooking && Examinable.WasLooking)

@@ -102,15 +102,15 @@ public class ItemSpawner : MonoBehaviourPunCallbacks
         {
             // Difficulty 0 is easy, 1 is normal, anything higher is hard; the potion stays only
             // where its flag for that difficulty is set.
-            if (GameController.Difficulty == 0 && !DiscoveryPotionSpawnEasy)
+            if (GameController.Difficulty == Difficulty.EASY && !DiscoveryPotionSpawnEasy)
             {
                 DiscoveryPotion.Hide();
             }
-            else if (GameController.Difficulty == 1 && !DiscoveryPotionSpawnNormal)
+            else if (GameController.Difficulty == Difficulty.MEDIUM && !DiscoveryPotionSpawnNormal)
             {
                 DiscoveryPotion.Hide();
             }
-            else if (GameController.Difficulty > 1 && !DiscoveryPotionSpawnHard)
+            else if (GameController.Difficulty > Difficulty.MEDIUM && !DiscoveryPotionSpawnHard)
             {
                 DiscoveryPotion.Hide();
             }
@@ -156,11 +156,11 @@ public class ItemSpawner : MonoBehaviourPunCallbacks
         int difficulty = GameController.Difficulty;
         int numBarricades;
         // Easy shows 4 free barricades, normal 2, harder none.
-        if (difficulty == 0)
+        if (difficulty == Difficulty.EASY)
         {
             numBarricades = 4;
         }
-        else if (difficulty == 1)
+        else if (difficulty == Difficulty.MEDIUM)
         {
             numBarricades = 2;
         }

@@ -112,11 +112,11 @@ public class PlayerStatusHandler : MonoBehaviourPunCallbacks
             {
                 // Damage per hit is 0.1 on difficulty 0 and 0.2 on difficulty 1. Any other value
                 // takes 0.25.
-                if (GameController.Difficulty == 0)
+                if (GameController.Difficulty == Difficulty.EASY)
                 {
                     HealthBar.Subtract(0.1f);
                 }
-                else if (GameController.Difficulty == 1)
+                else if (GameController.Difficulty == Difficulty.MEDIUM)
                 {
                     HealthBar.Subtract(0.2f);
                 }

@@ -14,7 +14,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Area 5: the game scene's session, player, HUD, in-game menu and tutorial.
+/// The game scene's session, player, HUD, in-game menu and tutorial.
 /// </summary>
 public class SessionTests : GameTest
 {

@@ -102,23 +102,23 @@ public class ItemSpawner : MonoBehaviourPunCallbacks
         {
             // Difficulty 0 is easy, 1 is normal, anything higher is hard; the potion stays only
             // where its flag for that difficulty is set.
-            if (GameController.Difficulty == 0 && !DiscoveryPotionSpawnEasy)
+            if (GameController.Difficulty == Difficulty.EASY && !DiscoveryPotionSpawnEasy)
             {
                 DiscoveryPotion.Hide();
             }
-            else if (GameController.Difficulty == 1 && !DiscoveryPotionSpawnNormal)
+            else if (GameController.Difficulty == Difficulty.MEDIUM && !DiscoveryPotionSpawnNormal)
             {
                 DiscoveryPotion.Hide();
             }
-            else if (GameController.Difficulty > 1 && !DiscoveryPotionSpawnHard)
+            else if (GameController.Difficulty > Difficulty.MEDIUM && !DiscoveryPotionSpawnHard)
             {
                 DiscoveryPotion.Hide();
             }
         }
 
-        TutorialController tc = FindObjectOfType<TutorialController>();
+        TutorialController tutorialController = FindObjectOfType<TutorialController>();
         // Activate room defaults if not in game tutorial
-        if (tc == null || !tc.TutorialEnabled)
+        if (tutorialController == null || !tutorialController.TutorialEnabled)
         {
             SpawnRoomBarricades();
         }
@@ -153,14 +153,14 @@ public class ItemSpawner : MonoBehaviourPunCallbacks
         {
             return;
         }
-        int diff = GameController.Difficulty;
+        int difficulty = GameController.Difficulty;
         int numBarricades;
         // Easy shows 4 free barricades, normal 2, harder none.
-        if (diff == 0)
+        if (difficulty == Difficulty.EASY)
         {
             numBarricades = 4;
         }
-        else if (diff == 1)
+        else if (difficulty == Difficulty.MEDIUM)
         {
             numBarricades = 2;
         }

@@ -112,11 +112,11 @@ public class PlayerStatusHandler : MonoBehaviourPunCallbacks
             {
                 // Damage per hit is 0.1 on difficulty 0 and 0.2 on difficulty 1. Any other value
                 // takes 0.25.
-                if (GameController.Difficulty == 0)
+                if (GameController.Difficulty == Difficulty.EASY)
                 {
                     HealthBar.Subtract(0.1f);
                 }
-                else if (GameController.Difficulty == 1)
+                else if (GameController.Difficulty == Difficulty.MEDIUM)
                 {
                     HealthBar.Subtract(0.2f);
                 }
@@ -205,10 +205,10 @@ public class PlayerStatusHandler : MonoBehaviourPunCallbacks
 
     void CreateDeadPlayer()
     {
-        GameObject newOne = PhotonNetwork.Instantiate(DeadPlayer, transform.position, transform.rotation);
+        GameObject deadBody = PhotonNetwork.Instantiate(DeadPlayer, transform.position, transform.rotation);
         RandomAppearance randomAppearance = GetComponent<RandomAppearance>();
         // The body copies this player's appearance indices, so it looks like the player who died.
-        newOne.GetComponent<RandomAppearance>().SetTheMaterials(randomAppearance.SkinColour, randomAppearance.EyeColour, randomAppearance.HairStyle,
+        deadBody.GetComponent<RandomAppearance>().SetTheMaterials(randomAppearance.SkinColour, randomAppearance.EyeColour, randomAppearance.HairStyle,
             randomAppearance.HairColour, randomAppearance.ShirtStyle, randomAppearance.ShirtColour, randomAppearance.GenderInt);
     }
 

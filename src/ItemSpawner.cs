@@ -189,8 +189,7 @@ public class ItemSpawner : MonoBehaviourPunCallbacks
     public void SpawnHealthPotionsRPC(int number, PhotonMessageInfo info)
     {
         int playerId = info.Sender.ActorNumber;
-        int notSpawned = number - Mathf.Clamp(number, 0, HealthPotions.Count);
-        number -= notSpawned;
+        number = TakeAvailable(number, HealthPotions.Count, "healthPotion", info.Sender);
         for (int i = 0; i < number; i++)
         {
             // Ownership goes to the requesting player's actor number.
@@ -198,59 +197,54 @@ public class ItemSpawner : MonoBehaviourPunCallbacks
             HealthPotions[i].Show();
         }
         HealthPotions.RemoveRange(0, number);
-        if (notSpawned > 0)
-        {
-            photonView.RPC(nameof(ReturnItemsRPC), info.Sender, "healthPotion", notSpawned);
-        }
     }
 
     [PunRPC]
     public void SpawnUpgradedTorchesRPC(int number, PhotonMessageInfo info)
     {
-        int notSpawned = number - Mathf.Clamp(number, 0, UpgradedTorches.Count);
-        number -= notSpawned;
+        number = TakeAvailable(number, UpgradedTorches.Count, "upgradedTorch", info.Sender);
         for (int i = 0; i < number; i++)
         {
             UpgradedTorches[i].Show();
         }
         UpgradedTorches.RemoveRange(0, number);
-        if (notSpawned > 0)
-        {
-            photonView.RPC(nameof(ReturnItemsRPC), info.Sender, "upgradedTorch", notSpawned);
-        }
     }
     [PunRPC]
     public void SpawnBarricadesRPC(int number, PhotonMessageInfo info)
     {
         int playerId = info.Sender.ActorNumber;
-        int notSpawned = number - Mathf.Clamp(number, 0, Barricades.Count);
-        number -= notSpawned;
+        number = TakeAvailable(number, Barricades.Count, "barricade", info.Sender);
         for (int i = 0; i < number; i++)
         {
             Barricades[i].GetComponent<Barricade>().SetOwner(playerId);
             Barricades[i].Show();
         }
         Barricades.RemoveRange(0, number);
-        if (notSpawned > 0)
-        {
-            photonView.RPC(nameof(ReturnItemsRPC), info.Sender, "barricade", notSpawned);
-        }
     }
 
     [PunRPC]
     public void SpawnStaffsRPC(int number, PhotonMessageInfo info)
     {
-        int notSpawned = number - Mathf.Clamp(number, 0, DemonStaffs.Count);
-        number -= notSpawned;
+        number = TakeAvailable(number, DemonStaffs.Count, "demonStaff", info.Sender);
         for (int i = 0; i < number; i++)
         {
             DemonStaffs[i].Show();
         }
         DemonStaffs.RemoveRange(0, number);
-        if (notSpawned > 0)
+    }
+
+    /// <summary>
+    /// Clamps a request to the items left; what could not be shown is handed back to the player who
+    /// asked for it.
+    /// </summary>
+    private int TakeAvailable(int number, int available, string property, Player sender)
+    {
+        int spawned = Mathf.Clamp(number, 0, available);
+        if (number > spawned)
         {
-            photonView.RPC(nameof(ReturnItemsRPC), info.Sender, "demonStaff", notSpawned);
+            photonView.RPC(nameof(ReturnItemsRPC), sender, property, number - spawned);
         }
+        return spawned;
     }
 
     /// <summary>
